@@ -1,0 +1,30 @@
+using UnityEngine;
+
+public class CameraFacingBillboard : MonoBehaviour
+{
+    private Transform _transform;
+    private Transform _trCamara;
+    public bool amActive = false;
+    public bool autoInit = false;
+
+    void Awake()
+    {
+        _transform = transform;
+        
+        // Without autoInit, the camera transform stays unset until amActive is turned on.
+        if (autoInit)
+        {
+            _trCamara = Camera.main.transform;
+            amActive = true;
+        }
+    }
+    void Update()
+    {
+        if (amActive)
+        {
+            // Copies the camera's facing by looking one unit along the camera's forward, with the
+            // camera's up.
+            _transform.LookAt(_transform.position + _trCamara.rotation * Vector3.forward, _trCamara.rotation * Vector3.up);
+        }
+    }
+}

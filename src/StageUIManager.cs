@@ -1,0 +1,19 @@
+using Pritavel.Protocol;
+using Pritavel.Data.PREFS;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Has empty lifecycle methods and holds no state.
+/// </summary>
+public class StageUIManager : MonoBehaviour
+{
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

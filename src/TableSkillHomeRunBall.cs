@@ -1,0 +1,67 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Tuning for this skill keyed by level alone, so each level appears once.
+/// </summary>
+public class TableSkillHomeRunBall : TableObject
+{
+    public static TableSkillHomeRunBall tableSkillHomeRunBall;
+    public static string tableName = "TableSkillHomeRunBall";
+    [System.Serializable]
+    public partial class Data {
+        public int level;
+        public int useCount;
+        public float coolTime;
+        public float power;
+        public int price;
+    }
+
+    public List<Data> listData = new List<Data>();
+    public Dictionary<int, Data> dicData = new Dictionary<int, Data>();
+
+    public static TableSkillHomeRunBall Instance
+    {
+        get
+        {
+            if (null == tableSkillHomeRunBall)
+            {
+                tableSkillHomeRunBall = TableManager.Instance.GetTableObject(tableName) as TableSkillHomeRunBall;
+            }
+
+            return tableSkillHomeRunBall;
+        }
+    }
+
+    void Awake()
+    {
+        for (int i = 0; i < listData.Count; ++i)
+        {
+            // Level is the key; a repeated level throws and stops loading the rest.
+            dicData.Add(listData[i].level, listData[i]);
+        }
+    }
+
+    public Data GetDataByLevel(int level)
+    {
+        // In edit mode Awake may not have run, so the list is scanned instead.
+        if (Application.isPlaying)
+        {
+            if (dicData.ContainsKey(level))
+                return dicData[level];
+        }
+        else
+        {
+            for (int i = 0; i < listData.Count; ++i)
+            {
+                Data data = listData[i];
+                if (data.level == level)
+                    return data;
+            }
+        }
+
+        // Logs and returns null for a level missing from the table.
+        Debug.LogError(string.Format("Can't find table skill homerun ball data. level:{0}", level));
+        return null;
+    }
+}
