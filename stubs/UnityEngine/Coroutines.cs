@@ -1,0 +1,225 @@
+// Stand-in for the engine (UnityEngine): coroutines, the yield instructions and Time.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour Owner;
+		internal IEnumerator Routine;
+		internal string MethodName;
+		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
+		internal object Wait;
+		internal int YieldFrame;
+		internal float Until;
+		internal bool Done;
+	}
+
+	public class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float Seconds;
+		public WaitForSeconds(float seconds) { Seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
+	}
+
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		private float _until = -1f;
+		public float waitTime { get; set; }
+		public WaitForSecondsRealtime(float time) { waitTime = time; }
+		public override bool keepWaiting
+		{
+			get
+			{
+				if (_until < 0f)
+					_until = Time.realtimeSinceStartup + waitTime;
+				if (Time.realtimeSinceStartup < _until)
+					return true;
+				_until = -1f;
+				return false;
+			}
+		}
+	}
+
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		private readonly Func<bool> _predicate;
+		public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
+		public override bool keepWaiting { get { return !_predicate(); } }
+	}
+
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		private readonly Func<bool> _predicate;
+		public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
+		public override bool keepWaiting { get { return _predicate(); } }
+	}
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get; internal set; }
+		public int priority { get; set; }
+		public bool allowSceneActivation { get; set; } = true;
+		public event Action<AsyncOperation> completed;
+		internal void Complete()
+		{
+			progress = 1f;
+			isDone = true;
+			completed?.Invoke(this);
+		}
+	}
+
+	public static class Time
+	{
+		private static float _timeScale = 1f;
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float unscaledTime { get; internal set; }
+		public static float unscaledDeltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static float timeSinceLevelLoad { get; internal set; }
+		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedTime { get { return time; } }
+		public static float smoothDeltaTime { get { return deltaTime; } }
+		public static int frameCount { get; internal set; }
+		public static float timeScale
+		{
+			get { return _timeScale; }
+			set { _timeScale = Mathf.Max(0f, value); }
+		}
+
+		internal static void Reset()
+		{
+			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+			frameCount = 0;
+			_timeScale = 1f;
+			fixedDeltaTime = 0.02f;
+		}
+	}
+
+	// Runs the coroutines: each starts at once up to its first yield, then resumes in the phase of the frame its
+	// yield asks for.
+	internal static class Coroutines
+	{
+		internal enum Phase { Fixed, Update, EndOfFrame }
+
+		private static readonly List<Coroutine> _running = new List<Coroutine>();
+
+		internal static void Reset() { _running.Clear(); }
+
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			var co = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
+			co.Stack.Push(routine);
+			_running.Add(co);
+			Advance(co);
+			return co;
+		}
+
+		internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
+		{
+			foreach (Coroutine co in _running.ToArray())
+				if (co.Owner == (object)owner && match(co))
+					Finish(co);
+		}
+
+		internal static void StopAll(MonoBehaviour owner) { Stop(owner, c => true); }
+
+		private static void Finish(Coroutine co)
+		{
+			co.Done = true;
+			co.Stack.Clear();
+			_running.Remove(co);
+		}
+
+		private static void Advance(Coroutine co)
+		{
+			while (!co.Done)
+			{
+				IEnumerator top = co.Stack.Peek();
+				bool moved;
+				try
+				{
+					moved = top.MoveNext();
+				}
+				catch (Exception e)
+				{
+					EngineHost.ReportException(e);
+					Finish(co);
+					return;
+				}
+				if (co.Done)
+					return;
+				if (!moved)
+				{
+					co.Stack.Pop();
+					if (co.Stack.Count == 0)
+						Finish(co);
+					continue;
+				}
+				object current = top.Current;
+				if (current is IEnumerator nested)
+				{
+					co.Stack.Push(nested);
+					continue;
+				}
+				if (current is Coroutine other && other.Done || current is AsyncOperation op && op.isDone)
+					continue;
+				co.Wait = current;
+				co.YieldFrame = Time.frameCount;
+				if (current is WaitForSeconds wait)
+					co.Until = Time.time + wait.Seconds;
+				return;
+			}
+		}
+
+		internal static void Resume(Phase phase)
+		{
+			foreach (Coroutine co in _running.ToArray())
+			{
+				if (co.Done)
+					continue;
+				if (co.Owner._destroyed || !co.Owner.gameObject.activeInHierarchy)
+				{
+					Finish(co);
+					continue;
+				}
+				if (Ready(co, phase))
+					Advance(co);
+			}
+		}
+
+		private static bool Ready(Coroutine co, Phase phase)
+		{
+			object wait = co.Wait;
+			if (wait is WaitForEndOfFrame)
+				return phase == Phase.EndOfFrame;
+			if (wait is WaitForFixedUpdate)
+				return phase == Phase.Fixed;
+			if (phase != Phase.Update)
+				return false;
+			if (wait is Coroutine other)
+				return other.Done;
+			if (wait is AsyncOperation op)
+				return op.isDone;
+			if (Time.frameCount <= co.YieldFrame)
+				return false;
+			return !(wait is WaitForSeconds) || Time.time >= co.Until;
+		}
+	}
+}
