@@ -16,7 +16,7 @@ public class EnemyBoxRanged : Enemy
         RANGED_ATTACK,
         TAKE_DAMAGE,
         KNOCKBACK,
-        STRUN,
+        STUN,
         DIE,
         SELF_DESTRUCT
     }
@@ -568,7 +568,7 @@ public class EnemyBoxRanged : Enemy
     {
         if (IsStun)
         {
-            return STATE.STRUN;
+            return STATE.STUN;
         }
         
         STATE state = STATE.MOVE;

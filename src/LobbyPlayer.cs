@@ -69,6 +69,16 @@ public class LobbyPlayer : StateMachines
 
         CurrentState = STATE.NONE;
     }
+
+    void OnEnable()
+    {
+        LobbyManager.OnChangeLobbyState += OnChangeLobbyState;
+    }
+
+    void OnDisable()
+    {
+        LobbyManager.OnChangeLobbyState -= OnChangeLobbyState;
+    }
     #endregion
 
     #region Functions

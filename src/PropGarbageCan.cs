@@ -210,7 +210,7 @@ public class PropGarbageCan : Prop
         SetState(STATE.IDLE);
     }
 
-    private IEnumerator IDLE()
+    private IEnumerator IDLE_EnterState()
     {
         _animation.Play(aniClips.idle.name);
         yield break;

@@ -81,6 +81,7 @@ public class ScoreController : StateMachines
 	void Awake()
 	{
 		_totalScore = 0;
+		CurrentState = STATE.NONE;
         _queuekillDuration = new Queue<float>();
 		_queuekillDuration.Clear();
 

@@ -163,7 +163,7 @@ public class UIDailyReward : Singleton <UIDailyReward>, IUIConvertible
     {
         if (IsNoADs && !IsUIPositionChanged)
         {
-            movedByNoAds.transform.localPosition += new Vector3(0, 0, 100);
+            movedByNoAds.transform.localPosition += new Vector3(0, 100, 0);
             IsUIPositionChanged = true;
         }
     }

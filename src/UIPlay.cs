@@ -121,6 +121,7 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
     public IEnumerator LoadUIs()
     {
         yield return StartCoroutine(LoadSounds());
+        yield return StartCoroutine(skillMenu.LoadUIs());
     }
 
     public IEnumerator LoadSounds()
@@ -148,6 +149,8 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
 
             topMenu.gameObject.SetActive(true);
             topMenu.EnablePause(false);
+            skillMenu.gameObject.SetActive(true);
+            skillMenu.ApplyPreregisterSkills();
         }
         else if (playState == PlayManager.STATE.PLAY)
         {
@@ -277,11 +280,12 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
 
     public void PreregisterSkills(List<ContinueData.SkillSlot> list)
     {
+        skillMenu.PreregisterSkills(list);
     }
 
     public bool RegisterSkill(int skillID, int skillLevel)
     {
-        return true;
+        return skillMenu.RegisterSkill(skillID, skillLevel);
     }
 
     /// <summary>
@@ -370,8 +374,6 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
 
 
             continueMenu.StageDifficultyDisplay();
-
-            StartCoroutine(continueMenu.ReviveGuage());
         }
         else if (currstate == PlayManager.STATE.FINISH_MENU)
         {
@@ -442,7 +444,7 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
 
     public List<ContinueData.SkillSlot> GetContinueSkillSlotData()
     {
-        return new List<ContinueData.SkillSlot>();
+        return skillMenu.GetContinueSkillSlotData();
     }
 
     /// <summary>

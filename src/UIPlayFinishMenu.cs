@@ -116,9 +116,7 @@ public class UIPlayFinishMenu : Singleton<UIPlayFinishMenu>
 
         SetScoreGuage(score, currstage.advancementScore);
 
-        // The second condition can be true while nextsatge is null, in which case
-        // nextsatge.difficulty throws.
-        if( nextsatge != null ||_tbcurrstage.nextStageID > 0 )
+        if( nextsatge != null )
         {
             txtnextStage.text = string.Format( TableLanguage.Instance.GetLocalizedString(
                 PreferencesDataManager.GetLanguage(), 44 ), nextsatge.difficulty );
@@ -145,7 +143,7 @@ public class UIPlayFinishMenu : Singleton<UIPlayFinishMenu>
         txtcurrStage.text = string.Format( TableLanguage.Instance.GetLocalizedString(
             PreferencesDataManager.GetLanguage(), 44 ), _tbcurrstage.difficulty );
 
-        if( _tbnextsatge != null || _tbcurrstage.nextStageID > 0 )
+        if( _tbnextsatge != null )
         {
             txtnextStage.text =  string.Format( TableLanguage.Instance.GetLocalizedString(
                 PreferencesDataManager.GetLanguage(), 44 ), _tbnextsatge.difficulty );

@@ -49,8 +49,8 @@ public class UIPlaySkillMenu : MonoBehaviour
         {
             TableSkill.Data data = TableSkill.Instance.GetDataByID( TableSkill.Instance.listData[i].id );
 
-            // except for normal type or instant type
-            if( data.type == Skill.TYPE.Normal 
+            // except for the types that play at once or belong to the car
+            if( data.type == Skill.TYPE.PlayerUnique 
                 || data.type == Skill.TYPE.CarUnique 
                 || data.type == Skill.TYPE.Instant )
                 continue;

@@ -30,7 +30,8 @@ public class UIRewardScrollList : MonoBehaviour
 
     public IEnumerator LoadUIs()
     {
-        yield return StartCoroutine(LoadRewards("Rewards", "UIRewardUnitBox", "UIRewardUnitBoxDay7"));
+        if (rewardList.Count == 0)
+            yield return StartCoroutine(LoadRewards("Rewards", "UIRewardUnitBox", "UIRewardUnitBoxDay7"));
         yield return StartCoroutine(LoadData());
         Singleton<UIRewardTime>.Instance.StartRewardTimer();
     }

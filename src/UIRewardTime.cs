@@ -40,7 +40,7 @@ public class UIRewardTime : Singleton<UIRewardTime>
         if ((int)UserDataManager.GetData().dayType >= 7)
             yield return null;
         else
-            StartCoroutine(RenewRewardTime());
+            timerCoroutine = StartCoroutine(RenewRewardTime());
 
         yield return null;
     }

@@ -219,9 +219,10 @@ public static class UserDataManager
 
 	public static bool DecreaseGold(int amount)
 	{
-		// Adds amount as given, so the caller's sign decides whether gold goes up or down; it
-		// always returns true.
-		_data.gold += amount;
+		// Takes a positive price; gold that can't pay it is left as it is.
+		if (_data.gold < amount)
+			return false;
+		_data.gold -= amount;
 		SaveData();
 		return true;
 	}
