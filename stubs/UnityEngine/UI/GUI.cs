@@ -1,0 +1,118 @@
+// Stand-in for the engine (UnityEngine): the immediate-mode GUI; it keeps its state and draws nothing.
+using System;
+
+namespace UnityEngine
+{
+	public enum TextAnchor
+	{
+		UpperLeft,
+		UpperCenter,
+		UpperRight,
+		MiddleLeft,
+		MiddleCenter,
+		MiddleRight,
+		LowerLeft,
+		LowerCenter,
+		LowerRight
+	}
+
+	public class GUIStyleState
+	{
+		public Color textColor { get; set; } = Color.black;
+	}
+
+	public class GUIStyle
+	{
+		public GUIStyle()
+		{
+		}
+
+		public GUIStyle(GUIStyle other)
+		{
+			fontSize = other.fontSize;
+			alignment = other.alignment;
+			normal.textColor = other.normal.textColor;
+		}
+
+		public int fontSize { get; set; }
+		public TextAnchor alignment { get; set; }
+		public GUIStyleState normal { get; set; } = new GUIStyleState();
+	}
+
+	public class GUISkin : Object
+	{
+		public GUIStyle box { get; set; } = new GUIStyle();
+		public GUIStyle button { get; set; } = new GUIStyle();
+	}
+
+	public class RectOffset
+	{
+		public RectOffset()
+		{
+		}
+
+		public RectOffset(int left, int right, int top, int bottom)
+		{
+			this.left = left;
+			this.right = right;
+			this.top = top;
+			this.bottom = bottom;
+		}
+
+		public int left { get; set; }
+		public int right { get; set; }
+		public int top { get; set; }
+		public int bottom { get; set; }
+	}
+
+	public class GUI
+	{
+		public abstract class Scope : IDisposable
+		{
+			private bool _disposed;
+
+			protected abstract void CloseScope();
+
+			public void Dispose()
+			{
+				if (_disposed)
+				{
+					return;
+				}
+				_disposed = true;
+				CloseScope();
+			}
+		}
+
+		public static Color color { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static int depth { get; set; }
+		public static GUISkin skin { get; set; } = new GUISkin();
+
+		internal static void Reset()
+		{
+			color = Color.white;
+			backgroundColor = Color.white;
+			depth = 0;
+			skin = new GUISkin();
+		}
+
+		public static void Box(Rect position, string text, GUIStyle style)
+		{
+		}
+
+		public static void Label(Rect position, string text, GUIStyle style)
+		{
+		}
+
+		// No pointer event reaches the immediate-mode GUI, so no button is ever clicked.
+		public static bool Button(Rect position, string text, GUIStyle style)
+		{
+			return false;
+		}
+
+		public static void DrawTexture(Rect position, Texture image)
+		{
+		}
+	}
+}

@@ -1,0 +1,45 @@
+// Stand-in for the engine (UnityEngine.UI): selectables and buttons; a click is the host invoking onClick.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public struct ColorBlock
+	{
+		public Color normalColor;
+		public Color highlightedColor;
+		public Color pressedColor;
+		public Color disabledColor;
+	}
+
+	public class Selectable : UIBehaviour
+	{
+		private Image _image;
+
+		public bool interactable { get; set; } = true;
+
+		public ColorBlock colors { get; set; }
+
+		public Image image
+		{
+			get
+			{
+				if (_image == null)
+				{
+					_image = GetComponent<Image>();
+				}
+				return _image;
+			}
+			set { _image = value; }
+		}
+	}
+
+	public class Button : Selectable
+	{
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
+		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+	}
+}
