@@ -21,8 +21,6 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-	[RequireComponent(typeof(RectTransform))]
-	[RequireComponent(typeof(CanvasRenderer))]
 	public abstract class Graphic : UIBehaviour
 	{
 		private Color _color = Color.white;
