@@ -1,0 +1,63 @@
+// Stand-in for the engine (UnityEngine): the Java bridge of the Android player. Nothing reaches Java: each call is
+// recorded in AndroidJavaObject.calls; an object asked for is a new AndroidJavaObject, any other answer its default.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public delegate void AndroidJavaRunnable();
+
+	public class AndroidJavaObject : IDisposable
+	{
+		// Host side: every construction ("<init>") and call, in order, with the class it was made on.
+		public static readonly List<(string className, string member, object[] args)> calls = new List<(string, string, object[])>();
+
+		private readonly string _className;
+
+		public AndroidJavaObject(string className, params object[] args) : this(className)
+		{
+			calls.Add((className, "<init>", args));
+		}
+
+		private protected AndroidJavaObject(string className)
+		{
+			_className = className;
+		}
+
+		public void Call(string methodName, params object[] args) => Record(methodName, args);
+
+		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+
+		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
+
+		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName, new object[0]);
+
+		public void Dispose()
+		{
+		}
+
+		public override string ToString() => _className;
+
+		private void Record(string member, object[] args)
+		{
+			calls.Add((_className, member, args));
+		}
+
+		private T Answer<T>(string member, object[] args)
+		{
+			Record(member, args);
+			if (typeof(T) == typeof(AndroidJavaObject))
+			{
+				return (T)(object)new AndroidJavaObject(_className + "." + member);
+			}
+			return default;
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
+	}
+}
