@@ -45,8 +45,6 @@ namespace UnityEngine.SocialPlatforms
 
 	public interface ILocalUser
 	{
-		string userName { get; }
-		string id { get; }
 		bool authenticated { get; }
 		void Authenticate(Action<bool> callback);
 	}
@@ -101,8 +99,6 @@ namespace UnityEngine.SocialPlatforms
 
 		private class LocalUser : ILocalUser
 		{
-			public string userName => Environment.UserName;
-			public string id => "0";
 			public bool authenticated { get; private set; }
 
 			public void Authenticate(Action<bool> callback)
