@@ -145,8 +145,6 @@ namespace GooglePlayGames
 			_platform = platform;
 		}
 
-		public string userName { get { return authenticated ? Environment.UserName : string.Empty; } }
-		public string id { get { return authenticated ? "0" : string.Empty; } }
 		public bool authenticated { get; internal set; }
 
 		public void Authenticate(Action<bool> callback)
