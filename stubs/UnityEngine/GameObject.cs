@@ -178,6 +178,7 @@ namespace UnityEngine
 				return t;
 			}
 			c.Attach(this);
+			FillSerialized(c, 0);
 			_components.Add(c);
 			if (_registered && !_pendingWake && activeInHierarchy && c is Behaviour b)
 				b.OnActivated();
@@ -386,13 +387,50 @@ namespace UnityEngine
 			}
 		}
 
+		// As the engine's serializer does, a serialized string, array, list or serializable class is never null.
+		private static void FillSerialized(object target, int depth)
+		{
+			if (depth > 7)
+				return;
+			for (Type t = target.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!Serialized(f) || f.GetValue(target) != null)
+						continue;
+					Type ft = f.FieldType;
+					object value = null;
+					if (ft == typeof(string))
+						value = "";
+					else if (ft.IsArray)
+						value = Array.CreateInstance(ft.GetElementType(), 0);
+					else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						value = Activator.CreateInstance(ft);
+					else if (ft.IsClass && ft.IsSerializable && !typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null)
+					{
+						value = Activator.CreateInstance(ft);
+						FillSerialized(value, depth + 1);
+					}
+					if (value != null)
+						f.SetValue(target, value);
+				}
+		}
+
 		private static bool Serialized(FieldInfo f)
 		{
 			if (f.IsInitOnly || f.IsLiteral || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType))
 				return false;
 			if (f.DeclaringType.Assembly == typeof(GameObject).Assembly)
 				return true;
-			return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
+			return (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && SerializableType(f.FieldType);
+		}
+
+		private static bool SerializableType(Type t)
+		{
+			if (t.IsArray)
+				return SerializableType(t.GetElementType());
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+				return SerializableType(t.GetGenericArguments()[0]);
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsValueType && !t.IsGenericType || t.IsClass && t.IsSerializable && !t.IsGenericType;
 		}
 
 		private static object CopyValue(object value, Dictionary<object, object> map, int depth)
