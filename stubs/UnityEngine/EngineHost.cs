@@ -244,8 +244,9 @@ namespace UnityEngine
 		//
 		// Reset
 		//
-		/// <summary>Destroys every object and clears the engine's state (PlayerPrefs too unless kept), as a new start of
-		/// the player. With the game's assembly given, its static fields start over as in a new process.</summary>
+		/// <summary>Destroys every object and clears the engine's state (PlayerPrefs too unless kept) and the other
+		/// stand-ins' (their static Reset), as a new start of the player. With the game's assembly given, its static
+		/// fields start over as in a new process.</summary>
 		public static void Reset(Assembly game = null, bool keepPlayerPrefs = false)
 		{
 			GameObject._deferred = null;
@@ -272,6 +273,9 @@ namespace UnityEngine
 			Application.QuitRequested = false;
 			if (!keepPlayerPrefs)
 				PlayerPrefs.Clear();
+			foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
+				if (t != typeof(EngineHost))
+					t.GetMethod("Reset", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null)?.Invoke(null, null);
 			if (game != null)
 				RestartStatics(game);
 		}
