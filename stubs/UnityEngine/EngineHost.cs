@@ -271,6 +271,7 @@ namespace UnityEngine
 			Screen.Reset();
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.QuitRequested = false;
+			Social.Active = null;
 			if (!keepPlayerPrefs)
 				PlayerPrefs.Clear();
 			foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
