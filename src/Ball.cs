@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Collections;
-using GlobalDefines;
+using static GlobalDefines;
 using Pritavel.TapjoyEvent;
 
 /// <summary>

@@ -155,7 +155,7 @@ public class DropItem : StateMachines
 
         // Non-growing skills keep level 0 here, and pickup uses the drop owner's level instead.
         // When no saved data exists, _skillLevel keeps its previous value.
-        if (_tbSkill.growth == Skill.GROWTH.None)
+        if (_tbSkill.growth == Skill.GROWTH_METHOD.None)
         {
             _skillLevel = 0;
         }
@@ -451,7 +451,7 @@ public class DropItem : StateMachines
         // 스킬 or 골드획득
         int skillLv = _skillLevel;
         // Example: a non-growing skill dropped by a level 3 owner is used at level 3.
-        if (_tbSkill.growth == Skill.GROWTH.None)
+        if (_tbSkill.growth == Skill.GROWTH_METHOD.None)
         {
             skillLv = _dropOwnerlevel;
         }

@@ -49,7 +49,7 @@ public class Invincibility : MonoBehaviour
 			_invincibilityTime -= Time.deltaTime;
 
 			if(_guage)
-				_guage.SetGuage(_maxInvincibilityTime, _invincibilityTime);
+				_guage.SetGuage(_maxInvincibilityTime, _invincibilityTime, false);
 
 			if(_invincibilityTime <= 0f)
 			{

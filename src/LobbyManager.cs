@@ -1,4 +1,3 @@
-using Com.EllaRo;
 using JsonFx.Json;
 using System;
 using System.Collections;

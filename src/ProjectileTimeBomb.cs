@@ -20,7 +20,7 @@ public class ProjectileTimeBomb : Projectile
     [Serializable]
     public class EffectOnState
     {
-        public GlobalDefines.EffectInformation explosion = null;
+        public GlobalDefines.EffectInformation explosion;
     }
 
     #region variable

@@ -36,9 +36,9 @@ public class PropBox : Prop
     [Serializable]
     public class EffectOnState
     {
-        public GlobalDefines.EffectInformation damage = null;
-        public GlobalDefines.EffectInformation die = null;
-        public GlobalDefines.EffectInformation selfDestruct = null;
+        public GlobalDefines.EffectInformation damage;
+        public GlobalDefines.EffectInformation die;
+        public GlobalDefines.EffectInformation selfDestruct;
     }
 
 	[Serializable]

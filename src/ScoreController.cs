@@ -144,11 +144,11 @@ public class ScoreController : StateMachines
 	public int CalcScoreKilled(int score)
 	{
 		// Returns 0 and adds nothing when scoring is not running.
-		if (CurrentState == STATE.NONE)
+		if ((STATE)CurrentState == STATE.NONE)
 			return 0;
 
 		IncreaseScore(score);
-		if (CurrentState == STATE.READY_CONTINUOUS_KILL)
+		if ((STATE)CurrentState == STATE.READY_CONTINUOUS_KILL)
 		{
 			// Keeps the gaps between the last startContinuousKillCount kills; the first gap is
 			// measured from 0.
@@ -169,7 +169,7 @@ public class ScoreController : StateMachines
                 _queuekillDuration.Dequeue();
 			}
 		}
-		else if (CurrentState == STATE.CONTINUOUS_KILL)
+		else if ((STATE)CurrentState == STATE.CONTINUOUS_KILL)
 			_continuousKillCount++;
 
 		return score;

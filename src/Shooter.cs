@@ -111,7 +111,7 @@ public class Shooter : StateMachines
 
     public bool IsLaunchingProjectile()
     {
-        return (CurrentState == STATE.DELAY_LAUNCH) || (CurrentState == STATE.LAUNCH);
+        return ((STATE)CurrentState == STATE.DELAY_LAUNCH) || ((STATE)CurrentState == STATE.LAUNCH);
     }
     #endregion
 

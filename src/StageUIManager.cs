@@ -1,5 +1,3 @@
-using Pritavel.Protocol;
-using Pritavel.Data.PREFS;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -25,7 +25,7 @@ public class TableBlock : TableObject
 	public class Data
 	{
 		public int					id;
-		public Block.TYPE			type = Block.TYPE.None;
+		public Block.TYPE			type = Block.TYPE.NONE;
 		public string				name = string.Empty;
 	}
 

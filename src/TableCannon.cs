@@ -25,7 +25,7 @@ public class TableCannon : TableObject
 	public class Data
 	{
 		public int					id;
-		public Cannon.CANNON_TYPE	type = Cannon.CANNON_TYPE.None;
+		public Cannon.CANNON_TYPE	type = Cannon.CANNON_TYPE.NONE;
 		public int					levelID;
 	}
 

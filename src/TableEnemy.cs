@@ -25,7 +25,7 @@ public class TableEnemy : TableObject
 	public class Data
 	{
 		public int						id;
-		public Enemy.ENEMY_TYPE			type = Enemy.ENEMY_TYPE.None;
+		public Enemy.ENEMY_TYPE			type = Enemy.ENEMY_TYPE.NONE;
 		public int						levelID;
 	}
 

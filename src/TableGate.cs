@@ -25,7 +25,7 @@ public class TableGate : TableObject
 	public class Data
 	{
 		public int					id;
-		public Gate.GATE_TYPE		type = Gate.GATE_TYPE.None;
+		public Gate.GATE_TYPE		type = Gate.GATE_TYPE.NONE;
 		public float				hp;
 		public int[]				spawnBlockIDs;
 		public int[]				spawnBlockIDsWhenDie;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using SimpleJSON;
 using Pritavel.TapjoyEvent;
 
 public class UIBuyCharacterBtn : Singleton<UIBuyCharacterBtn>

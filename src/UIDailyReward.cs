@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Pritavel.Data.PREFS;
 using Pritavel.ADxEvent;
 using Pritavel.TapjoyEvent;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 // AD X MOPUB
-using ADxMopub.Ads;
 
 /// <summary>
 /// Revive screen shown when a run ends; a rewarded ad revives the player, otherwise ToFinish runs

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 // ADX MOPUB
-using ADxMopub.Ads;
 
 /// <summary>
 /// Results screen: saves score and gold, counts gold up, can double gold through a rewarded ad and

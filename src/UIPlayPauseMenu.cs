@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using BaseBallDefines;
 
 /// <summary>
 /// Pause menu: resume, lobby, sound toggles and a three-step speed setting saved as input

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 
-using BaseBallDefines;
-using Skill = BaseBallDefines.Skill;
 
 /// <summary>
 /// Skill slot bar: loads skill icons, places skills into slots and starts the shared cooldown after

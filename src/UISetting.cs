@@ -49,6 +49,7 @@ public class UISetting: Singleton<UISetting> , IUIConvertible
     public UIPlay uiplay;
     public Button btnNoADs;
     public Button btnRestore;
+    public const string NOADS_PRODUCT_ID = "com.pritavel.zombiebricks_noads";
 
     public bool IsUIPositionChanged { get; set; }
 
@@ -415,7 +416,7 @@ public class UISetting: Singleton<UISetting> , IUIConvertible
 
         // Only this product id sets IsNoADs, hides the banner and tracks revenue; the success
         // pop-up is shown for any product.
-        if (p.definition.id == "com.pritavel.zombiebricks_noads")
+        if (p.definition.id == NOADS_PRODUCT_ID)
         {
             GlobalData.IsNoADs = true;
             Pritavel.ADxEvent.ADxEvent.Instance.ShowBanner(false);

@@ -1,0 +1,82 @@
+using System.Collections.Generic;
+using UnityEngine;
+using JsonFx.Json;
+
+//***********************************************************
+// 보유중인 스킬과 스킬 레벨 데이타들을 관리하는 클래스
+//***********************************************************
+public static class SkillDataManager
+{
+	//
+	// Data(PlayerPrefs) 파일 관련
+	//
+	public const string PLAYERPREFS_SKILL = "Skill";
+
+	//
+	// 저장 데이타: 스킬은 난이도를 올리며 얻는다
+	//
+	private static bool _isLoaded = false;
+	private static List<Data> _listData = new List<Data>();
+
+	public static void LoadData()
+	{
+		if (_isLoaded)
+			return;
+
+		if (PlayerPrefs.HasKey(PLAYERPREFS_SKILL))
+		{
+			string text = PlayerPrefs.GetString(PLAYERPREFS_SKILL);
+			_listData = JsonReader.Deserialize<List<Data>>(text);
+		}
+		else
+			SaveData();
+		_isLoaded = true;
+	}
+
+	public static void SaveData()
+	{
+		string text = JsonWriter.Serialize(_listData);
+		PlayerPrefs.SetString(PLAYERPREFS_SKILL, text);
+	}
+
+	//
+	// Data 관련
+	//
+	public class Data
+	{
+		public int id;
+		public int level = 1;
+	}
+
+	//
+	// 데이타 반환(보유하지 않으면 null)
+	//
+	public static Data GetData(int skillID)
+	{
+		return _listData.Find(data => data.id == skillID);
+	}
+
+	//
+	// 스킬 추가: 이미 보유한 스킬은 레벨을 유지한다
+	//
+	public static void AddSkill(int skillID, bool save)
+	{
+		if (GetData(skillID) != null)
+			return;
+
+		_listData.Add(new Data { id = skillID });
+		if (save)
+			SaveData();
+	}
+
+	public static Data SetSkillLevel(int skillID, int level)
+	{
+		Data data = GetData(skillID);
+		if (data == null)
+			return null;
+
+		data.level = level;
+		SaveData();
+		return data;
+	}
+}
