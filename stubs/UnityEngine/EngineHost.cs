@@ -281,7 +281,8 @@ namespace UnityEngine
 				RestartStatics(game);
 		}
 
-		private static void RestartStatics(Assembly game)
+		// Clears each static field and runs the type's static initializer again (the runtime runs it only once itself).
+		private static unsafe void RestartStatics(Assembly game)
 		{
 			foreach (Type t in game.GetTypes())
 			{
@@ -290,13 +291,8 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly)
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				try
-				{
-					t.TypeInitializer?.Invoke(null, null);
-				}
-				catch (TargetInvocationException)
-				{
-				}
+				if (t.TypeInitializer != null)
+					((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
 			}
 		}
 	}
