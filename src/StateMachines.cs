@@ -76,7 +76,7 @@ public class StateMachines : MonoBehaviour
 			return;
 		MethodInfo method = FindStateMethod(_currentState + suffix, argTypes);
 		if (method != null)
-			method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null);
+			method.Invoke(this, BindingFlags.DoNotWrapExceptions, null, argTypes.Length == 0 ? null : new[] { arg }, null);
 	}
 
 	private MethodInfo FindStateMethod(string name, Type[] argTypes)
@@ -96,8 +96,14 @@ public class StateMachines : MonoBehaviour
 	//
 	public static IEnumerator PlayAnimation(AnimationState state)
 	{
-		state.time = 0f;
-		state.enabled = true;
+		Animation owner = Array.Find(FindObjectsOfType<Animation>(), animation => animation[state.name] == state);
+		if (owner != null)
+			owner.Play(state.name);
+		else
+		{
+			state.time = 0f;
+			state.enabled = true;
+		}
 		while (state.enabled && state.time < state.length)
 			yield return null;
 	}
