@@ -13,14 +13,27 @@ public static class Program
 	public static void Main()
 	{
 		EngineHost.SetPlatform(RuntimePlatform.Android);
-		EngineHost.Prefab("UI/Fader", () =>
-		{
-			var fader = new GameObject("Fader").AddComponent<Fader>();
-			var image = new GameObject("FadeImage").AddComponent<Image>();
-			image.transform.SetParent(fader.transform);
-			fader.fadeImg = image;
-			return fader.gameObject;
-		});
+		bool handedOver = Boot(true);
+
+		Console.WriteLine();
+		Console.WriteLine("first-launch funnel event sent: " + Tapjoy.TrackedEvents.Exists(e => e.Name == "AppLaunch"));
+		Console.WriteLine("no-ads bought: " + GlobalData.IsNoADs);
+		Console.WriteLine("scene loaded: " + (handedOver ? EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 1] : "none"));
+	}
+
+	/// <summary>Loads the first scene (with the UI/Fader prefab in the assets when asked) and runs frames until it
+	/// hands over to the next scene or ten seconds pass; says whether it handed over.</summary>
+	public static bool Boot(bool withFader)
+	{
+		if (withFader)
+			EngineHost.Prefab("UI/Fader", () =>
+			{
+				var fader = new GameObject("Fader").AddComponent<Fader>();
+				var image = new GameObject("FadeImage").AddComponent<Image>();
+				image.transform.SetParent(fader.transform);
+				fader.fadeImg = image;
+				return fader.gameObject;
+			});
 		EngineHost.SetScene(GlobalDefines.SCENE.Initialize.ToString(), () =>
 		{
 			new GameObject("InitializeScene").AddComponent<InitializeScene>();
@@ -28,13 +41,7 @@ public static class Program
 			new GameObject("ADxEvent").AddComponent<ADxEvent>();
 			new GameObject("MultiPlatformSocial").AddComponent<MultiPlatformSocial>();
 		});
-
 		EngineHost.LoadScene(GlobalDefines.SCENE.Initialize.ToString());
-		bool handedOver = EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count > 1, 60 * 30);
-
-		Console.WriteLine();
-		Console.WriteLine("first-launch funnel event sent: " + Tapjoy.TrackedEvents.Exists(e => e.Name == "AppLaunch"));
-		Console.WriteLine("no-ads bought: " + GlobalData.IsNoADs);
-		Console.WriteLine("scene loaded: " + (handedOver ? EngineHost.LoadedScenes[EngineHost.LoadedScenes.Count - 1] : "none"));
+		return EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count > 1, 600);
 	}
 }

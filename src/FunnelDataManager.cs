@@ -79,8 +79,12 @@ public static class FunnelDataManager
 	//
 	// 앱 첫 실행 관련
 	//
+	// InitializeScene asks before GlobalData.LoadAllData runs, so the saved flag is loaded here.
 	public static bool IsAppFirstLaunch()
-	{ return _data.appFirstLaunch; }
+	{
+		LoadData();
+		return _data.appFirstLaunch;
+	}
 
 	public static void SetAppFirstLaunch(bool sent)
 	{

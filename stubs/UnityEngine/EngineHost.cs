@@ -272,6 +272,7 @@ namespace UnityEngine
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.QuitRequested = false;
 			Social.Active = null;
+			Random.InitState(0);
 			if (!keepPlayerPrefs)
 				PlayerPrefs.Clear();
 			foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
