@@ -1,0 +1,82 @@
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+
+// The blocks of issue 9 on the field of PlayFixture's round: each kind is a prefab at Blocks/Block<id> built from
+// the project's component, with its TableBlock row and the rows of its own tables (all at level 1, the stage's level).
+public static class BlocksFixture
+{
+	public static void Enemy<T>(int id, float hp, Action<T> setup = null) where T : Enemy
+	{
+		Kind<T>(id, global::Block.TYPE.ENEMY, "ENEMY", e =>
+		{
+			e.gameObject.AddComponent<Pathfinding.Seeker>();
+			e.moveSpeed = 4f;
+			setup?.Invoke(e);
+		});
+		Row(new TableEnemy.Data { id = id, levelID = id });
+		Row(new TableEnemyLevel.Data { id = id, level = 1, hp = hp, meleePower = 7, rangedPower = 3, score = 100 });
+	}
+
+	public static void Prop<T>(int id, float hp, Action<T> setup = null) where T : Prop
+	{
+		Kind<T>(id, global::Block.TYPE.PROP, "PROP", setup);
+		Row(new TableProp.Data { id = id, levelID = id });
+		Row(new TablePropLevel.Data { id = id, level = 1, hp = hp });
+	}
+
+	public static void Kind<T>(int id, global::Block.TYPE type, string tag, Action<T> setup = null) where T : global::Block
+	{
+		Row(new TableBlock.Data { id = id, type = type, name = "Block" + id });
+		EngineHost.Prefab("Blocks/Block" + id, () => PlayFixture.Body<T>("Block" + id, tag, 1f, setup));
+	}
+
+	public static void Row<TRow>(TRow row)
+	{
+		Type table = typeof(TRow).DeclaringType;
+		var list = (IList)table.GetField("listData").GetValue(typeof(PlayFixture).GetMethod("Table").MakeGenericMethod(table).Invoke(null, null));
+		list.Add(row);
+	}
+
+	// Loads stage 1 with the blocks ("id@x,z") and relations ("mapIndex>mapIndex"), and runs the round to PLAY.
+	public static void Round(string[] blocks, params string[] relations)
+	{
+		TableStage.DataStage stage = PlayFixture.Stage(1, Stage.CLEAR_TYPE.None, "", blocks);
+		stage.blockRelations = "{\"listRelation\":[" + string.Join(",", relations.Select(r => r.Split('>'))
+			.Select(r => "{\"mapBlockIndex\":" + r[0] + ",\"relationMapBlockIndex\":" + r[1] + "}")) + "]}";
+		PlayFixture.Round(1, true, stage);
+	}
+
+	public static T Get<T>(int mapIndex = 0) where T : global::Block
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().First(b => mapIndex == 0 || b.GetMapBlockIndex() == mapIndex);
+	}
+
+	public static T[] All<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>();
+	}
+
+	public static GlobalDefines.DamageDelivery Damage(float damage, GlobalDefines.OBJECT_TYPE sender = GlobalDefines.OBJECT_TYPE.Ball)
+	{
+		return new GlobalDefines.DamageDelivery { sender = sender, damage = damage, hitPos = new Vector3(0f, 0f, -20f) };
+	}
+
+	// A hit as the ball, a projectile or a skill sends it.
+	public static void Hit(Component block, float damage, GlobalDefines.OBJECT_TYPE sender = GlobalDefines.OBJECT_TYPE.Ball)
+	{
+		block.gameObject.SendMessage("TakeDamage", Damage(damage, sender));
+	}
+
+	public static float HP(object o)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			var f = t.GetField("_hp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+			if (f != null)
+				return (float)f.GetValue(o);
+		}
+		throw new MissingFieldException("_hp");
+	}
+}
