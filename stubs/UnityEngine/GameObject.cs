@@ -395,10 +395,20 @@ namespace UnityEngine
 			for (Type t = target.GetType(); t != null && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!Serialized(f) || f.GetValue(target) != null)
+					if (!Serialized(f))
 						continue;
 					Type ft = f.FieldType;
-					object value = null;
+					object value = f.GetValue(target);
+					if (value != null)
+					{
+						if (ft.IsValueType && !ft.IsPrimitive && !ft.IsEnum && ft.IsSerializable || ft.IsClass && ft.IsSerializable && !(value is string) && !(value is Object) && !ft.IsGenericType && !ft.IsArray)
+						{
+							FillSerialized(value, depth + 1);
+							if (ft.IsValueType)
+								f.SetValue(target, value);
+						}
+						continue;
+					}
 					if (ft == typeof(string))
 						value = "";
 					else if (ft.IsArray)
