@@ -58,7 +58,15 @@ public static class PlayFixture
 			new GameObject("AStar").AddComponent<AstarPath>();
 			var cam = new GameObject("Main Camera");
 			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
+			cam.transform.position = new Vector3(0f, 30f, 0f);
+			cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+			var camera = cam.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = 15f;
+			var floor = new GameObject("Floor");
+			floor.tag = "FLOOR";
+			floor.transform.position = new Vector3(0f, -0.5f, 0f);
+			floor.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 60f);
 			foreach (var f in new[] { ("FenceLeft", -7f, 0f), ("FenceRight", 7f, 0f), ("FenceTop", 0f, 15f) })
 			{
 				var fence = new GameObject(f.Item1);
@@ -79,9 +87,18 @@ public static class PlayFixture
 			new GameObject("InputController").AddComponent<InputController>();
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 		});
+		EngineHost.SetScreen(1000, 2000);
 		EngineHost.LoadScene("Play");
 		if (toPlay)
 			EngineHost.RunUntil(() => Manager != null && Manager.CurrentState != null && State == PlayManager.STATE.PLAY, 600);
+	}
+
+	// Finger 0 at a floor point (the camera looks down on a 15 x 30 field), for one frame.
+	public static void Touch(TouchPhase phase, float x, float z)
+	{
+		EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2((x / 7.5f + 1f) * 500f, (z / 15f + 1f) * 1000f) });
+		EngineHost.Step();
+		EngineHost.SetTouches();
 	}
 
 	private static void BaseRows()
