@@ -70,7 +70,7 @@ public static class PlayFixture
 			foreach (var f in new[] { ("FenceLeft", -7f, 0f), ("FenceRight", 7f, 0f), ("FenceTop", 0f, 15f) })
 			{
 				var fence = new GameObject(f.Item1);
-				fence.tag = "FENCE";
+				fence.tag = "FENCE_PHYSICS";
 				fence.transform.position = new Vector3(f.Item2, 0f, f.Item3);
 				fence.AddComponent<BoxCollider>();
 			}
@@ -99,6 +99,13 @@ public static class PlayFixture
 		EngineHost.SetTouches(new Touch { fingerId = 0, phase = phase, position = new Vector2((x / 7.5f + 1f) * 500f, (z / 15f + 1f) * 1000f) });
 		EngineHost.Step();
 		EngineHost.SetTouches();
+	}
+
+	// The engine's collision message: the ball meets the physics collider of other.
+	public static void Hit(Ball ball, Component other)
+	{
+		Collider col = other.GetComponentsInChildren<Collider>().FirstOrDefault(c => c.tag.EndsWith("_PHYSICS")) ?? other.GetComponent<Collider>();
+		ball.SendMessage("OnCollisionEnter", new Collision(col, new ContactPoint(col.bounds.ClosestPoint(ball.transform.position), Vector3.forward)));
 	}
 
 	private static void BaseRows()
@@ -178,6 +185,15 @@ public static class PlayFixture
 		else
 			go.AddComponent<BoxCollider>().size = new Vector3(size, 1f, 1f);
 		go.AddComponent<Rigidbody>();
+		var physics = new GameObject(tag + "_PHYSICS");
+		physics.tag = tag + "_PHYSICS";
+		physics.transform.SetParent(go.transform, false);
+		if (sphere)
+			physics.AddComponent<SphereCollider>().radius = size * 0.5f;
+		else
+			physics.AddComponent<BoxCollider>().size = new Vector3(size, 1f, 1f);
+		if (tag == "ENEMY")
+			physics.AddComponent<DamageCommunicator>().receiver = go;
 		T c = go.AddComponent<T>();
 		setup?.Invoke(c);
 		Wire(c);
