@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 // The blocks of issue 9 on the field of PlayFixture's round: each kind is a prefab at Blocks/Block<id> built from
@@ -29,7 +30,20 @@ public static class BlocksFixture
 	public static void Kind<T>(int id, global::Block.TYPE type, string tag, Action<T> setup = null) where T : global::Block
 	{
 		Row(new TableBlock.Data { id = id, type = type, name = "Block" + id });
-		EngineHost.Prefab("Blocks/Block" + id, () => PlayFixture.Body<T>("Block" + id, tag, 1f, setup));
+		EngineHost.Prefab("Blocks/Block" + id, () => Clips(PlayFixture.Body<T>("Block" + id, tag, 1f, setup).GetComponent<T>()).gameObject);
+	}
+
+	// The model objects that play a block's clips hold them too, as the prefab's models do.
+	public static T Clips<T>(T c) where T : Component
+	{
+		object clips = c.GetType().GetField("aniClips")?.GetValue(c);
+		var models = c.GetType().GetFields().Where(f => f.FieldType == typeof(Animation)).Select(f => (Animation)f.GetValue(c)).Where(a => a != null);
+		foreach (Animation model in models)
+			foreach (FieldInfo f in clips?.GetType().GetFields() ?? new FieldInfo[0])
+				foreach (AnimationClip clip in f.GetValue(clips) as AnimationClip[] ?? new[] { f.GetValue(clips) as AnimationClip })
+					if (clip != null)
+						model.AddClip(clip, clip.name);
+		return c;
 	}
 
 	public static void Row<TRow>(TRow row)
