@@ -46,6 +46,19 @@ public static class BlocksFixture
 		return c;
 	}
 
+	public static void Projectile<T>(string name, Action<T> setup) where T : global::Projectile
+	{
+		EngineHost.Prefab("Projectiles/" + name, () =>
+		{
+			var go = new GameObject(name);
+			go.AddComponent<SphereCollider>().radius = 0.25f;
+			T p = go.AddComponent<T>();
+			setup(p);
+			PlayFixture.Wire(p);
+			return go;
+		});
+	}
+
 	public static void Row<TRow>(TRow row)
 	{
 		Type table = typeof(TRow).DeclaringType;
