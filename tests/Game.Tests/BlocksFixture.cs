@@ -24,7 +24,15 @@ public static class BlocksFixture
 	{
 		Kind<T>(id, global::Block.TYPE.PROP, "PROP", setup);
 		Row(new TableProp.Data { id = id, levelID = id });
-		Row(new TablePropLevel.Data { id = id, level = 1, hp = hp });
+		Row(new TablePropLevel.Data { id = id, level = 1, hp = hp, rangedPower = 4, dropMinCount = 1, dropMaxCount = 1 });
+	}
+
+	// Every drop of the stage (drop id 0) is one gold item.
+	public static void GoldDrops()
+	{
+		Row(new TableDropItem.Data { id = 1, type = DropItem.TYPE.GetGold, skillID = PlayFixture.SkillID, name = "Gold" });
+		Row(new TableDrop.Data { id = 0, dropItemIDs = new[] { 1 }, probabilities = new[] { 100 } });
+		EngineHost.Prefab("DropItems/Gold", () => PlayFixture.Body<DropItem>("Gold", "ITEM", 0.5f));
 	}
 
 	public static void Kind<T>(int id, global::Block.TYPE type, string tag, Action<T> setup = null) where T : global::Block
