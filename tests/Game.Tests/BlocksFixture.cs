@@ -38,12 +38,13 @@ public static class BlocksFixture
 	public static void Kind<T>(int id, global::Block.TYPE type, string tag, Action<T> setup = null) where T : global::Block
 	{
 		Row(new TableBlock.Data { id = id, type = type, name = "Block" + id });
-		EngineHost.Prefab("Blocks/Block" + id, () => Clips(PlayFixture.Body<T>("Block" + id, tag, 1f, setup).GetComponent<T>()).gameObject);
+		EngineHost.Prefab("Blocks/Block" + id, () => Clips<T>(PlayFixture.Body<T>("Block" + id, tag, 1f, setup)));
 	}
 
 	// The model objects that play a block's clips hold them too, as the prefab's models do.
-	public static T Clips<T>(T c) where T : Component
+	public static GameObject Clips<T>(GameObject go) where T : Component
 	{
+		T c = go.GetComponent<T>();
 		object clips = c.GetType().GetField("aniClips")?.GetValue(c);
 		var models = c.GetType().GetFields().Where(f => f.FieldType == typeof(Animation)).Select(f => (Animation)f.GetValue(c)).Where(a => a != null);
 		foreach (Animation model in models)
@@ -51,7 +52,7 @@ public static class BlocksFixture
 				foreach (AnimationClip clip in f.GetValue(clips) as AnimationClip[] ?? new[] { f.GetValue(clips) as AnimationClip })
 					if (clip != null)
 						model.AddClip(clip, clip.name);
-		return c;
+		return go;
 	}
 
 	public static void Projectile<T>(string name, Action<T> setup) where T : global::Projectile
