@@ -1,0 +1,66 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static BlocksFixture;
+using P = Projectile;
+
+// Shooters fire volleys of named projectiles: a piercing hockey stick that splashes where it stops, a wave that reflects
+// off fences, and a time bomb that explodes where it is laid.
+public class ProjectileTests : EngineTest
+{
+	private static Shooter Gun(PropGun gun, string projectile)
+	{
+		var shooter = new GameObject(projectile + "Shooter").AddComponent<Shooter>();
+		shooter.transform.SetParent(gun.transform, false);
+		shooter.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
+		shooter.projectileName = projectile;
+		return shooter;
+	}
+
+	[Fact]
+	public void AStickPiercesAndSplashesAndAWaveReflectsOffTheFence()
+	{
+		Projectile<ProjectileHockeyStick>("Stick", p => { p.speed = 10f; p.distance = 3f; p.piercingRate = 100f; p.splashType = P.SPLASH_TYPE.Destroy; p.splashRadius = 1.5f; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Projectile<ProjectileReflection>("Wave", p => { p.speed = 10f; p.detectFenceCollision = true; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Prop<PropGun>(20, 100f, g => { g.shootingDuration = 0.1f; g.shooters = new[] { Gun(g, "Stick"), Gun(g, "Wave") }; });
+		Enemy<EnemyMohican>(10, 30f, e => e.moveSpeed = 0f);
+		Round(new[] { "20@0,5", "10@0,7", "10@-3,8" });
+		Enemy[] enemies = All<EnemyMohican>().OrderBy(e => e.GetMapBlockIndex()).ToArray();
+
+		Hit(Get<PropGun>(), 10f);
+		EngineHost.RunUntil(() => All<ProjectileHockeyStick>().Length > 0, 120);
+		var stick = All<ProjectileHockeyStick>()[0];
+		var wave = All<ProjectileReflection>()[0];
+		stick.SendMessage("OnTriggerEnter", enemies[0].GetComponent<Collider>());
+		Assert.Equal(26f, HP(enemies[0]));
+		Assert.True(EngineHost.RunUntil(() => !stick.gameObject.activeSelf, 60));
+		Assert.Equal(22f, HP(enemies[0]));
+
+		Collider fence = GameObject.Find("FenceTop").GetComponent<Collider>();
+		wave.SendMessage("OnCollisionEnter", new Collision(fence, new ContactPoint(new Vector3(0f, 0.5f, 15f), Vector3.back)));
+		Assert.True(wave.transform.forward.z < 0f);
+		wave.SendMessage("OnCollisionEnter", new Collision(enemies[1].GetComponentsInChildren<Collider>().First(c => c.CompareTag("ENEMY_PHYSICS"))));
+		Assert.Equal(26f, HP(enemies[1]));
+		Assert.False(wave.gameObject.activeSelf);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ATimeBombLaidByTheSumoSplashesOnlyThePaddleSide()
+	{
+		Projectile<ProjectileTimeBomb>("Bomb", p => { p.explosionDuration = 0.3f; p.splashType = P.SPLASH_TYPE.Destroy; p.splashRadius = 30f; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Enemy<EnemySumo>(10, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 0.1f; e.flipFloorProjectileName = "Bomb"; e.flipFloorCountAtOnce = 1; });
+		Round(new[] { "10@0,5" });
+		var sumo = Get<EnemySumo>();
+		float carHP = HP(PlayFixture.Car);
+
+		Assert.True(EngineHost.RunUntil(() => (EnemySumo.STATE)sumo.CurrentState == EnemySumo.STATE.FLIP_FLOOR, 600));
+		sumo.SendMessage("OnAnimationEvent_LaunchFlipFloor");
+		var bomb = All<ProjectileTimeBomb>().Single();
+		Assert.Equal(-11f, bomb.transform.position.z);
+		Assert.True(EngineHost.RunUntil(() => !bomb.gameObject.activeSelf, 60));
+		Assert.Equal(carHP - 3f, HP(PlayFixture.Car));
+		Assert.Equal(30f, HP(sumo));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
