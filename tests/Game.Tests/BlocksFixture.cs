@@ -88,9 +88,9 @@ public static class BlocksFixture
 		shaker.SendMessage("Awake");
 	}
 
-	public static T Get<T>(int mapIndex = 0) where T : global::Block
+	public static T Get<T>() where T : global::Block
 	{
-		return UnityEngine.Object.FindObjectsOfType<T>().First(b => mapIndex == 0 || b.GetMapBlockIndex() == mapIndex);
+		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	public static T[] All<T>() where T : Component
@@ -113,7 +113,7 @@ public static class BlocksFixture
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType)
 		{
-			var f = t.GetField("_hp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
+			var f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
 			if (f != null)
 				return (float)f.GetValue(o);
 		}
