@@ -11,8 +11,9 @@ public class EnemySkillTests : EngineTest
 	[Fact]
 	public void SkillEnemiesUseBothTheirSkillsAndTheGuardSummons()
 	{
-		Enemy<EnemyBox>(12, 30f, e => e.aniClips.idles = new AnimationClip[1]);
-		Enemy<EnemyGuard>(10, 30f, e => { e.moveSpeed = 0.5f; e.skillCycle = 0.3f; e.trSpawnPositions = new Transform[1]; e.summonedBlockIDs = new[] { 12 }; e.minSpawnZPosition = -20f; e.maxSpawnZPosition = 20f; });
+		Random.InitState(9);
+		Enemy<EnemyBox>(12, 30f, e => { e.aniClips.idles = new AnimationClip[1]; e.ProbabilityMoving = 0; });
+		Enemy<EnemyGuard>(10, 30f, e => { e.moveSpeed = 0.5f; e.skillCycle = 0.3f; e.trSpawnPositions = new[] { new GameObject("Spawn").transform }; e.trSpawnPositions[0].SetParent(e.transform); e.trSpawnPositions[0].localPosition = new Vector3(0f, 0f, -3f); e.summonedBlockIDs = new[] { 12 }; e.minSpawnZPosition = -20f; e.maxSpawnZPosition = 20f; });
 		Enemy<EnemyHiphop>(11, 30f, e => { e.moveSpeed = 0.5f; e.skillCycle = 0.3f; });
 		Enemy<EnemyNurse>(13, 30f, e => { e.moveSpeed = 0.5f; e.skillCycle = 0.3f; });
 		Enemy<EnemySumo>(14, 30f, e => { e.moveSpeed = 0.5f; e.skillCycle = 0.3f; e.flipFloorCountAtOnce = 0; });

@@ -10,7 +10,7 @@ public class EnemyWalkTests : EngineTest
 	public void AnEnemyWalksItsPathAttacksThePaddleAndDiesToTheBall()
 	{
 		Enemy<EnemyNormal>(10, 20f);
-		Round(new[] { "10@0,0" });
+		Round(new[] { "10@0,-7" });
 		var enemy = Get<EnemyNormal>();
 		float carHP = HP(PlayFixture.Car);
 

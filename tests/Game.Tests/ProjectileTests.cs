@@ -48,6 +48,7 @@ public class ProjectileTests : EngineTest
 	[Fact]
 	public void ATimeBombLaidByTheSumoSplashesOnlyThePaddleSide()
 	{
+		Random.InitState(9);
 		Projectile<ProjectileTimeBomb>("Bomb", p => { p.explosionDuration = 0.3f; p.splashType = P.SPLASH_TYPE.Destroy; p.splashRadius = 30f; p.damageType = P.DAMAGE_TYPE.Damage; });
 		Enemy<EnemySumo>(10, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 0.1f; e.flipFloorProjectileName = "Bomb"; e.flipFloorCountAtOnce = 1; });
 		Round(new[] { "10@0,5" });
