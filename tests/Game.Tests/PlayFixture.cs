@@ -110,6 +110,8 @@ public static class PlayFixture
 
 	private static void BaseRows()
 	{
+		AddRow<TableContinuousKill>(new TableContinuousKill.Data { killCount = 5, langTextID = 1, score = 500 });
+		Table<TableLanguage>().dataList.list.Add(new TableLanguage.Data { id = 1, english = "Streak" });
 		AddRow<TableCar>(new TableCar.Data { id = CarID, name = "Car1", levelID = 1, displayPlayer = true });
 		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100 });
 		AddRow<TablePlayer>(new TablePlayer.Data { id = PlayerID, playName = "Player1", ballID = BallID, levelID = 1, skillID = SkillID });
@@ -125,7 +127,7 @@ public static class PlayFixture
 
 	private static void AddRow<T>(object row) where T : TableObject
 	{
-		var list = (System.Collections.IList)typeof(T).GetField("listData").GetValue(Table<T>());
+		var list = (System.Collections.IList)(typeof(T).GetField("listData") ?? typeof(T).GetField("list")).GetValue(Table<T>());
 		if (list.Count == 0)
 			list.Add(row);
 	}
