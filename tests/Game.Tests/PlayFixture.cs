@@ -81,6 +81,7 @@ public static class PlayFixture
 			new GameObject("PlayManager").AddComponent<PlayManager>();
 			var canvas = new GameObject("Canvas");
 			canvas.AddComponent<Canvas>();
+			new GameObject("UICam").AddComponent<Camera>();
 			new GameObject("PlayUIManager").AddComponent<PlayUIManager>().trCanvas = canvas.transform;
 			var score = new GameObject("ScoreController").AddComponent<ScoreController>();
 			score.distanceMultiples = new[] { new ScoreController.DistanceMultiple { distance = 100f, multiple = 1f } };
@@ -162,8 +163,8 @@ public static class PlayFixture
 		});
 		foreach (string bar in new[] { "HPBar", "ShieldBar", "InvincibilityBar" })
 			EngineHost.Prefab("UIPlay/" + bar, () => { var go = new GameObject(bar); Wire(go.AddComponent<UIHPGuage>()); return go; });
-		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); Wire(go.AddComponent<UIComboScore>()); return go; });
-		EngineHost.Prefab("UIPlay/ComboKill", () => { var go = new GameObject("ComboKill"); Wire(go.AddComponent<UIComboKill>()); return go; });
+		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboScore>()); return go; });
+		EngineHost.Prefab("UIPlay/ComboKill", () => { var go = new GameObject("ComboKill"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboKill>()); return go; });
 		EngineHost.Prefab("Cars/Car1", () => Body<Car>("Car1", "PADDLE", 3f));
 		EngineHost.Prefab("Players/Player1", () => Body<Player>("Player1", "PADDLE", 1f));
 		EngineHost.Prefab("Balls/Ball1", () => Body<Ball>("Ball1", "BALL", 0.5f, b =>
