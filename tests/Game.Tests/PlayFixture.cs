@@ -63,6 +63,7 @@ public static class PlayFixture
 			var camera = cam.AddComponent<Camera>();
 			camera.orthographic = true;
 			camera.orthographicSize = 15f;
+			cam.AddComponent<CameraShaker>().shakes = new[] { new Shaker.Data { amount = Vector3.one * 0.1f, time = 0.5f }, new Shaker.Data { amount = Vector3.one * 0.2f, time = 0.5f } };
 			var floor = new GameObject("Floor");
 			floor.tag = "FLOOR";
 			floor.transform.position = new Vector3(0f, -0.5f, 0f);
@@ -102,6 +103,24 @@ public static class PlayFixture
 		EngineHost.SetTouches();
 	}
 
+	// The HP a paddle or an enemy holds.
+	public static float HP(object c)
+	{
+		for (Type t = c.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null)
+				return (float)f.GetValue(c);
+		}
+		return float.NaN;
+	}
+
+	// What an enemy's attack sends to the paddle it reaches.
+	public static void Damage(Component target, float damage)
+	{
+		target.SendMessage("TakeDamage", new GlobalDefines.DamageDelivery { sender = GlobalDefines.OBJECT_TYPE.Enemy, damage = damage, hitPos = target.transform.position + Vector3.forward });
+	}
+
 	// The engine's collision message: the ball meets the physics collider of other.
 	public static void Hit(Ball ball, Component other)
 	{
@@ -114,7 +133,7 @@ public static class PlayFixture
 		AddRow<TableContinuousKill>(new TableContinuousKill.Data { killCount = 5, langTextID = 1, score = 500 });
 		Table<TableLanguage>().dataList.list.Add(new TableLanguage.Data { id = 1, english = "Streak" });
 		AddRow<TableCar>(new TableCar.Data { id = CarID, name = "Car1", levelID = 1, displayPlayer = true });
-		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100 });
+		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100, collisionPower = 5 });
 		AddRow<TablePlayer>(new TablePlayer.Data { id = PlayerID, playName = "Player1", ballID = BallID, levelID = 1, skillID = SkillID });
 		AddRow<TablePlayerLevel>(new TablePlayerLevel.Data { id = 1, level = 1, hp = 50 });
 		AddRow<TableSkill>(new TableSkill.Data { id = SkillID, name = "SkillShield", type = global::Skill.TYPE.PlayerUnique });
@@ -165,8 +184,9 @@ public static class PlayFixture
 			EngineHost.Prefab("UIPlay/" + bar, () => { var go = new GameObject(bar); Wire(go.AddComponent<UIHPGuage>()); return go; });
 		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboScore>()); return go; });
 		EngineHost.Prefab("UIPlay/ComboKill", () => { var go = new GameObject("ComboKill"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboKill>()); return go; });
-		EngineHost.Prefab("Cars/Car1", () => Body<Car>("Car1", "PADDLE", 3f));
-		EngineHost.Prefab("Players/Player1", () => Body<Player>("Player1", "PADDLE", 1f));
+		EngineHost.Prefab("Cars/Car1", () => Body<Car>("Car1", "PADDLE", 3f, c => c.fxOnBuff.shield.name = "FxShield"));
+		EngineHost.Prefab("Players/Player1", () => Body<Player>("Player1", "PADDLE", 1f, p => p.fxOnBuff.shield.name = "FxShield"));
+		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
 		EngineHost.Prefab("Balls/Ball1", () => Body<Ball>("Ball1", "BALL", 0.5f, b =>
 		{
 			b.gameObject.AddComponent<BallSpeedConstraint>();
