@@ -131,7 +131,8 @@ public static class PlayFixture
 	private static void BaseRows()
 	{
 		AddRow<TableContinuousKill>(new TableContinuousKill.Data { killCount = 5, langTextID = 1, score = 500 });
-		Table<TableLanguage>().dataList.list.Add(new TableLanguage.Data { id = 1, english = "Streak" });
+		if (Table<TableLanguage>().dataList.list.Count == 0)
+			Table<TableLanguage>().dataList.list.AddRange(new[] { new TableLanguage.Data { id = 1, english = "Streak" }, new TableLanguage.Data { id = 44, english = "Stage {0}" } });
 		AddRow<TableCar>(new TableCar.Data { id = CarID, name = "Car1", levelID = 1, displayPlayer = true });
 		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100, collisionPower = 5 });
 		AddRow<TablePlayer>(new TablePlayer.Data { id = PlayerID, playName = "Player1", ballID = BallID, levelID = 1, skillID = SkillID });
@@ -178,6 +179,11 @@ public static class PlayFixture
 			ui.playMessageInfos = Enumerable.Range(0, 6).Select(i => new UIPlay.PlayMessageInfo { displayTime = 1f, sfxName = "" }).ToArray();
 			ui.goFinishButtons = new GameObject[3];
 			Wire(ui);
+			foreach (UnityEngine.UI.Text text in go.GetComponentsInChildren<UnityEngine.UI.Text>(true))
+				text.text = "0";
+			foreach (GameObject score in new[] { ui.finishMenu.scoreObj, ui.continueMenu.scoreObj })
+				foreach (string clip in new[] { "MenuScoreAnim", "MenuScoreNewBestAnim" })
+					(score.GetComponent<Animation>() ?? score.AddComponent<Animation>()).AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
 			return go;
 		});
 		foreach (string bar in new[] { "HPBar", "ShieldBar", "InvincibilityBar" })
