@@ -21,8 +21,31 @@ public class BallAndBlocksTests : EngineTest
 		EngineHost.Run(1f);
 		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
 		PlayFixture.Hit(ball, blocks[1]);
-		EngineHost.RunUntil(() => PlayFixture.State != PlayManager.STATE.PLAY, 120);
-		Assert.Equal(PlayManager.STATE.CLEAR_STAGE, PlayFixture.State);
+		EngineHost.Run(1f);
+		Assert.Contains(PlayManager.STATE.CLEAR_STAGE, PlayFixture.States);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
+
+public class ClearConditionTests : EngineTest
+{
+	[Fact]
+	public void ATimedStageClearsWhenItsLimitRunsOutAndAStageWithoutAConditionNeverClears()
+	{
+		PlayFixture.Round(1, true, PlayFixture.Stage(1, Stage.CLEAR_TYPE.TimeOut, "3"));
+		EngineHost.Run(2f);
+		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
+		Assert.InRange(PlayFixture.Manager.TimeLimit, 0.5f, 1.5f);
+		EngineHost.Run(2f);
+		Assert.Contains(PlayManager.STATE.CLEAR_STAGE, PlayFixture.States);
+
+		Relaunch();
+		PlayFixture.Round(1, true, PlayFixture.Stage(1, Stage.CLEAR_TYPE.None, "", "1@0,10"));
+		PlayFixture.Touch(TouchPhase.Began, 0f, -10f);
+		PlayFixture.Touch(TouchPhase.Ended, 0f, -10f);
+		PlayFixture.Hit(PlayFixture.Balls[0], PlayFixture.Blocks[0]);
+		EngineHost.Run(1f);
+		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -20,6 +20,9 @@ public static class PlayFixture
 	public static Block[] Blocks { get { return UnityEngine.Object.FindObjectsOfType<Block>(); } }
 	public static PlayManager.STATE State { get { return Manager.GetGameState(); } }
 
+	// Every play state entered since the round was built, in order.
+	public static readonly List<PlayManager.STATE> States = new List<PlayManager.STATE>();
+
 	private static readonly Dictionary<Type, TableObject> _tables = new Dictionary<Type, TableObject>();
 
 	// The table prefab at Tables/<name>: rows added to it before the round are what the round reads.
@@ -89,6 +92,8 @@ public static class PlayFixture
 			new GameObject("InputController").AddComponent<InputController>();
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 		});
+		States.Clear();
+		PlayManager.OnChangePlayState += States.Add;
 		EngineHost.SetScreen(1000, 2000);
 		EngineHost.LoadScene("Play");
 		if (toPlay)
