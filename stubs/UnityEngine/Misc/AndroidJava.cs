@@ -1,5 +1,5 @@
 // Stand-in for the engine (UnityEngine): the Java bridge of the Android player. Nothing reaches Java: each call is
-// recorded in AndroidJavaObject.calls; an object asked for is a new AndroidJavaObject, any other answer its default.
+// recorded in AndroidJavaObject.Calls; an object asked for is a new AndroidJavaObject, any other answer its default.
 using System;
 using System.Collections.Generic;
 
@@ -10,13 +10,13 @@ namespace UnityEngine
 	public class AndroidJavaObject : IDisposable
 	{
 		// Host side: every construction ("<init>") and call, in order, with the class it was made on.
-		public static readonly List<(string className, string member, object[] args)> calls = new List<(string, string, object[])>();
+		public static readonly List<(string className, string member, object[] args)> Calls = new List<(string, string, object[])>();
 
 		private readonly string _className;
 
 		public AndroidJavaObject(string className, params object[] args) : this(className)
 		{
-			calls.Add((className, "<init>", args));
+			Calls.Add((className, "<init>", args));
 		}
 
 		private protected AndroidJavaObject(string className)
@@ -40,7 +40,7 @@ namespace UnityEngine
 
 		private void Record(string member, object[] args)
 		{
-			calls.Add((_className, member, args));
+			Calls.Add((_className, member, args));
 		}
 
 		private T Answer<T>(string member, object[] args)

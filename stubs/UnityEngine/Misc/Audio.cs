@@ -1,5 +1,5 @@
 // Stand-in for the engine (UnityEngine): AudioSource and AudioClip. Nothing is heard; a clip plays for its length
-// (read from Time.time), a looping one until stopped.
+// (read from Time.unscaledTime), a looping one until stopped.
 using System;
 
 namespace UnityEngine
@@ -19,7 +19,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				float now = Time.time;
+				float now = Time.unscaledTime;
 				if (_playing && !loop && (clip == null || now >= _playTime + clip.length))
 				{
 					_playing = false;
@@ -31,14 +31,14 @@ namespace UnityEngine
 		public void Play()
 		{
 			_playing = clip != null;
-			_playTime = Time.time;
+			_playTime = Time.unscaledTime;
 		}
 
 		public void PlayOneShot(AudioClip clip)
 		{
 			if (clip != null)
 			{
-				_oneShotEnd = Math.Max(_oneShotEnd, Time.time + clip.length);
+				_oneShotEnd = Math.Max(_oneShotEnd, Time.unscaledTime + clip.length);
 			}
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the engine (UnityEngine): ParticleSystem keeps its play state; emits and draws nothing. A stopped
 // system's particles live out their lifetime; a non-looping one stops once its duration and lifetime have passed (Time.time).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -28,7 +29,7 @@ namespace UnityEngine
 
 		public void Play()
 		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+			foreach (ParticleSystem system in WithChildren())
 			{
 				system.PlaySelf();
 			}
@@ -36,7 +37,7 @@ namespace UnityEngine
 
 		public void Stop()
 		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+			foreach (ParticleSystem system in WithChildren())
 			{
 				system.StopSelf();
 			}
@@ -44,9 +45,21 @@ namespace UnityEngine
 
 		public void Clear()
 		{
-			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+			foreach (ParticleSystem system in WithChildren())
 			{
 				system._particlesEnd = Time.time;
+			}
+		}
+
+		private IEnumerable<ParticleSystem> WithChildren()
+		{
+			yield return this;
+			foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>())
+			{
+				if (system != this)
+				{
+					yield return system;
+				}
 			}
 		}
 
