@@ -42,9 +42,9 @@ public class PropGarbageCan : Prop
     [Serializable]
     public class EffectOnState
     {
-        public GlobalDefines.EffectInformation damage = null;
-        public GlobalDefines.EffectInformation die = null;
-        public GlobalDefines.EffectInformation selfDestruct = null;
+        public GlobalDefines.EffectInformation damage;
+        public GlobalDefines.EffectInformation die;
+        public GlobalDefines.EffectInformation selfDestruct;
     }
 
 	[Serializable]
@@ -210,7 +210,7 @@ public class PropGarbageCan : Prop
         SetState(STATE.IDLE);
     }
 
-    private IEnumerator IDLE()
+    private IEnumerator IDLE_EnterState()
     {
         _animation.Play(aniClips.idle.name);
         yield break;

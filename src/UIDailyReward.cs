@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Pritavel.Data.PREFS;
 using Pritavel.ADxEvent;
 using Pritavel.TapjoyEvent;
 
@@ -163,7 +162,7 @@ public class UIDailyReward : Singleton <UIDailyReward>, IUIConvertible
     {
         if (IsNoADs && !IsUIPositionChanged)
         {
-            movedByNoAds.transform.localPosition += new Vector3(0, 0, 100);
+            movedByNoAds.transform.localPosition += new Vector3(0, 100, 0);
             IsUIPositionChanged = true;
         }
     }

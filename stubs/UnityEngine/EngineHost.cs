@@ -244,8 +244,9 @@ namespace UnityEngine
 		//
 		// Reset
 		//
-		/// <summary>Destroys every object and clears the engine's state (PlayerPrefs too unless kept), as a new start of
-		/// the player. With the game's assembly given, its static fields start over as in a new process.</summary>
+		/// <summary>Destroys every object and clears the engine's state (PlayerPrefs too unless kept) and the other
+		/// stand-ins' (their static Reset), as a new start of the player. With the game's assembly given, its static
+		/// fields start over as in a new process.</summary>
 		public static void Reset(Assembly game = null, bool keepPlayerPrefs = false)
 		{
 			GameObject._deferred = null;
@@ -270,13 +271,18 @@ namespace UnityEngine
 			Screen.Reset();
 			Application.platform = RuntimePlatform.LinuxPlayer;
 			Application.QuitRequested = false;
+			Social.Active = null;
 			if (!keepPlayerPrefs)
 				PlayerPrefs.Clear();
+			foreach (Type t in typeof(EngineHost).Assembly.GetTypes())
+				if (t != typeof(EngineHost))
+					t.GetMethod("Reset", BindingFlags.Public | BindingFlags.Static, null, Type.EmptyTypes, null)?.Invoke(null, null);
 			if (game != null)
 				RestartStatics(game);
 		}
 
-		private static void RestartStatics(Assembly game)
+		// Clears each static field and runs the type's static initializer again (the runtime runs it only once itself).
+		private static unsafe void RestartStatics(Assembly game)
 		{
 			foreach (Type t in game.GetTypes())
 			{
@@ -285,13 +291,8 @@ namespace UnityEngine
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					if (!f.IsLiteral && !f.IsInitOnly)
 						f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-				try
-				{
-					t.TypeInitializer?.Invoke(null, null);
-				}
-				catch (TargetInvocationException)
-				{
-				}
+				if (t.TypeInitializer != null)
+					((delegate*<void>)t.TypeInitializer.MethodHandle.GetFunctionPointer())();
 			}
 		}
 	}
