@@ -14,6 +14,12 @@ namespace UnityEngine
 
 		private readonly string _className;
 
+		// Host side: the engine's reset clears the record.
+		public static void Reset()
+		{
+			Calls.Clear();
+		}
+
 		public AndroidJavaObject(string className, params object[] args) : this(className)
 		{
 			Calls.Add((className, "<init>", args));
