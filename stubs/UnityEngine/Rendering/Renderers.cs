@@ -65,6 +65,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		private Material _material;
+		[System.NonSerialized]
 		private Renderer _materialOwner;
 
 		public bool enabled { get; set; } = true;

@@ -39,7 +39,7 @@ namespace UnityEngine.EventSystems
 			}
 		}
 
-		internal static void Reset()
+		public static void Reset()
 		{
 			_systems.Clear();
 		}

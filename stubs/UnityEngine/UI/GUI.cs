@@ -89,7 +89,7 @@ namespace UnityEngine
 		public static int depth { get; set; }
 		public static GUISkin skin { get; set; } = new GUISkin();
 
-		internal static void Reset()
+		public static void Reset()
 		{
 			color = Color.white;
 			backgroundColor = Color.white;

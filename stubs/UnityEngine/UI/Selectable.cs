@@ -40,6 +40,14 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		// Listeners added at run time are not copied with the button, as in the engine.
+		[System.NonSerialized]
+		private ButtonClickedEvent _onClick;
+
+		public ButtonClickedEvent onClick
+		{
+			get { return _onClick ?? (_onClick = new ButtonClickedEvent()); }
+			set { _onClick = value; }
+		}
 	}
 }
