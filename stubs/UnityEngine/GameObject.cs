@@ -380,7 +380,7 @@ namespace UnityEngine
 			{
 				if (!(pair.Key is Component) || pair.Key is Transform && pair.Key.GetType() == typeof(Transform))
 					continue;
-				for (Type t = pair.Key.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				for (Type t = pair.Key.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (Serialized(f))
 							f.SetValue(pair.Value, CopyValue(f.GetValue(pair.Key), map, 0));
