@@ -61,7 +61,7 @@ public static class LobbyFixture
 	{
 		EngineHost.LoadScene(GlobalDefines.SCENE.Lobby.ToString());
 		EngineHost.RunUntil(() => Manager != null && Manager.CurrentState != null && ((LobbyManager.STATE)Manager.CurrentState == LobbyManager.STATE.LOBBY || (LobbyManager.STATE)Manager.CurrentState == LobbyManager.STATE.REWARD), 60 * 20);
-		EngineHost.Step();
+		EngineHost.Run(0.1f);
 	}
 
 	public static void Build(LobbyRows rows = null)
