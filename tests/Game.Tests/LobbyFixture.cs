@@ -43,6 +43,15 @@ public static class LobbyFixture
 
 	public static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
+	// A loaded panel under the lobby canvas, shown or not.
+	public static GameObject Panel<T>() where T : Component
+	{
+		foreach (Transform t in UIManager.canvastransform)
+			if (t.GetComponent<T>() != null)
+				return t.gameObject;
+		return null;
+	}
+
 	// The shown lobby player (the only active one) and car.
 	public static LobbyPlayer ShownPlayer => UnityEngine.Object.FindObjectOfType<LobbyPlayer>();
 	public static Car ShownCar => UnityEngine.Object.FindObjectOfType<Car>();
