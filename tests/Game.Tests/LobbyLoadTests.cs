@@ -23,6 +23,7 @@ public class LobbyLoadTests : EngineTest
 		Assert.Equal("LobbyPlayer2(Clone)", LobbyFixture.ShownPlayer.name);
 		Assert.Equal("Car2(Clone)", LobbyFixture.ShownCar.name);
 		Assert.Equal(LobbyFixture.Text(12), LobbyFixture.Lobby.textNameOfPlayer.text);
+		Assert.Single(LobbyFixture.Panel<UIStageLvSelect>().GetComponent<UIStageLvSelect>().stageScroll.units);
 		Assert.Equal("#44 1", UIStageSelectPanelInLobby.Instance.txtStageDifficulty.text);
 		Assert.Equal("700", UIMoneytxt.Instance._text.text);
 		Assert.True(LobbyFixture.Lobby.stageSelectBtn.interactable);
