@@ -15,8 +15,8 @@ public class LobbyLoadTests : EngineTest
 		Assert.Empty(EngineHost.Exceptions);
 		Assert.Equal(new[] { "Lobby", "LobbyMap" }, EngineHost.LoadedScenes);
 		Assert.NotNull(TablePlayer.Instance);
-		Assert.Equal(6, LobbyFixture.UIManager.canvastransform.childCount + LobbyFixture.UIManager.canvasLoadingtransform.childCount - 1);
-		Assert.False(UILoading.Instance != null && UILoading.Instance.gameObject.activeSelf);
+		Assert.Equal(6, LobbyFixture.UIManager.canvastransform.childCount);
+		Assert.False(UILoading.Instance.gameObject.activeSelf);
 		for (int id = 1; id <= 3; id++)
 			Assert.NotNull(LobbyPlayerManager.Instance.GetPlayer(id));
 		Assert.Single(Object.FindObjectsOfType<LobbyPlayer>());
