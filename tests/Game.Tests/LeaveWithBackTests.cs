@@ -6,10 +6,10 @@ public class LeaveWithBackTests : EngineTest
 {
 	static AndroidJavaRunnable PressBack()
 	{
-		int from = AndroidJavaObject.calls.Count;
+		int from = AndroidJavaObject.Calls.Count;
 		EngineHost.PressKey(KeyCode.Escape);
 		EngineHost.Step();
-		return AndroidJavaObject.calls.Skip(from).Where(c => c.member == "runOnUiThread").Select(c => (AndroidJavaRunnable)c.args[0]).FirstOrDefault();
+		return AndroidJavaObject.Calls.Skip(from).Where(c => c.member == "runOnUiThread").Select(c => (AndroidJavaRunnable)c.args[0]).FirstOrDefault();
 	}
 
 	[Fact]
@@ -21,9 +21,9 @@ public class LeaveWithBackTests : EngineTest
 		AndroidJavaRunnable toast = PressBack();
 		Assert.NotNull(toast);
 		toast();
-		Assert.Contains(AndroidJavaObject.calls, c => c.className == "java.lang.String" && c.member == "<init>" && (string)c.args[0] == LobbyFixture.Text(101));
-		Assert.Contains(AndroidJavaObject.calls, c => c.member == "makeText");
-		Assert.Contains(AndroidJavaObject.calls, c => c.member == "show");
+		Assert.Contains(AndroidJavaObject.Calls, c => c.className == "java.lang.String" && c.member == "<init>" && (string)c.args[0] == LobbyFixture.Text(101));
+		Assert.Contains(AndroidJavaObject.Calls, c => c.member == "makeText");
+		Assert.Contains(AndroidJavaObject.Calls, c => c.member == "show");
 		Assert.False(Application.QuitRequested);
 
 		EngineHost.Run(3.1f);

@@ -30,11 +30,6 @@ namespace UnityEngine
 			_className = className;
 		}
 
-		public static void Reset()
-		{
-			calls.Clear();
-		}
-
 		public void Call(string methodName, params object[] args) => Record(methodName, args);
 
 		public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
