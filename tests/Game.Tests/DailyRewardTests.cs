@@ -1,0 +1,54 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static LobbyScreensFixture;
+
+public class DailyRewardTests : EngineTest
+{
+	static void SaveRewarded(DateTime t, UserDataManager.Reward_Day_Type day)
+	{
+		UserDataManager.LoadData();
+		UserDataManager.SetRewardDay(day);
+		UserDataManager.SetRewardedTime(new UserDataManager.Time { year = t.Year, month = t.Month, day = t.Day, hour = t.Hour, minute = t.Minute, second = t.Second });
+	}
+
+	[Fact]
+	public void A_due_reward_is_granted_on_entry_and_an_ad_triples_it()
+	{
+		SaveRewarded(DateTime.Now.AddHours(-25), UserDataManager.Reward_Day_Type.Day2);
+		var rows = Rows();
+		rows.rewardDue = true;
+		Load(0, rows);
+		EngineHost.Run(0.5f);
+
+		Assert.Equal(LobbyManager.STATE.REWARD, LobbyFixture.State);
+		UserDataManager.Data data = UserDataManager.GetData();
+		Assert.Equal((300, UserDataManager.Reward_Day_Type.Day3), (data.gold, data.dayType));
+		Assert.True(UserDataManager.CalculateTimeRemaining().TotalHours > 23.9);
+		UIRewardScrollList list = UIRewardScrollList.Instance;
+		Assert.Equal(new[] { true, true, true, false }, list.rewardList.GetRange(0, 4).ConvertAll(u => u.imgComplete.activeSelf));
+		Assert.StartsWith("NEXT GIFT IN 23:59:", UIRewardTime.Instance.timeText.text);
+
+		UIDailyReward.Instance.OnClickShowAds();
+		Pritavel.ADxEvent.ADxEvent.Instance.SendMessage("OnApplicationPause", false);
+
+		Assert.Equal(1200, UserDataManager.GetData().gold);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void A_reward_not_yet_due_grants_nothing_and_the_window_opens_again_unchanged()
+	{
+		Load(0);
+		LobbyFixture.Lobby.ShowRewardWnd();
+		EngineHost.Run(2f);
+		Assert.Equal((0, UserDataManager.Reward_Day_Type.None), (UserDataManager.GetData().gold, UserDataManager.GetData().dayType));
+		Assert.StartsWith("NEXT GIFT IN 23:59:", UIRewardTime.Instance.timeText.text);
+
+		UIDailyReward.Instance.CloseDailyReward();
+		LobbyFixture.Lobby.ShowRewardWnd();
+		EngineHost.Step();
+		Assert.Equal(7, UIRewardScrollList.Instance.rewardList.Count);
+		Assert.Equal(0, UserDataManager.GetData().gold);
+	}
+}
