@@ -77,3 +77,48 @@ public class NoAdsPurchaseTests : EngineTest
 		Assert.Single(TapjoyUnity.Tapjoy.TrackedPurchases);
 	}
 }
+
+public class SettingsInPlayTests : EngineTest
+{
+	[Fact]
+	public void Settings_in_play_pause_the_round_save_through_the_play_manager_and_resume_on_close()
+	{
+		LobbyFixture.Build(Rows());
+		UIPlay play = null;
+		EngineHost.SetScene(GlobalDefines.SCENE.Play.ToString(), () =>
+		{
+			new GameObject("InputController").AddComponent<InputController>();
+			new GameObject("PlayManager").AddComponent<PlayManager>();
+			play = LobbyFixture.Ui<UIPlay>("UIPlay", null);
+			play.blackCover = LobbyFixture.Ui<UnityEngine.UI.Image>("BlackCover", play.transform);
+			play.topMenu = Menu<UIPlayTopMenu>(play);
+			play.skillMenu = Menu<UIPlaySkillMenu>(play);
+			play.pauseMenu = Menu<UIPlayPauseMenu>(play);
+			play.continueMenu = Menu<UIPlayContinueMenu>(play);
+			play.finishMenu = Menu<UIPlayFinishMenu>(play);
+			play.messagebox = Menu<UIMessageBox>(play);
+			play.settingMenu = Object.Instantiate(Resources.Load("UISetting/UISetting") as GameObject, play.transform).GetComponent<UISetting>();
+			play.settingMenu.uiplay = play;
+		});
+		EngineHost.LoadScene(GlobalDefines.SCENE.Play.ToString());
+		EngineHost.Step();
+		PreferencesDataManager.LoadData();
+
+		play.OnClickSetting();
+		Assert.Equal((true, 0f), (play.settingMenu.gameObject.activeSelf, Time.timeScale));
+		play.settingMenu.BgSoundOnOff();
+		play.settingMenu.decreaseSpeed();
+		Assert.Equal((false, 1f), (PreferencesDataManager.GetData().bgmSoundOn, PreferencesDataManager.GetData().inputSensitivity));
+
+		play.settingMenu.Hide();
+		Assert.Equal((false, 1f), (play.settingMenu.gameObject.activeSelf, Time.timeScale));
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	static T Menu<T>(UIPlay play) where T : Component
+	{
+		T menu = LobbyFixture.Ui<T>(typeof(T).Name, play.transform);
+		menu.gameObject.SetActive(false);
+		return menu;
+	}
+}
