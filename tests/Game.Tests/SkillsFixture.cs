@@ -82,6 +82,10 @@ public static class SkillsFixture
 			item.attractSpeed = 20f;
 			item.sfxOnState = new DropItem.SoundOnState { pickUp = "" };
 			PlayFixture.Wire(item);
+			var pickUp = item.fxOnState.pickUp.main;
+			pickUp.loop = false;
+			pickUp.duration = 0.2f;
+			pickUp.startLifetime = 0f;
 			return go;
 		});
 	}
