@@ -107,6 +107,7 @@ public class SkillSpike : Skill
 
     IEnumerator PLAY_EnterState()
 	{
+		_transform.position = _trOwner.position;
 		Ball ball = BallManager.Instance.GetInactiveBall(_tbLevel.ballID);
 		// Spawn point is the skill's position, fixed at height 0.5 and shifted 1 unit along z.
 		Vector3 standbyPosition = _transform.position;

@@ -117,6 +117,7 @@ public class SkillThreeHits : Skill
 
     IEnumerator PLAY_EnterState()
 	{
+		_transform.position = _trOwner.position;
 		// Zero time makes the first ball go out on the first update; the others follow at 0.3 s
 		// and 0.6 s.
 		_hitCount = 0;
