@@ -102,13 +102,24 @@ public static class SkillsFixture
 		return SkillManager.Instance.PlaySkill(GlobalDefines.OBJECT_TYPE.Paddle, PlayFixture.Manager.GetPaddle().GetTransform(), id, level);
 	}
 
+	// A serialized or private field, as the inspector shows it.
 	public static T Field<T>(object o, string name)
+	{
+		return (T)Find(o, name).GetValue(o);
+	}
+
+	public static void Set(object o, string name, object value)
+	{
+		Find(o, name).SetValue(o, value);
+	}
+
+	private static System.Reflection.FieldInfo Find(object o, string name)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType)
 		{
-			var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
+			var f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.DeclaredOnly);
 			if (f != null)
-				return (T)f.GetValue(o);
+				return f;
 		}
 		throw new ArgumentException(name);
 	}
