@@ -20,6 +20,9 @@ public static class PlayFixture
 	public static Block[] Blocks { get { return UnityEngine.Object.FindObjectsOfType<Block>(); } }
 	public static PlayManager.STATE State { get { return Manager.GetGameState(); } }
 
+	// Every play state entered since the round was built, in order.
+	public static readonly List<PlayManager.STATE> States = new List<PlayManager.STATE>();
+
 	private static readonly Dictionary<Type, TableObject> _tables = new Dictionary<Type, TableObject>();
 
 	// The table prefab at Tables/<name>: rows added to it before the round are what the round reads.
@@ -63,6 +66,7 @@ public static class PlayFixture
 			var camera = cam.AddComponent<Camera>();
 			camera.orthographic = true;
 			camera.orthographicSize = 15f;
+			cam.AddComponent<CameraShaker>().shakes = new[] { new Shaker.Data { amount = Vector3.one * 0.1f, time = 0.5f }, new Shaker.Data { amount = Vector3.one * 0.2f, time = 0.5f } };
 			var floor = new GameObject("Floor");
 			floor.tag = "FLOOR";
 			floor.transform.position = new Vector3(0f, -0.5f, 0f);
@@ -81,12 +85,15 @@ public static class PlayFixture
 			new GameObject("PlayManager").AddComponent<PlayManager>();
 			var canvas = new GameObject("Canvas");
 			canvas.AddComponent<Canvas>();
+			new GameObject("UICam").AddComponent<Camera>();
 			new GameObject("PlayUIManager").AddComponent<PlayUIManager>().trCanvas = canvas.transform;
 			var score = new GameObject("ScoreController").AddComponent<ScoreController>();
 			score.distanceMultiples = new[] { new ScoreController.DistanceMultiple { distance = 100f, multiple = 1f } };
 			new GameObject("InputController").AddComponent<InputController>();
 			new GameObject("SoundManager").AddComponent<SoundManager>();
 		});
+		States.Clear();
+		PlayManager.OnChangePlayState += States.Add;
 		EngineHost.SetScreen(1000, 2000);
 		EngineHost.LoadScene("Play");
 		if (toPlay)
@@ -101,6 +108,24 @@ public static class PlayFixture
 		EngineHost.SetTouches();
 	}
 
+	// The HP a paddle or an enemy holds.
+	public static float HP(object c)
+	{
+		for (Type t = c.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			if (f != null)
+				return (float)f.GetValue(c);
+		}
+		return float.NaN;
+	}
+
+	// What an enemy's attack sends to the paddle it reaches.
+	public static void Damage(Component target, float damage)
+	{
+		target.SendMessage("TakeDamage", new GlobalDefines.DamageDelivery { sender = GlobalDefines.OBJECT_TYPE.Enemy, damage = damage, hitPos = target.transform.position + Vector3.forward });
+	}
+
 	// The engine's collision message: the ball meets the physics collider of other.
 	public static void Hit(Ball ball, Component other)
 	{
@@ -110,8 +135,11 @@ public static class PlayFixture
 
 	private static void BaseRows()
 	{
+		AddRow<TableContinuousKill>(new TableContinuousKill.Data { killCount = 5, langTextID = 1, score = 500 });
+		if (Table<TableLanguage>().dataList.list.Count == 0)
+			Table<TableLanguage>().dataList.list.AddRange(new[] { new TableLanguage.Data { id = 1, english = "Streak" }, new TableLanguage.Data { id = 44, english = "Stage {0}" } });
 		AddRow<TableCar>(new TableCar.Data { id = CarID, name = "Car1", levelID = 1, displayPlayer = true });
-		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100 });
+		AddRow<TableCarLevel>(new TableCarLevel.Data { id = 1, level = 1, hp = 100, collisionPower = 5 });
 		AddRow<TablePlayer>(new TablePlayer.Data { id = PlayerID, playName = "Player1", ballID = BallID, levelID = 1, skillID = SkillID });
 		AddRow<TablePlayerLevel>(new TablePlayerLevel.Data { id = 1, level = 1, hp = 50 });
 		AddRow<TableSkill>(new TableSkill.Data { id = SkillID, name = "SkillShield", type = global::Skill.TYPE.PlayerUnique });
@@ -125,7 +153,7 @@ public static class PlayFixture
 
 	private static void AddRow<T>(object row) where T : TableObject
 	{
-		var list = (System.Collections.IList)typeof(T).GetField("listData").GetValue(Table<T>());
+		var list = (System.Collections.IList)(typeof(T).GetField("listData") ?? typeof(T).GetField("list")).GetValue(Table<T>());
 		if (list.Count == 0)
 			list.Add(row);
 	}
@@ -156,14 +184,20 @@ public static class PlayFixture
 			ui.playMessageInfos = Enumerable.Range(0, 6).Select(i => new UIPlay.PlayMessageInfo { displayTime = 1f, sfxName = "" }).ToArray();
 			ui.goFinishButtons = new GameObject[3];
 			Wire(ui);
+			foreach (UnityEngine.UI.Text text in go.GetComponentsInChildren<UnityEngine.UI.Text>(true))
+				text.text = "0";
+			foreach (GameObject score in new[] { ui.finishMenu.scoreObj, ui.continueMenu.scoreObj })
+				foreach (string clip in new[] { "MenuScoreAnim", "MenuScoreNewBestAnim" })
+					(score.GetComponent<Animation>() ?? score.AddComponent<Animation>()).AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
 			return go;
 		});
 		foreach (string bar in new[] { "HPBar", "ShieldBar", "InvincibilityBar" })
 			EngineHost.Prefab("UIPlay/" + bar, () => { var go = new GameObject(bar); Wire(go.AddComponent<UIHPGuage>()); return go; });
-		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); Wire(go.AddComponent<UIComboScore>()); return go; });
-		EngineHost.Prefab("UIPlay/ComboKill", () => { var go = new GameObject("ComboKill"); Wire(go.AddComponent<UIComboKill>()); return go; });
-		EngineHost.Prefab("Cars/Car1", () => Body<Car>("Car1", "PADDLE", 3f));
-		EngineHost.Prefab("Players/Player1", () => Body<Player>("Player1", "PADDLE", 1f));
+		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboScore>()); return go; });
+		EngineHost.Prefab("UIPlay/ComboKill", () => { var go = new GameObject("ComboKill"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboKill>()); return go; });
+		EngineHost.Prefab("Cars/Car1", () => Body<Car>("Car1", "PADDLE", 3f, c => c.fxOnBuff.shield.name = "FxShield"));
+		EngineHost.Prefab("Players/Player1", () => Body<Player>("Player1", "PADDLE", 1f, p => p.fxOnBuff.shield.name = "FxShield"));
+		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
 		EngineHost.Prefab("Balls/Ball1", () => Body<Ball>("Ball1", "BALL", 0.5f, b =>
 		{
 			b.gameObject.AddComponent<BallSpeedConstraint>();
