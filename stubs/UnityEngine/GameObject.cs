@@ -443,6 +443,8 @@ namespace UnityEngine
 			Type type = value.GetType();
 			if (value is Object || type.IsPrimitive || type.IsEnum || value is string)
 				return value;
+			if (value is Delegate call)
+				return call.Target != null && map.TryGetValue(call.Target, out mapped) ? Delegate.CreateDelegate(type, mapped, call.Method) : value;
 			if (value is Array array)
 			{
 				Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
