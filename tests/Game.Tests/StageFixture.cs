@@ -1,8 +1,9 @@
-using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-// The engine's part for choosing a stage: the StageSelect scene with the prefabs and tables it loads by path.
+// The engine's part for choosing a stage: the StageSelect scene opened on its own, with the prefabs and tables it
+// loads by path, and the lobby's stage picker on the lobby fixture.
 public static class StageFixture
 {
 	// Story episodes 1 -> 2 -> 3; stages 1 -> 2 in episode 1, 3 in episode 2, none in episode 3.
@@ -15,17 +16,10 @@ public static class StageFixture
 
 	public static readonly TableStage.DataStage[] StoryStages =
 	{
-		new TableStage.DataStage { id = 1, episodeID = 1, nextStageID = 2, mapSceneName = "Town" },
-		new TableStage.DataStage { id = 2, episodeID = 1, nextStageID = 3, mapSceneName = "Town" },
-		new TableStage.DataStage { id = 3, episodeID = 2, nextStageID = 4, mapSceneName = "Port" },
+		new TableStage.DataStage { id = 1, episodeID = 1, nextStageID = 2 },
+		new TableStage.DataStage { id = 2, episodeID = 1, nextStageID = 3 },
+		new TableStage.DataStage { id = 3, episodeID = 2, nextStageID = 4 },
 	};
-
-	public static T Child<T>(Component parent, string name) where T : Component
-	{
-		var go = new GameObject(name);
-		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
-	}
 
 	// What the engine's event system does with a tap: only an active, interactable button is clicked.
 	public static void Click(Button button)
@@ -34,97 +28,89 @@ public static class StageFixture
 			button.onClick.Invoke();
 	}
 
-	public static void Texture(string path)
-	{
-		EngineHost.SetAsset(path, new Texture2D(8, 8));
-	}
+	public static Button Find(string name) => LobbyFixture.Find<Button>(name);
 
-	// The Tables/TableManager prefab and one Tables/<name> prefab for each table.
-	public static void Tables(params TableObject[] tables)
+	// No TableManager is there yet, so the scene loads the tables itself.
+	public static void StageSelectScene(params TableStage.DataStage[] stages)
 	{
+		var tables = new List<TableManager.TableData>();
+		LobbyFixture.Table<TableStage>(tables, t => t.listData.AddRange(stages));
+		LobbyFixture.Table<TableEpisode>(tables, t => t.listData.AddRange(Episodes));
 		EngineHost.Prefab("Tables/TableManager", () =>
 		{
 			var manager = new GameObject("TableManager").AddComponent<TableManager>();
-			foreach (TableObject table in tables)
-				manager.listTable.Add(new TableManager.TableData { assetBundleName = table.name, table = null });
+			manager.listTable = tables;
 			return manager.gameObject;
 		});
-	}
-
-	public static T Table<T>(Action<T> fill) where T : TableObject
-	{
-		T table = null;
-		EngineHost.Prefab("Tables/" + typeof(T).Name, () =>
-		{
-			table = new GameObject(typeof(T).Name).AddComponent<T>();
-			fill(table);
-			return table.gameObject;
-		});
-		return table;
-	}
-
-	public static Fader FaderPrefab()
-	{
-		return EngineHost.Prefab(() =>
-		{
-			var fader = new GameObject("Fader").AddComponent<Fader>();
-			fader.fadeImg = Child<Image>(fader, "FadeImage");
-			return fader.gameObject;
-		}).GetComponent<Fader>();
-	}
-
-	// The StageSelect scene opened on its own: no TableManager yet, so the scene loads the tables itself.
-	public static void StageSelectScene(params TableStage.DataStage[] stages)
-	{
-		Tables(Table<TableStage>(t => t.listData.AddRange(stages)), Table<TableEpisode>(t => t.listData.AddRange(Episodes)));
 		foreach (TableEpisode.Data e in Episodes)
-			Texture("UI/EpisodeSprites/" + e.name);
+			LobbyFixture.Texture("UI/EpisodeSprites/" + e.name);
 		EngineHost.Prefab("UICommon/UILoading", () =>
 		{
-			var loading = new GameObject("UILoading").AddComponent<UILoading>();
-			loading.txtVersion = Child<Text>(loading, "Version");
+			var loading = LobbyFixture.Ui<UILoading>("UILoading", null);
+			loading.txtVersion = LobbyFixture.Ui<Text>("Version", loading.transform);
 			return loading.gameObject;
 		});
 		EngineHost.Prefab("UIStageSelect/UIStageSelect", () =>
 		{
-			var ui = new GameObject("UIStageSelect").AddComponent<UIStageSelect>();
-			ui.episodePannel = Child<UIEpisodePannel>(ui, "EpisodePannel");
-			var frame = Child<UIEpisodeFrame>(ui.episodePannel, "EpisodeFrame");
-			frame.imgEpisode = Child<Image>(frame, "Image");
-			frame.txtEpisodeName = Child<Text>(frame, "Name");
-			ui.episodePannel.btnPrev = Child<Button>(ui.episodePannel, "Prev");
-			ui.episodePannel.btnPrev.onClick.AddListener(ui.OnClickPreviousEpisode);
-			ui.episodePannel.btnNext = Child<Button>(ui.episodePannel, "Next");
-			ui.episodePannel.btnNext.onClick.AddListener(ui.OnClickNextEpisode);
-			ui.stageScroll = Child<UIStageScrollList>(ui, "StageScroll");
-			ui.stageScroll.contentPanel = Child<RectTransform>(ui.stageScroll, "Content");
-			Child<Button>(ui, "Exit").onClick.AddListener(ui.OnClickExitStageSelect);
+			var ui = LobbyFixture.Ui<UIStageSelect>("UIStageSelect", null);
+			UIEpisodePannel episodes = ui.episodePannel = LobbyFixture.Ui<UIEpisodePannel>("EpisodePannel", ui.transform);
+			var frame = LobbyFixture.Ui<UIEpisodeFrame>("EpisodeFrame", episodes.transform);
+			frame.imgEpisode = LobbyFixture.Ui<Image>("Image", frame.transform);
+			frame.txtEpisodeName = LobbyFixture.Ui<Text>("Name", frame.transform);
+			(episodes.btnPrev = LobbyFixture.Button("Prev", episodes.transform)).onClick.AddListener(ui.OnClickPreviousEpisode);
+			(episodes.btnNext = LobbyFixture.Button("Next", episodes.transform)).onClick.AddListener(ui.OnClickNextEpisode);
+			ui.stageScroll = LobbyFixture.Ui<UIStageScrollList>("StageScroll", ui.transform);
+			ui.stageScroll.contentPanel = LobbyFixture.Ui<RectTransform>("Content", ui.stageScroll.transform);
+			LobbyFixture.Button("Exit", ui.transform).onClick.AddListener(ui.OnClickExitStageSelect);
 			return ui.gameObject;
 		});
 		EngineHost.Prefab("UIStageSelect/StageButton", () =>
 		{
-			var button = new GameObject("StageButton").AddComponent<Button>().gameObject.AddComponent<UIStageButton>();
-			button.txtStage = Child<Text>(button, "Text");
+			var button = LobbyFixture.Button("StageButton", null).gameObject.AddComponent<UIStageButton>();
+			button.txtStage = LobbyFixture.Ui<Text>("Text", button.transform);
 			return button.gameObject;
 		});
 		EngineHost.SetScene(GlobalDefines.SCENE.StageSelect.ToString(), () =>
 		{
-			new GameObject("StageSelectScene").AddComponent<StageSelectScene>().faderPrefab = FaderPrefab();
+			new GameObject("StageSelectScene").AddComponent<StageSelectScene>().faderPrefab = EngineHost.Prefab(() =>
+			{
+				var fader = new GameObject("Fader").AddComponent<Fader>();
+				fader.fadeImg = LobbyFixture.Ui<Image>("FadeImage", fader.transform);
+				return fader.gameObject;
+			}).GetComponent<Fader>();
 			new GameObject("StageSelectUIManager").AddComponent<StageSelectUIManager>();
 		});
 	}
 
 	public static UIStageButton[] ShownStageButtons()
 	{
-		var shown = new System.Collections.Generic.List<UIStageButton>();
+		var shown = new List<UIStageButton>();
 		foreach (Transform child in Singleton<UIStageSelect>.Instance.stageScroll.contentPanel)
 			if (child.gameObject.activeSelf)
 				shown.Add(child.GetComponent<UIStageButton>());
 		return shown.ToArray();
 	}
 
-	public static Button Find(string name)
+	// The lobby with endless stages 10001 (best 300), 10002 (open, best 700) and 10003 (locked), its picker open.
+	public static UIStageLvSelect OpenLobbyPicker()
 	{
-		return GameObject.Find(name).GetComponent<Button>();
+		var rows = new LobbyRows();
+		for (int id = 10002; id <= 10003; id++)
+		{
+			TableStage.DataStage stage = LobbyFixture.Stage(id);
+			stage.difficulty = id - 10000;
+			rows.stages.Add(stage);
+		}
+		// The Title scene loads the saved data (and sets the endless mode) before the lobby.
+		GlobalData.LoadAllData();
+		StageDataManager.UnlockStage(10002, GlobalDefines.INFINITY_EPIOSDE_ID);
+		StageDataManager.SetScore(10001, 300);
+		StageDataManager.SetScore(10002, 700);
+		LobbyFixture.Load(rows);
+		LobbyFixture.Lobby.OnClickOpenStageSelectWnd();
+		EngineHost.Step();
+		return UIStageLvSelect.Instance;
 	}
+
+	public static UIStagesUnit[] Cards => UIStageLvScrollList.Instance.units.ToArray();
 }
