@@ -15,14 +15,15 @@ public class LobbyLoadTests : EngineTest
 		Assert.Empty(EngineHost.Exceptions);
 		Assert.Equal(new[] { "Lobby", "LobbyMap" }, EngineHost.LoadedScenes);
 		Assert.NotNull(TablePlayer.Instance);
-		Assert.Equal(6, LobbyFixture.UIManager.canvastransform.childCount + LobbyFixture.UIManager.canvasLoadingtransform.childCount - 1);
-		Assert.False(UILoading.Instance != null && UILoading.Instance.gameObject.activeSelf);
+		Assert.Equal(6, LobbyFixture.UIManager.canvastransform.childCount);
+		Assert.False(UILoading.Instance.gameObject.activeSelf);
 		for (int id = 1; id <= 3; id++)
 			Assert.NotNull(LobbyPlayerManager.Instance.GetPlayer(id));
 		Assert.Single(Object.FindObjectsOfType<LobbyPlayer>());
 		Assert.Equal("LobbyPlayer2(Clone)", LobbyFixture.ShownPlayer.name);
 		Assert.Equal("Car2(Clone)", LobbyFixture.ShownCar.name);
 		Assert.Equal(LobbyFixture.Text(12), LobbyFixture.Lobby.textNameOfPlayer.text);
+		Assert.Single(LobbyFixture.Panel<UIStageLvSelect>().GetComponent<UIStageLvSelect>().stageScroll.units);
 		Assert.Equal("#44 1", UIStageSelectPanelInLobby.Instance.txtStageDifficulty.text);
 		Assert.Equal("700", UIMoneytxt.Instance._text.text);
 		Assert.True(LobbyFixture.Lobby.stageSelectBtn.interactable);
