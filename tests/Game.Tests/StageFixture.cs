@@ -101,8 +101,7 @@ public static class StageFixture
 			stage.difficulty = id - 10000;
 			rows.stages.Add(stage);
 		}
-		// The Title scene loads the saved data (and sets the endless mode) before the lobby.
-		GlobalData.LoadAllData();
+		StageDataManager.LoadData();
 		StageDataManager.UnlockStage(10002, GlobalDefines.INFINITY_EPIOSDE_ID);
 		StageDataManager.SetScore(10001, 300);
 		StageDataManager.SetScore(10002, 700);
