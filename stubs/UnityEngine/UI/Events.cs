@@ -7,7 +7,7 @@ namespace UnityEngine.Events
 
 	public class UnityEvent
 	{
-		private readonly List<UnityAction> _listeners = new List<UnityAction>();
+		private List<UnityAction> _listeners = new List<UnityAction>();
 
 		public void AddListener(UnityAction call)
 		{

@@ -40,8 +40,7 @@ namespace UnityEngine.UI
 		{
 		}
 
-		// Listeners added at run time are not copied with the button, as in the engine.
-		[System.NonSerialized]
+		// Listeners wired into a prefab (the editor's persistent calls) are copied with it, pointing at the copy.
 		private ButtonClickedEvent _onClick;
 
 		public ButtonClickedEvent onClick
