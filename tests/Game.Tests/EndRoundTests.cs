@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.Linq;
+using GoogleMobileAds.Api;
+using Pritavel.ADxEvent;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class EndRoundTests : EngineTest
@@ -11,6 +15,28 @@ public class EndRoundTests : EngineTest
 		foreach (Ball ball in PlayFixture.Balls)
 			ball.transform.position = new Vector3(0f, 0f, -20f);
 		EngineHost.Step();
+	}
+
+	// The ad service the first scene holds; it keeps itself across scenes.
+	private static void AdService()
+	{
+		EngineHost.Build(() =>
+		{
+			var ads = new GameObject("ADxEvent").AddComponent<ADxEvent>();
+			ads.UseRewaredVideo = true;
+			ads.UseInterstitial = true;
+		});
+		EngineHost.Step();
+	}
+
+	private static UIPlayContinueMenu ToContinueMenu()
+	{
+		AdService();
+		PlayFixture.Round(1, true, Stages());
+		PlayFixture.Score.SetScore(300);
+		LoseEveryBall();
+		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.CONTINUE_MENU, 600);
+		return PlayFixture.UI.continueMenu;
 	}
 
 	private static TableStage.DataStage[] Stages()
@@ -48,6 +74,32 @@ public class EndRoundTests : EngineTest
 		LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State != PlayManager.STATE.GAME_OVER, 600);
 		Assert.Equal(PlayManager.STATE.FINISH_MENU, PlayFixture.State);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AWatchedAdRevivesTheRunWithItsScore()
+	{
+		ToContinueMenu().ClickReviveBtn();
+		ADxEvent.Instance.SendMessage("OnApplicationPause", false);
+		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
+
+		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
+		Assert.Equal(300, PlayFixture.Score.Score);
+		Assert.False(GlobalData.continueData.IsRevivable());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AFailedAdShowsItsPopUpAndKeepsTheContinueMenu()
+	{
+		RewardBasedVideoAd.FailLoads = true;
+		UIPlayContinueMenu menu = ToContinueMenu();
+		menu.ClickReviveBtn();
+
+		UIAdsPopUp popUp = menu.GetComponentInChildren<UIAdsPopUp>();
+		Assert.True(popUp.gameObject.activeSelf);
+		Assert.Equal(PlayManager.STATE.CONTINUE_MENU, PlayFixture.State);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
