@@ -39,6 +39,18 @@ public class EndRoundTests : EngineTest
 		return PlayFixture.UI.continueMenu;
 	}
 
+	// A round with no revive left, on gold already earned, lost to the finish menu (the lobby starts play in Infinity mode).
+	private static UIPlayFinishMenu ToFinishMenu(int stageID, int gold = 0)
+	{
+		AdService();
+		GlobalData.playMode = GlobalDefines.PLAY_MODE.Infinity;
+		GlobalData.continueData.Continue(new ContinueData.Play(gold, 0, 1), new List<ContinueData.SkillSlot>());
+		PlayFixture.Round(stageID, true, Stages());
+		LoseEveryBall();
+		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.FINISH_MENU, 600);
+		return PlayFixture.UI.finishMenu;
+	}
+
 	private static TableStage.DataStage[] Stages()
 	{
 		TableStage.DataStage first = PlayFixture.Stage(1), next = PlayFixture.Stage(2);
@@ -100,6 +112,43 @@ public class EndRoundTests : EngineTest
 		UIAdsPopUp popUp = menu.GetComponentInChildren<UIAdsPopUp>();
 		Assert.True(popUp.gameObject.activeSelf);
 		Assert.Equal(PlayManager.STATE.CONTINUE_MENU, PlayFixture.State);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AnAdDoublesTheGoldAndTheLobbyShowsAnInterstitialEverySecondReturn()
+	{
+		UIPlayFinishMenu menu = ToFinishMenu(1, 50);
+		Assert.Equal(50, UserDataManager.GetData().gold);
+		menu.OnClickGetDoubleBtn();
+		ADxEvent.Instance.SendMessage("OnApplicationPause", false);
+		Assert.Equal(100, UserDataManager.GetData().gold);
+		Assert.Equal("100", menu.txtGold.text);
+		Assert.False(menu.BtnRewardDouble.gameObject.activeSelf);
+
+		EngineHost.SetScene("Lobby", () => { });
+		GlobalData.StageClearCount = 1;
+		menu.ToLobby();
+		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Last() == "Lobby", 600);
+		Assert.Single(MoPub.ShownInterstitials);
+		Assert.Equal(0, GlobalData.StageClearCount);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void NextStageLeadsToTheLastStageWhoseFinishHasNoNextAndRetries()
+	{
+		ToFinishMenu(1).ClickNextBtn();
+		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
+		Assert.Equal(2, PlayFixture.Manager.StageID);
+
+		LoseEveryBall();
+		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.FINISH_MENU, 3000);
+		UIPlayFinishMenu menu = PlayFixture.UI.finishMenu;
+		Assert.False(menu.txtnextStage.gameObject.activeSelf);
+		menu.ClickRetryBtn();
+		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 3, 600);
+		Assert.Equal(2, GlobalData.stageID);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
