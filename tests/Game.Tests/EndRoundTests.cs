@@ -1,9 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using GoogleMobileAds.Api;
+using GooglePlayGames;
 using Pritavel.ADxEvent;
+using Pritavel.SocialUtility;
+using Pritavel.TapjoyEvent;
+using TapjoyUnity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EndRoundTests : EngineTest
@@ -17,11 +20,13 @@ public class EndRoundTests : EngineTest
 		EngineHost.Step();
 	}
 
-	// The ad service the first scene holds; it keeps itself across scenes.
+	// The ad, analytics and sign-in services the first scene holds; they keep themselves across scenes.
 	private static void AdService()
 	{
 		EngineHost.Build(() =>
 		{
+			new GameObject("TapjoyEvent").AddComponent<TapjoyEvent>();
+			new GameObject("MultiPlatformSocial").AddComponent<MultiPlatformSocial>();
 			var ads = new GameObject("ADxEvent").AddComponent<ADxEvent>();
 			ads.UseRewaredVideo = true;
 			ads.UseInterstitial = true;
@@ -40,12 +45,13 @@ public class EndRoundTests : EngineTest
 	}
 
 	// A round with no revive left, on gold already earned, lost to the finish menu (the lobby starts play in Infinity mode).
-	private static UIPlayFinishMenu ToFinishMenu(int stageID, int gold = 0)
+	private static UIPlayFinishMenu ToFinishMenu(int stageID, int gold = 0, int score = 0, System.Action playing = null)
 	{
 		AdService();
 		GlobalData.playMode = GlobalDefines.PLAY_MODE.Infinity;
-		GlobalData.continueData.Continue(new ContinueData.Play(gold, 0, 1), new List<ContinueData.SkillSlot>());
+		GlobalData.continueData.Continue(new ContinueData.Play(gold, score, 1), new List<ContinueData.SkillSlot>());
 		PlayFixture.Round(stageID, true, Stages());
+		playing?.Invoke();
 		LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.FINISH_MENU, 600);
 		return PlayFixture.UI.finishMenu;
@@ -99,6 +105,7 @@ public class EndRoundTests : EngineTest
 		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
 		Assert.Equal(300, PlayFixture.Score.Score);
 		Assert.False(GlobalData.continueData.IsRevivable());
+		Assert.Contains(Tapjoy.TrackedEvents, e => e.Name == "AdContinue");
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -131,6 +138,7 @@ public class EndRoundTests : EngineTest
 		menu.ToLobby();
 		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Last() == "Lobby", 600);
 		Assert.Single(MoPub.ShownInterstitials);
+		Assert.Contains(Tapjoy.TrackedEvents, e => e.Name == "GoldGetPlayAd" && e.Value1 == 50);
 		Assert.Equal(0, GlobalData.StageClearCount);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -149,6 +157,25 @@ public class EndRoundTests : EngineTest
 		menu.ClickRetryBtn();
 		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 3, 600);
 		Assert.Equal(2, GlobalData.stageID);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheTopMenuCountsTheGoldAndTheFinishReportsToSignInAndAnalytics()
+	{
+		ToFinishMenu(1, 50, 300, () =>
+		{
+			Assert.Equal("+50", PlayFixture.UI.topMenu.txtGold.text);
+			PlayFixture.Manager.EarnGold(20);
+			EngineHost.Run(2f);
+			Assert.Equal("+70", PlayFixture.UI.topMenu.txtGold.text);
+		});
+
+		Assert.Contains(Tapjoy.TrackedEvents, e => e.Name == "PlayAnyComplete" && e.Value1 == 70 && e.Value2 == 300);
+		Assert.Equal(300, PlayGamesPlatform.Instance.BestScores[GPGSIds.leaderboard_difficulty_1]);
+		Assert.Equal(300, PlayGamesPlatform.Instance.BestScores[GPGSIds.leaderboard_difficulty_0]);
+		Assert.True(PlayGamesPlatform.Instance.Achievements.ContainsKey(GPGSIds.achievement_clear_difficulty_1));
+		Assert.Equal(70, UserDataManager.GetData().gold);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
