@@ -62,6 +62,7 @@ public class EndRoundTests : EngineTest
 		TableStage.DataStage first = PlayFixture.Stage(1), next = PlayFixture.Stage(2);
 		first.nextStageID = 2;
 		first.advancementScore = 1;
+		next.advancementScore = 1000;
 		return new[] { first, next };
 	}
 
@@ -146,7 +147,7 @@ public class EndRoundTests : EngineTest
 	[Fact]
 	public void NextStageLeadsToTheLastStageWhoseFinishHasNoNextAndRetries()
 	{
-		ToFinishMenu(1).ClickNextBtn();
+		ToFinishMenu(1, 0, 300).ClickNextBtn();
 		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
 		Assert.Equal(2, PlayFixture.Manager.StageID);
 
