@@ -353,6 +353,8 @@ public class PlayManager : StateMachines
 		_playerSkillID = tbPlayer.skillID;
 		_playerSkillLevel = SkillDataManager.GetData( _playerSkillID ).level;
 
+		yield return StartCoroutine( _player.LoadSkill( _playerSkillID, _playerSkillLevel ) );
+
 		if( GlobalDefines.PLAY_MODE.Story == GlobalData.playMode )
 		{
 			yield return StartCoroutine( SingletonGameObject<FriendManager>.Instance.LoadFriends( _friends ) );
