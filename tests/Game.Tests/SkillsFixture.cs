@@ -17,6 +17,8 @@ public static class SkillsFixture
 		UserDataManager.SetSkillSlotCount(open);
 		PlayFixture.Round(stageID, false, stages.Length > 0 ? stages : new[] { PlayFixture.Stage(stageID) });
 		rows?.Invoke();
+		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
+		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c => c.fxOnBuff.shield.name = "FxShield"));
 		EngineHost.Prefab("UIPlay/UIPlay", () =>
 		{
 			var go = new GameObject("UIPlay");
