@@ -59,6 +59,23 @@ public static class SkillsFixture
 		});
 	}
 
+	// A child Shooter firing one Projectiles/Bolt straight ahead, and that prefab: a projectile that damages.
+	public static void Shooter(Component skill)
+	{
+		var go = new GameObject("Shooter");
+		go.transform.SetParent(skill.transform, false);
+		go.AddComponent<Shooter>().projectileName = "Bolt";
+		EngineHost.Prefab("Projectiles/Bolt", () =>
+		{
+			var p = new GameObject("Bolt");
+			p.AddComponent<SphereCollider>();
+			var normal = p.AddComponent<ProjectileNormal>();
+			normal.speed = 10f;
+			normal.damageType = Projectile.DAMAGE_TYPE.Damage;
+			return p;
+		});
+	}
+
 	// Adds a row to the table its Data class belongs to.
 	public static void Row(object row)
 	{

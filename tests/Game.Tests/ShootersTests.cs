@@ -1,0 +1,32 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Skills that fire their child Shooter: each launches a projectile from the paddle that damages the enemy it meets.
+public class ShootersTests : EngineTest
+{
+	[Fact]
+	public void ShootersFireProjectilesThatHurtEnemies()
+	{
+		SkillsFixture.Round(() =>
+		{
+			SkillsFixture.Skill<SkillAngry>(60, Skill.TYPE.Normal, new TableSkillAngry.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
+			SkillsFixture.Skill<SkillPowerServe>(61, Skill.TYPE.Normal, new TableSkillPowerServe.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
+			SkillsFixture.Skill<SkillLaunchElectric>(62, Skill.TYPE.Normal, new TableSkillLaunchElectric.Data { level = 1, hpDamageRatio = 0.1f }, SkillsFixture.Shooter);
+			SkillsFixture.Skill<SkillRockSmashing>(63, Skill.TYPE.Normal, new TableSkillRockSmashing.DataRockSmashing { level = 1, power = 1f }, SkillsFixture.Shooter);
+			SkillsFixture.Skill<SkillTankLaunch>(64, Skill.TYPE.Normal, new TableSkillTankLaunch.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
+		}, stages: PlayFixture.Stage(1, Stage.CLEAR_TYPE.None, "", "1@0,10", "1@3,10"));
+		foreach (int id in new[] { 60, 61, 62, 63, 64 })
+			Assert.True(SkillsFixture.Play(id));
+		EngineHost.Step();
+		ProjectileNormal[] shots = Object.FindObjectsOfType<ProjectileNormal>();
+		Assert.Equal(5, shots.Length);
+		Enemy enemy = PlayFixture.Blocks.OfType<Enemy>().First();
+		foreach (ProjectileNormal shot in shots)
+			shot.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
+		EngineHost.Step();
+		Assert.Empty(Object.FindObjectsOfType<ProjectileNormal>());
+		Assert.Equal(5f, SkillsFixture.Field<float>(enemy, "_hp"), 3);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
