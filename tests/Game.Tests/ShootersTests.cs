@@ -10,11 +10,11 @@ public class ShootersTests : EngineTest
 	{
 		SkillsFixture.Round(() =>
 		{
-			SkillsFixture.Skill<SkillAngry>(60, Skill.TYPE.Normal, new TableSkillAngry.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
-			SkillsFixture.Skill<SkillPowerServe>(61, Skill.TYPE.Normal, new TableSkillPowerServe.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
-			SkillsFixture.Skill<SkillLaunchElectric>(62, Skill.TYPE.Normal, new TableSkillLaunchElectric.Data { level = 1, hpDamageRatio = 0.1f }, SkillsFixture.Shooter);
-			SkillsFixture.Skill<SkillRockSmashing>(63, Skill.TYPE.Normal, new TableSkillRockSmashing.DataRockSmashing { level = 1, power = 1f }, SkillsFixture.Shooter);
-			SkillsFixture.Skill<SkillTankLaunch>(64, Skill.TYPE.Normal, new TableSkillTankLaunch.Data { level = 1, power = 1f }, SkillsFixture.Shooter);
+			SkillsFixture.Skill<SkillAngry>(60, Skill.TYPE.Normal, new TableSkillAngry.Data { level = 1, power = 1f }, s => SkillsFixture.Shooter(s));
+			SkillsFixture.Skill<SkillPowerServe>(61, Skill.TYPE.Normal, new TableSkillPowerServe.Data { level = 1, power = 1f }, s => SkillsFixture.Shooter(s));
+			SkillsFixture.Skill<SkillLaunchElectric>(62, Skill.TYPE.Normal, new TableSkillLaunchElectric.Data { level = 1, hpDamageRatio = 0.1f }, s => SkillsFixture.Shooter(s));
+			SkillsFixture.Skill<SkillRockSmashing>(63, Skill.TYPE.Normal, new TableSkillRockSmashing.DataRockSmashing { level = 1, power = 1f }, s => SkillsFixture.Shooter(s));
+			SkillsFixture.Skill<SkillTankLaunch>(64, Skill.TYPE.Normal, new TableSkillTankLaunch.Data { level = 1, power = 1f }, s => SkillsFixture.Shooter(s));
 		}, stages: PlayFixture.Stage(1, Stage.CLEAR_TYPE.None, "", "1@0,10", "1@3,10"));
 		foreach (int id in new[] { 60, 61, 62, 63, 64 })
 			Assert.True(SkillsFixture.Play(id));

@@ -26,7 +26,11 @@ public static class SkillsFixture
 			GameObject.Find("Main Camera").AddComponent<CameraShaker>().shakes = new[] { new Shaker.Data { time = 0.2f }, new Shaker.Data { time = 0.2f } };
 		});
 		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
-		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c => c.fxOnBuff.shield.name = "FxShield"));
+		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c =>
+		{
+			c.fxOnBuff.shield.name = "FxShield";
+			c.bulletShooters = new[] { Shooter(c.transform) };
+		}));
 		EngineHost.Prefab("UIPlay/UIPlay", () =>
 		{
 			var go = new GameObject("UIPlay");
@@ -68,11 +72,12 @@ public static class SkillsFixture
 	}
 
 	// A child Shooter firing one Projectiles/Bolt straight ahead, and that prefab: a projectile that damages.
-	public static void Shooter(Component skill)
+	public static Shooter Shooter(Component owner)
 	{
 		var go = new GameObject("Shooter");
-		go.transform.SetParent(skill.transform, false);
-		go.AddComponent<Shooter>().projectileName = "Bolt";
+		go.transform.SetParent(owner.transform, false);
+		var shooter = go.AddComponent<Shooter>();
+		shooter.projectileName = "Bolt";
 		EngineHost.Prefab("Projectiles/Bolt", () =>
 		{
 			var p = new GameObject("Bolt");
@@ -82,6 +87,7 @@ public static class SkillsFixture
 			normal.damageType = Projectile.DAMAGE_TYPE.Damage;
 			return p;
 		});
+		return shooter;
 	}
 
 	// Adds a row to the table its Data class belongs to.
