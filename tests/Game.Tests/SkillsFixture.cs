@@ -17,6 +17,20 @@ public static class SkillsFixture
 		UserDataManager.SetSkillSlotCount(open);
 		PlayFixture.Round(stageID, false, stages.Length > 0 ? stages : new[] { PlayFixture.Stage(stageID) });
 		rows?.Invoke();
+		var scenes = (System.Collections.Generic.Dictionary<string, Action>)typeof(EngineHost).GetField("_scenes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+		Action map = scenes[PlayFixture.Map];
+		EngineHost.SetScene(PlayFixture.Map, () =>
+		{
+			map();
+			// The map's camera holds its shakes, as the scene sets them (the round adds a blank shaker after it).
+			GameObject.Find("Main Camera").AddComponent<CameraShaker>().shakes = new[] { new Shaker.Data { time = 0.2f }, new Shaker.Data { time = 0.2f } };
+		});
+		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
+		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c =>
+		{
+			c.fxOnBuff.shield.name = "FxShield";
+			c.bulletShooters = new[] { Shooter(c.transform) };
+		}));
 		EngineHost.Prefab("UIPlay/UIPlay", () =>
 		{
 			var go = new GameObject("UIPlay");
@@ -55,6 +69,25 @@ public static class SkillsFixture
 			PlayFixture.Wire(skill);
 			return go;
 		});
+	}
+
+	// A child Shooter firing one Projectiles/Bolt straight ahead, and that prefab: a projectile that damages.
+	public static Shooter Shooter(Component owner)
+	{
+		var go = new GameObject("Shooter");
+		go.transform.SetParent(owner.transform, false);
+		var shooter = go.AddComponent<Shooter>();
+		shooter.projectileName = "Bolt";
+		EngineHost.Prefab("Projectiles/Bolt", () =>
+		{
+			var p = new GameObject("Bolt");
+			p.AddComponent<SphereCollider>();
+			var normal = p.AddComponent<ProjectileNormal>();
+			normal.speed = 10f;
+			normal.damageType = Projectile.DAMAGE_TYPE.Damage;
+			return p;
+		});
+		return shooter;
 	}
 
 	// Adds a row to the table its Data class belongs to.
