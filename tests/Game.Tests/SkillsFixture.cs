@@ -17,14 +17,6 @@ public static class SkillsFixture
 		UserDataManager.SetSkillSlotCount(open);
 		PlayFixture.Round(stageID, false, stages.Length > 0 ? stages : new[] { PlayFixture.Stage(stageID) });
 		rows?.Invoke();
-		var scenes = (System.Collections.Generic.Dictionary<string, Action>)typeof(EngineHost).GetField("_scenes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-		Action map = scenes[PlayFixture.Map];
-		EngineHost.SetScene(PlayFixture.Map, () =>
-		{
-			map();
-			// The map's camera holds its shakes, as the scene sets them (the round adds a blank shaker after it).
-			GameObject.Find("Main Camera").AddComponent<CameraShaker>().shakes = new[] { new Shaker.Data { time = 0.2f }, new Shaker.Data { time = 0.2f } };
-		});
 		EngineHost.Prefab("Effects/FxShield", () => { var go = new GameObject("FxShield"); go.AddComponent<ParticleSystem>(); return go; });
 		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c =>
 		{
