@@ -380,7 +380,7 @@ namespace UnityEngine
 			{
 				if (!(pair.Key is Component) || pair.Key is Transform && pair.Key.GetType() == typeof(Transform))
 					continue;
-				for (Type t = pair.Key.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+				for (Type t = pair.Key.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(Transform); t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 						if (Serialized(f))
 							f.SetValue(pair.Value, CopyValue(f.GetValue(pair.Key), map, 0));
@@ -453,6 +453,8 @@ namespace UnityEngine
 			Type type = value.GetType();
 			if (value is Object || type.IsPrimitive || type.IsEnum || value is string)
 				return value;
+			if (value is Delegate call)
+				return call.Target != null && map.TryGetValue(call.Target, out mapped) ? Delegate.CreateDelegate(type, mapped, call.Method) : value;
 			if (value is Array array)
 			{
 				Array copy = Array.CreateInstance(type.GetElementType(), array.Length);

@@ -40,6 +40,13 @@ namespace UnityEngine.UI
 		{
 		}
 
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+		// Listeners wired into a prefab (the editor's persistent calls) are copied with it, pointing at the copy.
+		private ButtonClickedEvent _onClick;
+
+		public ButtonClickedEvent onClick
+		{
+			get { return _onClick ?? (_onClick = new ButtonClickedEvent()); }
+			set { _onClick = value; }
+		}
 	}
 }
