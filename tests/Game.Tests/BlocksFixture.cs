@@ -82,10 +82,6 @@ public static class BlocksFixture
 		stage.blockRelations = "{\"listRelation\":[" + string.Join(",", relations.Select(r => r.Split('>'))
 			.Select(r => "{\"mapBlockIndex\":" + r[0] + ",\"relationMapBlockIndex\":" + r[1] + "}")) + "]}";
 		PlayFixture.Round(1, true, stage);
-		// The map's camera holds a set-up CameraShaker in the engine; the one PLAY adds has no shakes.
-		CameraShaker shaker = Camera.main.GetComponent<CameraShaker>();
-		shaker.shakes = null;
-		shaker.SendMessage("Awake");
 	}
 
 	public static T Get<T>() where T : global::Block

@@ -19,7 +19,9 @@ public abstract class EngineTest : IDisposable
 		EngineHost.Reset(typeof(UserDataManager).Assembly, keepPlayerPrefs: true);
 	}
 
+	// No script may have thrown inside the engine's messages or coroutines (the engine would only log it).
 	public virtual void Dispose()
 	{
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }
