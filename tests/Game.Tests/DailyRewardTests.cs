@@ -37,6 +37,28 @@ public class DailyRewardTests : EngineTest
 	}
 
 	[Fact]
+	public void The_countdown_grants_the_reward_when_it_runs_out()
+	{
+		Load(0);
+		SaveRewarded(DateTime.Now.AddHours(-24).AddSeconds(3), UserDataManager.Reward_Day_Type.None);
+		LobbyFixture.Lobby.ShowRewardWnd();
+		EngineHost.Run(0.1f);
+		Assert.StartsWith("NEXT GIFT IN 00:00:0", UIRewardTime.Instance.timeText.text);
+
+		// The countdown reads the device's clock, so real time passes between the frames.
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (UserDataManager.GetData().dayType == UserDataManager.Reward_Day_Type.None && clock.Elapsed.TotalSeconds < 6)
+		{
+			EngineHost.Step();
+			System.Threading.Thread.Sleep(20);
+		}
+		Assert.Equal(UserDataManager.Reward_Day_Type.Day1, UserDataManager.GetData().dayType);
+		Assert.True(UserDataManager.GetData().gold > 0);
+		EngineHost.Run(1.1f);
+		Assert.StartsWith("NEXT GIFT IN 23:59:", UIRewardTime.Instance.timeText.text);
+	}
+
+	[Fact]
 	public void A_reward_not_yet_due_grants_nothing_and_the_window_opens_again_unchanged()
 	{
 		Load(0);
