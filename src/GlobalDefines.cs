@@ -479,5 +479,11 @@ public class GlobalDefines
         ChineseTraditional,
         Japanese
     }
-    public enum LANGUAGE_STRING { TITLE_STAGE_LEVEL_FORMAT = 44, SCORE_HIGHEST_SCORE = 45, SCORE_CLEAR_NEED_SCORE = 46 }
+
+    public enum LANGUAGE_STRING
+    {
+        TITLE_STAGE_LEVEL_FORMAT = 44,
+        SCORE_HIGHEST_SCORE = 45,
+        SCORE_CLEAR_NEED_SCORE = 46,
+    }
 }
