@@ -42,4 +42,46 @@ public class EnemySkillTests : EngineTest
 		Assert.True(Get<EnemyGuard>().transform.position.z < 10f);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	// The skills land through the clips' animation events, which the host sends: the shooters' volleys hurt the
+	// paddle (the Guard's quake does too: HitVolumesTests), the Nurse cures her side and summons behind herself (she faces the paddle).
+	[Fact]
+	public void TheSkillsHurtThePaddleAndTheNurseHelpsHerSide()
+	{
+		Enemy<EnemyBox>(12, 30f, e => { e.aniClips.idles = new AnimationClip[1]; e.ProbabilityMoving = 0; });
+		Enemy<EnemyNurse>(13, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 100f; e.cureRadius = 2f; e.trSpawnPositions = new[] { new GameObject("Spawn").transform }; e.trSpawnPositions[0].SetParent(e.transform); e.trSpawnPositions[0].localPosition = new Vector3(0f, 0f, -3f); e.summonedBlockIDs = new[] { 12 }; e.minSpawnZPosition = -20f; e.maxSpawnZPosition = 20f; });
+		Enemy<EnemyHiphop>(11, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 100f; e.soundWaveShooter = SkillsFixture.Shooter(e); e.disrespectShooter = SkillsFixture.Shooter(e); });
+		Enemy<EnemySumo>(14, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 100f; e.spiritsShooter = SkillsFixture.Shooter(e); });
+		Enemy<EnemyWrestler>(15, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 100f; e.hitGroundShooter = SkillsFixture.Shooter(e); e.fxHitGrounds = new ParticleSystem[0]; });
+		Round(new[] { "11@-6,10", "13@0,10", "12@1.5,10", "14@4,10", "15@6,10" });
+		Collider car = PlayFixture.Car.GetComponent<Collider>();
+		float Launch(Enemy e, string animationEvent)
+		{
+			float hp = HP(PlayFixture.Car);
+			e.SendMessage(animationEvent);
+			EngineHost.Step();
+			EngineHost.Step();
+			foreach (ProjectileNormal bolt in All<ProjectileNormal>())
+			{
+				Assert.True(bolt.transform.position.z < e.transform.position.z);
+				bolt.SendMessage("OnTriggerEnter", car);
+			}
+			return hp - HP(PlayFixture.Car);
+		}
+
+		Assert.Equal(3f, Launch(Get<EnemyHiphop>(), "OnAnimationEvent_LaunchSoundWave"));
+		Assert.Equal(3f, Launch(Get<EnemyHiphop>(), "OnAnimationEvent_LaunchDisrespect"));
+		Assert.Equal(3f, Launch(Get<EnemySumo>(), "OnAnimationEvent_LaunchSpirits"));
+		Assert.Equal(3f, Launch(Get<EnemyWrestler>(), "OnAnimationEvent_LaunchFireStone"));
+
+		var nurse = Get<EnemyNurse>();
+		var box = Get<EnemyBox>();
+		Hit(box, 10f, GlobalDefines.OBJECT_TYPE.Prop);
+		Hit(nurse, 2f, GlobalDefines.OBJECT_TYPE.Prop);
+		nurse.SendMessage("OnAnimationEvent_Cure");
+		Assert.Equal(23f, HP(box));
+		Assert.Equal(30f, HP(nurse));
+		nurse.SendMessage("OnAnimationEvent_UseDefibrilator");
+		Assert.Contains(All<EnemyBox>(), b => b != box && b.transform.position == new Vector3(0f, 0f, 13f));
+	}
 }
