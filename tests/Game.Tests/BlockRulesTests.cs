@@ -76,4 +76,31 @@ public class BlockRulesTests : EngineTest
 		Assert.Equal(0f, HP(box));
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void AnEnemyTakesTheStageLevelsRowAndTheBallsKillDropsAndScores()
+	{
+		Enemy<EnemyMohican>(10, 30f, e => e.moveSpeed = 0f);
+		Row(new TableEnemyLevel.Data { id = 10, level = 2, hp = 15, meleePower = 9, rangedPower = 5, score = 200, dropMinCount = 2, dropMaxCount = 2 });
+		GoldDrops();
+		TableStage.DataStage stage = PlayFixture.Stage(1, Stage.CLEAR_TYPE.None, "", "10@0,5");
+		stage.level = 2;
+		PlayFixture.Round(1, true, stage);
+		var enemy = Get<EnemyMohican>();
+		Assert.Equal(15f, HP(enemy));
+		Assert.Equal(9f, SkillsFixture.Field<float>(enemy, "_meleePower"));
+
+		PlayFixture.Touch(TouchPhase.Began, 0f, -10f);
+		PlayFixture.Touch(TouchPhase.Ended, 0f, -10f);
+		Ball ball = PlayFixture.Balls[0];
+		PlayFixture.Hit(ball, enemy);
+		Assert.Equal(5f, HP(enemy));
+		Assert.Equal(0, PlayFixture.Score.Score);
+		PlayFixture.Hit(ball, enemy);
+		Assert.Equal(0f, HP(enemy));
+		Assert.Equal((int)(2 * 1.2f * 200), PlayFixture.Score.Score);
+		Assert.Equal(2, All<DropItem>().Length);
+		EngineHost.Run(2f);
+		Assert.False(enemy.gameObject.activeSelf);
+	}
 }
