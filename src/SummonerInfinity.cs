@@ -126,8 +126,7 @@ public class SummonerInfinity : Summoner
     {
         base.StartOperation(isSpawn);
 
-        // Continue data overrides the indices reset by the base class; the wave data loaded there
-        // still belongs to the first wave ID.
+        // Continue data overrides the indices reset by the base class, and the wave data with them.
         if(GlobalData.continueData.IsContinuePlay())
         {
             ContinueData.Wave wave = GlobalData.continueData.GetWaveData();
@@ -135,6 +134,7 @@ public class SummonerInfinity : Summoner
             _playWaveCount = wave.count;
             _currWaveIdx = wave.idx;
             _waveLoopCount = wave.loopCount;
+            _tbWave = TableSummonerWave.Instance.GetDataByID(_tbSummoner.waveIDs[_currWaveIdx]);
         }
 
         SetState(STATE.IDLE, false);
