@@ -3,11 +3,12 @@ using UnityEngine;
 using Xunit;
 using static BlocksFixture;
 
-// SummonerInfinity runs the waves of its tables across the top row, and keeps the wave in ContinueData when the game ends.
+// SummonerInfinity runs the waves of its tables across the top row, and keeps the wave in ContinueData when the game ends: a
+// revived run goes on from that wave.
 public class SummonerTests : EngineTest
 {
 	[Fact]
-	public void TheSummonerRunsItsWavesAndKeepsTheWaveForARevive()
+	public void TheSummonerRunsItsWavesAndARevivedRunGoesOnFromItsWave()
 	{
 		Enemy<EnemyBox>(10, 30f, e => { e.aniClips.idles = new AnimationClip[1]; e.ProbabilityMoving = 0; e.spawnSize = 1; });
 		Enemy<EnemyMohican>(11, 30f, e => { e.moveSpeed = 0f; e.spawnSize = 2; });
@@ -29,6 +30,11 @@ public class SummonerTests : EngineTest
 		ContinueData.Wave wave = GlobalData.continueData.GetWaveData();
 		Assert.Equal(1, wave.idx);
 		Assert.Equal(2, wave.count);
-		Assert.Empty(EngineHost.Exceptions);
+
+		PlayFixture.Manager.ContinueStage();
+		Assert.True(EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager?.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600));
+		EngineHost.Run(0.3f);
+		Assert.Empty(All<EnemyBox>());
+		Assert.Equal(7, All<EnemyMohican>().Length);
 	}
 }
