@@ -136,9 +136,9 @@ public class LobbyManager : StateMachines
             yield return StartCoroutine(LoadTables("TableManager"));
         }
 
-        yield return StartCoroutine(LobbyUIManager.Instance.LoadUIs());
-
         GlobalData.LoadAllData();
+
+        yield return StartCoroutine(LobbyUIManager.Instance.LoadUIs());
 
         yield return StartCoroutine(LoadMapScene("LobbyMap"));
 

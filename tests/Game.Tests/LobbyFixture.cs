@@ -17,8 +17,6 @@ public class LobbyRows
 	public List<TableShop.DataShop> shop = new List<TableShop.DataShop>();
 	// False: the last daily reward was taken just now, so the reward window stays shut on entry.
 	public bool rewardDue;
-	// The Title scene ran before: it loaded all saved data and set the play mode (the stage list reads it on load).
-	public bool afterTitle = true;
 	// Whether the service objects the first scene leaves behind (ads, analytics) are there.
 	public bool services = true;
 	internal readonly List<Action<List<TableManager.TableData>>> more = new List<Action<List<TableManager.TableData>>>();
@@ -78,8 +76,6 @@ public static class LobbyFixture
 	public static void Build(LobbyRows rows = null)
 	{
 		Rows = rows = rows ?? new LobbyRows();
-		if (rows.afterTitle)
-			GlobalData.LoadAllData();
 		if (!rows.rewardDue)
 		{
 			UserDataManager.LoadData();
