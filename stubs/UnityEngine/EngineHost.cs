@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 		/// <summary>Every scene loaded, in order.</summary>
 		public static readonly List<string> LoadedScenes = new List<string>();
-		public static readonly List<string> OpenedUrls = new List<string>();
 		public static bool Quiet { get; set; }
 
 		//
@@ -70,7 +69,6 @@ namespace UnityEngine
 				}
 			Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 			Input.Down.Clear();
-			Input.Up.Clear();
 		}
 
 		/// <summary>Runs frames for the given seconds of unscaled time.</summary>
@@ -213,7 +211,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			Input.Down.Add(key);
-			Input.Up.Add(key);
 		}
 
 		public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
@@ -263,7 +260,6 @@ namespace UnityEngine
 			Log.Clear();
 			Exceptions.Clear();
 			LoadedScenes.Clear();
-			OpenedUrls.Clear();
 			Coroutines.Reset();
 			SceneManager.Reset();
 			Time.Reset();

@@ -59,7 +59,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isStatic { get; set; }
 		public Scene scene { get { return new Scene(_sceneName); } }
 		public bool CompareTag(string t) { return tag == t; }
 
@@ -210,11 +209,6 @@ namespace UnityEngine
 					return c;
 			return null;
 		}
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
 		public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
 		public Component[] GetComponents(Type type) { return Collect(type, false, true, false).ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -237,7 +231,6 @@ namespace UnityEngine
 			List<T> l = Collect<T>(false, false, true);
 			return l.Count > 0 ? l[0] : default(T);
 		}
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return Collect<T>(false, includeInactive, true).ToArray(); }
 
 		private List<T> Collect<T>(bool children, bool includeInactive, bool parents)
 		{
@@ -322,16 +315,6 @@ namespace UnityEngine
 					return go;
 			}
 			return null;
-		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			GameObject[] all = FindGameObjectsWithTag(tag);
-			return all.Length > 0 ? all[0] : null;
-		}
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return _live.FindAll(go => go.activeInHierarchy && go.tag == tag).ToArray();
 		}
 
 		//

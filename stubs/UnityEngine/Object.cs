@@ -1,20 +1,17 @@
 // Stand-in for the engine (UnityEngine): the base of every engine object, with Instantiate, Destroy and Find.
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
 	public class Object
 	{
 		private static int _nextId;
-		private readonly int _id = ++_nextId;
+		private int _id = ++_nextId;
 		private string _name = "";
 		internal bool _destroyed;
 
 		public virtual string name { get { return _name; } set { _name = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
 
 		public int GetInstanceID() { return _id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -57,7 +54,7 @@ namespace UnityEngine
 			{
 				Object copy = (Object)original.MemberwiseClone();
 				copy._destroyed = false;
-				typeof(Object).GetField("_id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(copy, ++_nextId);
+				copy._id = ++_nextId;
 				copy.name = original.name + "(Clone)";
 				return copy;
 			}
@@ -152,6 +149,4 @@ namespace UnityEngine
 			}
 		}
 	}
-
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
 }

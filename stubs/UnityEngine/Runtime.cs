@@ -13,16 +13,9 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { EngineHost.Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
-		public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
 		public static void LogError(object message) { EngineHost.Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { EngineHost.ReportException(exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
-		public static bool isDebugBuild { get { return true; } }
 	}
 
 	public static class PlayerPrefs
@@ -65,12 +58,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-		public static AsyncOperation UnloadUnusedAssets()
-		{
-			var op = new AsyncOperation();
-			op.Complete();
-			return op;
-		}
 
 		private static Object Cast(Object asset, Type type)
 		{
@@ -83,22 +70,15 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { Korean = 23, English = 10, Japanese = 22, Chinese = 6, ChineseSimplified = 40, ChineseTraditional = 41, Unknown = 42 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get; internal set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return platform == RuntimePlatform.WindowsEditor || platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.LinuxEditor; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static string version { get; internal set; } = "1.0";
 		public static int targetFrameRate { get; set; } = -1;
-		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static bool runInBackground { get; set; }
-		public static string persistentDataPath { get { return System.IO.Path.GetTempPath(); } }
 		public static bool QuitRequested { get; internal set; }
 		public static void Quit() { QuitRequested = true; }
-		public static void OpenURL(string url) { EngineHost.OpenedUrls.Add(url); }
 	}
 
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
@@ -120,7 +100,6 @@ namespace UnityEngine
 	{
 		public static int width { get; internal set; } = 1080;
 		public static int height { get; internal set; } = 1920;
-		public static float dpi { get; set; } = 320f;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
@@ -142,39 +121,24 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, A = 97, B = 98, C = 99, D = 100, E = 101, F = 102, G = 103, H = 104, Q = 113, R = 114, S = 115, W = 119, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Menu = 319, Mouse0 = 323 }
+	public enum KeyCode { None = 0, Escape = 27 }
 
 	public static class Input
 	{
 		internal static readonly List<Touch> Touches = new List<Touch>();
 		internal static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
-		internal static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
 
 		public static int touchCount { get { return Touches.Count; } }
 		public static Touch GetTouch(int index) { return Touches[index]; }
-		public static Touch[] touches { get { return Touches.ToArray(); } }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static Vector3 mousePosition { get; set; }
 		public static bool GetKeyDown(KeyCode key) { return Down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Held.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return Up.Contains(key); }
-		public static bool GetMouseButtonDown(int button) { return Down.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButton(int button) { return Held.Contains(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return Up.Contains(KeyCode.Mouse0 + button); }
 
 		internal static void Reset()
 		{
 			Touches.Clear();
 			Down.Clear();
-			Held.Clear();
-			Up.Clear();
 		}
 	}
 
@@ -207,47 +171,8 @@ namespace UnityEngine
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
-	public class TooltipAttribute : PropertyAttribute
-	{
-		public readonly string tooltip;
-		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public class TextAreaAttribute : PropertyAttribute
-	{
-		public TextAreaAttribute() { }
-		public TextAreaAttribute(int minLines, int maxLines) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public RequireComponent(Type requiredComponent) { }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class DisallowMultipleComponent : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Method)]
-	public sealed class ContextMenu : Attribute
-	{
-		public ContextMenu(string itemName) { }
-	}
 }

@@ -33,13 +33,8 @@ namespace UnityEngine.SceneManagement
 		private static string _active;
 		internal static string BuildingScene;
 
-		public static event Action<Scene, LoadSceneMode> sceneLoaded;
-		public static event Action<Scene> sceneUnloaded;
-
-		public static int sceneCount { get { return Loaded.Count; } }
 		public static Scene GetActiveScene() { return new Scene(_active); }
 		public static Scene GetSceneByName(string name) { return new Scene(Loaded.Contains(name) ? name : null); }
-		public static Scene GetSceneAt(int index) { return new Scene(Loaded[index]); }
 		public static bool SetActiveScene(Scene scene)
 		{
 			if (!scene.isLoaded)
@@ -75,7 +70,6 @@ namespace UnityEngine.SceneManagement
 				Object.DestroyNow(go);
 			if (_active == sceneName)
 				_active = Loaded.Count > 0 ? Loaded[0] : null;
-			sceneUnloaded?.Invoke(new Scene(sceneName));
 		}
 
 		// Runs the loads asked for since the last frame; called by the host at the start of each frame.
@@ -101,8 +95,6 @@ namespace UnityEngine.SceneManagement
 				foreach (GameObject go in GameObject.Live())
 					if (go.transform.parent == null && !go._keepOnLoad)
 						Object.DestroyNow(go);
-				foreach (string s in Loaded.ToArray())
-					sceneUnloaded?.Invoke(new Scene(s));
 				Loaded.Clear();
 				Time.timeSinceLevelLoad = 0f;
 			}
@@ -121,7 +113,6 @@ namespace UnityEngine.SceneManagement
 			{
 				BuildingScene = outer;
 			}
-			sceneLoaded?.Invoke(new Scene(name), mode);
 		}
 
 		internal static void Reset()
@@ -130,8 +121,6 @@ namespace UnityEngine.SceneManagement
 			_pending.Clear();
 			_active = null;
 			BuildingScene = null;
-			sceneLoaded = null;
-			sceneUnloaded = null;
 		}
 	}
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
 		private Quaternion _localRotation = Quaternion.identity;
 		private Vector3 _localScale = Vector3.one;
 
-		public bool hasChanged { get; set; }
-
 		internal List<Transform> Children() { return new List<Transform>(_children); }
 
 		internal void CopyLocal(Transform other)
@@ -100,7 +98,6 @@ namespace UnityEngine
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
 		public IEnumerator GetEnumerator() { return Children().GetEnumerator(); }
-		public int GetSiblingIndex() { return _parent != null ? _parent._children.IndexOf(this) : 0; }
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent == null)
@@ -108,20 +105,7 @@ namespace UnityEngine
 			_parent._children.Remove(this);
 			_parent._children.Insert(Mathf.Clamp(index, 0, _parent._children.Count), this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void DetachChildren()
-		{
-			foreach (Transform child in Children())
-				child.SetParent(null, true);
-		}
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t._parent)
-				if (t == (object)parent)
-					return true;
-			return false;
-		}
 		public Transform Find(string n)
 		{
 			Transform t = this;
@@ -140,14 +124,13 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 
 		//
 		// Local and world values
 		//
-		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; hasChanged = true; } }
-		public Vector3 localScale { get { return _localScale; } set { _localScale = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
+		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
+		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
 		public Vector3 localEulerAngles { get { return _localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
@@ -180,8 +163,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return rotation * Mul(lossyScale, v); }
 
 		//
 		// Moves
@@ -217,12 +198,6 @@ namespace UnityEngine
 				localRotation = _localRotation * q;
 			else
 				rotation = q * rotation;
-		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
 		}
 
 		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
