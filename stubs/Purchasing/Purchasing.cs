@@ -60,7 +60,6 @@ namespace UnityEngine.Purchasing
 	{
 		public ProductDefinition definition { get; }
 		public ProductMetadata metadata { get; }
-		public bool availableToPurchase { get { return true; } }
 		public string transactionID { get; internal set; }
 		public string receipt { get; internal set; }
 		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }

@@ -15,7 +15,6 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { EngineHost.ReportException(exception); }
 	}
 
 	public static class PlayerPrefs

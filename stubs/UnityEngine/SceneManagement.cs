@@ -13,8 +13,6 @@ namespace UnityEngine.SceneManagement
 
 		public string name { get { return _name; } }
 		public bool isLoaded { get { return _name != null && SceneManager.Loaded.Contains(_name); } }
-		public int buildIndex { get { return -1; } }
-		public bool IsValid() { return isLoaded; }
 		public GameObject[] GetRootGameObjects()
 		{
 			string n = _name;

@@ -50,12 +50,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float normalizedTime
-		{
-			get => length > 0f ? time / length : 0f;
-			set => time = value * length;
-		}
-
 		public float speed
 		{
 			get => _speed;

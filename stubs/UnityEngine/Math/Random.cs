@@ -29,28 +29,5 @@ namespace UnityEngine
 			}
 			return minInclusive;
 		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				float z = Range(-1f, 1f);
-				float angle = Range(0f, Mathf.PI * 2f);
-				float r = (float)Math.Sqrt(1f - z * z);
-				return new Vector3(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle), z);
-			}
-		}
-
-		public static Vector3 insideUnitSphere => onUnitSphere * (float)Math.Pow(value, 1.0 / 3.0);
-
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				float angle = Range(0f, Mathf.PI * 2f);
-				float r = (float)Math.Sqrt(value);
-				return new Vector2(r * (float)Math.Cos(angle), r * (float)Math.Sin(angle));
-			}
-		}
 	}
 }

@@ -24,8 +24,6 @@ namespace UnityEngine
 			set => _direction = value.normalized;
 		}
 
-		public Vector3 GetPoint(float distance) => _origin + _direction * distance;
-
 		public override string ToString() => "Origin: " + _origin + ", Dir: " + _direction;
 	}
 }

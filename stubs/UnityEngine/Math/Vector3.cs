@@ -101,12 +101,6 @@ namespace UnityEngine
 			return current + diff / (float)Math.Sqrt(sqDist) * maxDistanceDelta;
 		}
 
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			float sqrMag = vector.sqrMagnitude;
-			return sqrMag > maxLength * maxLength ? vector / (float)Math.Sqrt(sqrMag) * maxLength : vector;
-		}
-
 		public static float Angle(Vector3 from, Vector3 to)
 		{
 			float denominator = (float)Math.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
