@@ -46,7 +46,7 @@ public class ArcsTests : EngineTest
 		Assert.Equal(2, Object.FindObjectsOfType<ProjectileArc>().Length);
 		EngineHost.Run(1.2f);
 		Assert.Empty(Object.FindObjectsOfType<ProjectileArc>());
-		Assert.Equal(new[] { 7f, 6f }, enemies.Select(e => SkillsFixture.Field<float>(e, "_hp")));
+		Assert.Equal(new[] { 7f, 6f }, enemies.Select(e => PlayFixture.HP(e)));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

@@ -21,15 +21,15 @@ public class BlockRulesTests : EngineTest
 		Prop<PropBox>(21, 100f);
 		Enemy<EnemyMohican>(10, 30f, e => e.moveSpeed = 0f);
 		Round(new[] { "20@0,5", "10@0,-9", "21@2,-9" });
-		float carHP = HP(PlayFixture.Car);
+		float carHP = PlayFixture.HP(PlayFixture.Car);
 
 		Hit(Get<PropGun>(), 10f);
 		ProjectileNormal shell = null;
 		Assert.True(EngineHost.RunUntil(() => (shell = All<ProjectileNormal>().FirstOrDefault()) != null && shell.transform.position.z <= -8.5f, 300));
 		shell.SendMessage("OnTriggerEnter", Get<EnemyMohican>().GetComponent<Collider>());
-		Assert.Equal(22f, HP(Get<EnemyMohican>()));
-		Assert.Equal(96f, HP(Get<PropBox>()));
-		Assert.Equal(carHP, HP(PlayFixture.Car));
+		Assert.Equal(22f, PlayFixture.HP(Get<EnemyMohican>()));
+		Assert.Equal(96f, PlayFixture.HP(Get<PropBox>()));
+		Assert.Equal(carHP, PlayFixture.HP(PlayFixture.Car));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -73,7 +73,7 @@ public class BlockRulesTests : EngineTest
 		Assert.Equal(PropBox.STATE.IDLE, (PropBox.STATE)box.CurrentState);
 		Assert.True(box.gameObject.activeSelf);
 		Assert.True(cannon.gameObject.activeSelf);
-		Assert.Equal(0f, HP(box));
+		Assert.Equal(0f, PlayFixture.HP(box));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -87,17 +87,17 @@ public class BlockRulesTests : EngineTest
 		stage.level = 2;
 		PlayFixture.Round(1, true, stage);
 		var enemy = Get<EnemyMohican>();
-		Assert.Equal(15f, HP(enemy));
+		Assert.Equal(15f, PlayFixture.HP(enemy));
 		Assert.Equal(9f, SkillsFixture.Field<float>(enemy, "_meleePower"));
 
 		PlayFixture.Touch(TouchPhase.Began, 0f, -10f);
 		PlayFixture.Touch(TouchPhase.Ended, 0f, -10f);
 		Ball ball = PlayFixture.Balls[0];
 		PlayFixture.Hit(ball, enemy);
-		Assert.Equal(5f, HP(enemy));
+		Assert.Equal(5f, PlayFixture.HP(enemy));
 		Assert.Equal(0, PlayFixture.Score.Score);
 		PlayFixture.Hit(ball, enemy);
-		Assert.Equal(0f, HP(enemy));
+		Assert.Equal(0f, PlayFixture.HP(enemy));
 		Assert.Equal((int)(2 * 1.2f * 200), PlayFixture.Score.Score);
 		Assert.Equal(2, All<DropItem>().Length);
 		EngineHost.Run(2f);

@@ -104,15 +104,4 @@ public static class BlocksFixture
 	{
 		block.gameObject.SendMessage("TakeDamage", Damage(damage, sender));
 	}
-
-	public static float HP(object o)
-	{
-		for (Type t = o.GetType(); t != null; t = t.BaseType)
-		{
-			var f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-			if (f != null)
-				return (float)f.GetValue(o);
-		}
-		throw new MissingFieldException("_hp");
-	}
 }

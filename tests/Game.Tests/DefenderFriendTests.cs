@@ -29,13 +29,13 @@ public class DefenderFriendTests : EngineTest
 		var enemy = Get<EnemyMohican>();
 		Assert.True(EngineHost.RunUntil(() => (EnemyMohican.STATE)enemy.CurrentState == EnemyMohican.STATE.ATTACK, 600));
 		enemy.SendMessage("OnAnimationEvent_GiveAttackDamage");
-		Defender hit = defenders.Single(d => HP(d) < 20f);
-		Assert.Equal(13f, HP(hit));
+		Defender hit = defenders.Single(d => PlayFixture.HP(d) < 20f);
+		Assert.Equal(13f, PlayFixture.HP(hit));
 		Assert.Equal(-5.25f, hit.transform.position.x);
 		Hit(hit, 20f, GlobalDefines.OBJECT_TYPE.Enemy);
 		Hit(friend, 5f, GlobalDefines.OBJECT_TYPE.Enemy);
 		Assert.Equal(Friend.STATE.TAKE_DAMAGE, (Friend.STATE)friend.CurrentState);
-		Assert.Equal(15f, HP(friend));
+		Assert.Equal(15f, PlayFixture.HP(friend));
 		EngineHost.Run(1f);
 		Assert.False(hit.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);

@@ -12,13 +12,13 @@ public class EnemyDrumTests : EngineTest
 		Enemy<EnemyBox>(11, 30f, e => { e.aniClips.idles = new AnimationClip[1]; e.ProbabilityMoving = 0; });
 		Round(new[] { "10@0,5", "11@1.5,-9" });
 		var drum = Get<EnemyDrum>();
-		float carHP = HP(PlayFixture.Car);
+		float carHP = PlayFixture.HP(PlayFixture.Car);
 
 		Assert.True(EngineHost.RunUntil(() => (EnemyDrum.STATE)drum.CurrentState == EnemyDrum.STATE.ROLL, 300));
 		Assert.True(EngineHost.RunUntil(() => (EnemyDrum.STATE)drum.CurrentState == EnemyDrum.STATE.EXPLODE, 300));
 		Assert.True(drum.transform.position.z < -8f);
-		Assert.Equal(carHP - 7f, HP(PlayFixture.Car));
-		Assert.Equal(30f, HP(Get<EnemyBox>()));
+		Assert.Equal(carHP - 7f, PlayFixture.HP(PlayFixture.Car));
+		Assert.Equal(30f, PlayFixture.HP(Get<EnemyBox>()));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

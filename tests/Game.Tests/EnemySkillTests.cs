@@ -57,7 +57,7 @@ public class EnemySkillTests : EngineTest
 		Collider car = PlayFixture.Car.GetComponent<Collider>();
 		float Launch(Enemy e, string animationEvent)
 		{
-			float hp = HP(PlayFixture.Car);
+			float hp = PlayFixture.HP(PlayFixture.Car);
 			e.SendMessage(animationEvent);
 			EngineHost.Step();
 			EngineHost.Step();
@@ -66,7 +66,7 @@ public class EnemySkillTests : EngineTest
 				Assert.True(bolt.transform.position.z < e.transform.position.z);
 				bolt.SendMessage("OnTriggerEnter", car);
 			}
-			return hp - HP(PlayFixture.Car);
+			return hp - PlayFixture.HP(PlayFixture.Car);
 		}
 
 		Assert.Equal(3f, Launch(Get<EnemyHiphop>(), "OnAnimationEvent_LaunchSoundWave"));
@@ -79,8 +79,8 @@ public class EnemySkillTests : EngineTest
 		Hit(box, 10f, GlobalDefines.OBJECT_TYPE.Prop);
 		Hit(nurse, 2f, GlobalDefines.OBJECT_TYPE.Prop);
 		nurse.SendMessage("OnAnimationEvent_Cure");
-		Assert.Equal(23f, HP(box));
-		Assert.Equal(30f, HP(nurse));
+		Assert.Equal(23f, PlayFixture.HP(box));
+		Assert.Equal(30f, PlayFixture.HP(nurse));
 		nurse.SendMessage("OnAnimationEvent_UseDefibrilator");
 		Assert.Contains(All<EnemyBox>(), b => b != box && b.transform.position == new Vector3(0f, 0f, 13f));
 	}

@@ -12,12 +12,12 @@ public class EnemyWalkTests : EngineTest
 		Enemy<EnemyNormal>(10, 20f);
 		Round(new[] { "10@0,-7" });
 		var enemy = Get<EnemyNormal>();
-		float carHP = HP(PlayFixture.Car);
+		float carHP = PlayFixture.HP(PlayFixture.Car);
 
 		Assert.True(EngineHost.RunUntil(() => (EnemyNormal.STATE)enemy.CurrentState == EnemyNormal.STATE.ATTACK, 1200));
 		Assert.True(enemy.transform.position.z < -9f);
 		enemy.SendMessage("OnAnimationEvent_GiveAttackDamage");
-		Assert.Equal(carHP - 7f, HP(PlayFixture.Car));
+		Assert.Equal(carHP - 7f, PlayFixture.HP(PlayFixture.Car));
 
 		float z = enemy.transform.position.z;
 		var knock = Damage(5f);

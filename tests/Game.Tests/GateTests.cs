@@ -22,7 +22,7 @@ public class GateTests : EngineTest
 		Assert.Empty(All<EnemyMohican>());
 
 		Hit(gate, 20f);
-		Assert.Equal(30f, HP(gate));
+		Assert.Equal(30f, PlayFixture.HP(gate));
 		Hit(gate, 30f);
 		Assert.Equal(2, All<EnemyMohican>().Length);
 		EngineHost.Run(2f);

@@ -26,7 +26,7 @@ public class GimmickTests : EngineTest
 		Round(new[] { "40@-4,0", "41@3,5", "10@4,5" }, "1>2");
 
 		Get<GimmickButton>().SendMessage("OnTriggerEnter", Ball);
-		Assert.Equal(18f, HP(Get<EnemyMohican>()));
+		Assert.Equal(18f, PlayFixture.HP(Get<EnemyMohican>()));
 		Assert.Empty(All<GimmickButtonBomb>());
 		Assert.Empty(All<GimmickButton>());
 		Assert.Empty(EngineHost.Exceptions);

@@ -113,7 +113,7 @@ public static class PlayFixture
 	{
 		for (Type t = c.GetType(); t != null; t = t.BaseType)
 		{
-			FieldInfo f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			FieldInfo f = t.GetField("_hp", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
 			if (f != null)
 				return (float)f.GetValue(c);
 		}

@@ -32,15 +32,15 @@ public class ProjectileTests : EngineTest
 		var stick = All<ProjectileHockeyStick>()[0];
 		var wave = All<ProjectileReflection>()[0];
 		stick.SendMessage("OnTriggerEnter", enemies[0].GetComponent<Collider>());
-		Assert.Equal(26f, HP(enemies[0]));
+		Assert.Equal(26f, PlayFixture.HP(enemies[0]));
 		Assert.True(EngineHost.RunUntil(() => !stick.gameObject.activeSelf, 60));
-		Assert.Equal(22f, HP(enemies[0]));
+		Assert.Equal(22f, PlayFixture.HP(enemies[0]));
 
 		Collider fence = GameObject.Find("FenceTop").GetComponent<Collider>();
 		wave.SendMessage("OnCollisionEnter", new Collision(fence, new ContactPoint(new Vector3(0f, 0.5f, 15f), Vector3.back)));
 		Assert.True(wave.transform.forward.z < 0f);
 		wave.SendMessage("OnCollisionEnter", new Collision(enemies[1].GetComponentsInChildren<Collider>().First(c => c.CompareTag("ENEMY_PHYSICS"))));
-		Assert.Equal(26f, HP(enemies[1]));
+		Assert.Equal(26f, PlayFixture.HP(enemies[1]));
 		Assert.False(wave.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -53,15 +53,15 @@ public class ProjectileTests : EngineTest
 		Enemy<EnemySumo>(10, 30f, e => { e.moveSpeed = 0f; e.skillCycle = 0.1f; e.flipFloorProjectileName = "Bomb"; e.flipFloorCountAtOnce = 1; });
 		Round(new[] { "10@0,5" });
 		var sumo = Get<EnemySumo>();
-		float carHP = HP(PlayFixture.Car);
+		float carHP = PlayFixture.HP(PlayFixture.Car);
 
 		Assert.True(EngineHost.RunUntil(() => (EnemySumo.STATE)sumo.CurrentState == EnemySumo.STATE.FLIP_FLOOR, 600));
 		sumo.SendMessage("OnAnimationEvent_LaunchFlipFloor");
 		var bomb = All<ProjectileTimeBomb>().Single();
 		Assert.Equal(-11f, bomb.transform.position.z);
 		Assert.True(EngineHost.RunUntil(() => !bomb.gameObject.activeSelf, 60));
-		Assert.Equal(carHP - 3f, HP(PlayFixture.Car));
-		Assert.Equal(30f, HP(sumo));
+		Assert.Equal(carHP - 3f, PlayFixture.HP(PlayFixture.Car));
+		Assert.Equal(30f, PlayFixture.HP(sumo));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }

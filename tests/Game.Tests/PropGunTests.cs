@@ -30,7 +30,7 @@ public class PropGunTests : EngineTest
 		Assert.Equal(3, bullets.Length);
 		var enemy = Get<EnemyBox>();
 		bullets[0].SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-		Assert.Equal(26f, HP(enemy));
+		Assert.Equal(26f, PlayFixture.HP(enemy));
 		Assert.False(bullets[0].gameObject.activeSelf);
 		EngineHost.Run(1f);
 		Assert.Equal(PropGun.STATE.IDLE, (PropGun.STATE)gun.CurrentState);

@@ -19,7 +19,7 @@ public class PropTests : EngineTest
 		Assert.False(box.hpStates[1]._renderer.enabled);
 
 		Hit(box, 60f);
-		Assert.Equal(40f, HP(box));
+		Assert.Equal(40f, PlayFixture.HP(box));
 		Assert.False(box.hpStates[0]._renderer.enabled);
 		Assert.True(box.hpStates[1]._renderer.enabled);
 		Assert.Equal(PropBox.STATE.TAKE_DAMAGE, (PropBox.STATE)box.CurrentState);

@@ -16,7 +16,7 @@ public class SkillEffectsTests : EngineTest
 		SkillsFixture.Round(() =>
 		{
 			SkillsFixture.Skill<SkillBigBall>(30, Skill.TYPE.Normal, new TableSkillBigBall.Data { level = 1, timeSec = 5f }, s => s.scaleMultiple = 2f);
-			SkillsFixture.Skill<SkillPowerUpBall>(31, Skill.TYPE.Normal, new TableSkillPowerUpBall.Data { level = 1, timeSec = 5f }, s => SkillsFixture.Set(s, "powerMultiple", 3f));
+			SkillsFixture.Skill<SkillPowerUpBall>(31, Skill.TYPE.Normal, new TableSkillPowerUpBall.Data { level = 1, timeSec = 5f }, s => LobbyFixture.Set(s, "powerMultiple", 3f));
 			SkillsFixture.Skill<SkillSpeedUpBall>(32, Skill.TYPE.Normal, new TableSkillSpeedUpBall.Data { level = 1, timeSec = 5f }, s => s.speedMultiple = 0.5f);
 			SkillsFixture.Skill<SkillSpeedDownBall>(33, Skill.TYPE.Normal, new TableSkillSpeedDownBall.Data { level = 1, timeSec = 5f }, s => s.speedMultiple = 0.2f);
 		});
@@ -38,13 +38,13 @@ public class SkillEffectsTests : EngineTest
 		SkillsFixture.Round(() =>
 		{
 			SkillsFixture.Skill<SkillGetGold>(40, Skill.TYPE.Instant, new TableSkillGetGold.Data { level = 1, gold = 30 });
-			SkillsFixture.Skill<SkillGrabBall>(41, Skill.TYPE.Normal, null, s => SkillsFixture.Set(s, "grabDurationSec", 3f));
+			SkillsFixture.Skill<SkillGrabBall>(41, Skill.TYPE.Normal, null, s => LobbyFixture.Set(s, "grabDurationSec", 3f));
 			SkillsFixture.Skill<SkillInvincibility>(42, Skill.TYPE.Normal, new TableSkillInvincibility.Data { level = 1, durationSec = 3f });
 			SkillsFixture.Skill<SkillMagnetic>(43, Skill.TYPE.Normal, new TableSkillMagnetic.Data { level = 1, timeSec = 3f, radius = 4f });
 			SkillsFixture.Skill<SkillRepair>(44, Skill.TYPE.Normal, new TableSkillRepair.Data { level = 1, amount = 20f });
 		});
 		Car car = PlayFixture.Car;
-		SkillsFixture.Set(car, "_hp", 50f);
+		LobbyFixture.Set(car, "_hp", 50f);
 		foreach (int id in new[] { 40, 41, 42, 43, 44 })
 			Assert.True(SkillsFixture.Play(id));
 		Assert.Equal(30, SkillsFixture.Field<int>(PlayFixture.Manager, "_totalGold"));

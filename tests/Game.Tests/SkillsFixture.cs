@@ -133,11 +133,6 @@ public static class SkillsFixture
 		return (T)Find(o, name).GetValue(o);
 	}
 
-	public static void Set(object o, string name, object value)
-	{
-		Find(o, name).SetValue(o, value);
-	}
-
 	private static System.Reflection.FieldInfo Find(object o, string name)
 	{
 		for (Type t = o.GetType(); t != null; t = t.BaseType)
