@@ -479,6 +479,8 @@ public class EnemyNormal : Enemy {
 		if (!IsUpdatable()) {
 			return;
 		}
+
+		base.CommonState_Update();
 	}
 
 	#endregion

@@ -2,8 +2,9 @@ using UnityEngine;
 using Xunit;
 using static BlocksFixture;
 
-// EnemyNormal walks a path from the pathfinding stand-in to the paddle line and attacks what stands in range; the
-// straight walkers (Mohican here) walk down their lane, slowed by a slow buff, and one past the paddle line ends the game.
+// EnemyNormal walks a path from the pathfinding stand-in to the paddle line, attacks what stands in range and walks at
+// full pace again once a slow runs out; the straight walkers (Mohican here) walk down their lane, slowed by a slow buff,
+// and one past the paddle line ends the game.
 public class EnemyWalkTests : EngineTest
 {
 	[Fact]
@@ -33,6 +34,19 @@ public class EnemyWalkTests : EngineTest
 		EngineHost.Run(2f);
 		Assert.False(enemy.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AnEnemysSlowRunsOutAndItWalksAtFullSpeedAgain()
+	{
+		Enemy<EnemyNormal>(10, 20f);
+		Round(new[] { "10@0,5" });
+		var enemy = Get<EnemyNormal>();
+		enemy.SendMessage("TakeBuff", new GlobalDefines.BuffDelivery(new Buff(GlobalDefines.OBJECT_TYPE.Paddle, Buff.TYPE.DecreaseMoveSpeed, 0.6f, 0.5f)));
+		EngineHost.Run(1f);
+		float z = enemy.transform.position.z;
+		EngineHost.Run(0.5f);
+		Assert.InRange(z - enemy.transform.position.z, 1.9f, 2.1f);
 	}
 
 	[Fact]
