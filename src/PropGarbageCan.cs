@@ -288,9 +288,8 @@ public class PropGarbageCan : Prop
         // Base call applies the damage, clamps health and may drop items before the state changes.
         _hp = base.TakeDamage(damageDelivery);
 
-        // Unlike the box this does not check unbreakable; an unbreakable can keeps full health and
-        // so always takes the damage branch.
-        if (_hp > 0.0f)
+        // An unbreakable can (table HP 0) reacts to every hit as the box does and never dies.
+        if (_hp > 0.0f || _unbreakable)
         {
             if (!damaged)
             {

@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 using static BlocksFixture;
 
-// Props take their HP from their tables, show the look of their HP band, react to hits and drop items when broken.
+// Props take their HP from their tables (none: unbreakable), show the look of their HP band, react to hits and drop
+// items when broken.
 public class PropTests : EngineTest
 {
 	[Fact]
@@ -35,5 +36,17 @@ public class PropTests : EngineTest
 		Assert.False(box.gameObject.activeSelf);
 		Assert.Equal(2, AstarPath.active.graphUpdates.Count(b => b.center.x == -3f));
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AGarbageCanWithNoTableHPStandsAHit()
+	{
+		Prop<PropGarbageCan>(21, 0f);
+		Round(new[] { "21@3,5" });
+		var can = Get<PropGarbageCan>();
+		Hit(can, 10f);
+		Assert.Equal(PropGarbageCan.STATE.TAKE_DAMAGE_FIRST, (PropGarbageCan.STATE)can.CurrentState);
+		EngineHost.Run(2f);
+		Assert.True(can.gameObject.activeSelf);
 	}
 }
