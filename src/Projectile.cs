@@ -241,11 +241,9 @@ public abstract class Projectile : StateMachines
 
     protected bool HasSplashType(SPLASH_TYPE type)
     {
-        // Asking for None returns true every time, whatever splashType holds, so a None branch is
-        // taken before any other splash branch is tested.
         if (type == SPLASH_TYPE.None)
         {
-            return (type & SPLASH_TYPE.None) == SPLASH_TYPE.None;
+            return (splashType & SPLASH_TYPE.None) == SPLASH_TYPE.None;
         }
         else
         {

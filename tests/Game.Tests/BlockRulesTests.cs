@@ -10,7 +10,7 @@ public class BlockRulesTests : EngineTest
 	[Fact]
 	public void APaddleSideSplashReachesOnlyTheEnemySide()
 	{
-		Projectile<ProjectileNormal>("Shell", p => { p.speed = 10f; p.splashType = P.SPLASH_TYPE.Destroy; p.splashRadius = 3f; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Projectile<ProjectileNormal>("Shell", p => { p.speed = 10f; p.splashType = P.SPLASH_TYPE.None | P.SPLASH_TYPE.Destroy; p.splashRadius = 3f; p.damageType = P.DAMAGE_TYPE.Damage; });
 		Prop<PropGun>(20, 100f, g =>
 		{
 			var shooter = new GameObject("Shooter").AddComponent<Shooter>();

@@ -5,7 +5,7 @@ using static BlocksFixture;
 using P = Projectile;
 
 // Shooters fire volleys of named projectiles: a piercing hockey stick that splashes where it stops, a wave that reflects
-// off fences, and a time bomb that explodes where it is laid.
+// off fences, a shot that splashes every hit, and a time bomb that explodes where it is laid.
 public class ProjectileTests : EngineTest
 {
 	private static Shooter Gun(PropGun gun, string projectile)
@@ -43,6 +43,21 @@ public class ProjectileTests : EngineTest
 		Assert.Equal(26f, PlayFixture.HP(enemies[1]));
 		Assert.False(wave.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AShotThatSplashesEveryHitHurtsTheEnemiesAroundTheOneItMeets()
+	{
+		Projectile<ProjectileNormal>("Burst", p => { p.speed = 10f; p.splashType = P.SPLASH_TYPE.EveryHit; p.splashRadius = 3f; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Prop<PropGun>(20, 100f, g => g.shooters = new[] { Gun(g, "Burst") });
+		Enemy<EnemyMohican>(10, 30f, e => e.moveSpeed = 0f);
+		Round(new[] { "20@0,5", "10@0,11", "10@2,11" });
+
+		Hit(Get<PropGun>(), 10f);
+		ProjectileNormal shot = null;
+		Assert.True(EngineHost.RunUntil(() => (shot = All<ProjectileNormal>().FirstOrDefault()) != null && shot.transform.position.z >= 10.5f, 300));
+		shot.SendMessage("OnTriggerEnter", All<EnemyMohican>()[0].GetComponent<Collider>());
+		Assert.Equal(new[] { 26f, 26f }, All<EnemyMohican>().Select(e => PlayFixture.HP(e)));
 	}
 
 	[Fact]
