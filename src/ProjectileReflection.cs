@@ -16,10 +16,6 @@ public class ProjectileReflection : Projectile
         DIE,
     }
 
-	#region variable
-    private Vector3 _startPos = Vector3.zero;
-    #endregion
-
     #region functions (protected)
     protected override void OnAwake()
     {
@@ -64,8 +60,6 @@ public class ProjectileReflection : Projectile
     {
         base.StartOperation(sender, position, rotation, delivery);
 
-        // Start point is kept so the bounce can work out the incoming direction from it.
-        _startPos = position;
         SetState(STATE.MOVE);
     }
 
@@ -95,9 +89,7 @@ public class ProjectileReflection : Projectile
         {
             if(other.collider.CompareTag("FENCE_PHYSICS"))
             {
-                // Incoming direction is measured from the launch point, not the current heading,
-                // so after a bounce the second reflection uses the original line of travel.
-                Vector3 direction = (_transform.position - _startPos).normalized;
+                Vector3 direction = _transform.forward;
                 Vector3 reflectNor = other.contacts[0].normal;
                 // Example: heading (1,0,1) normalized against a wall normal (-1,0,0) reflects to
                 // (-1,0,1) normalized.

@@ -5,7 +5,7 @@ using static BlocksFixture;
 using P = Projectile;
 
 // Shooters fire volleys of named projectiles: a piercing hockey stick that splashes where it stops, a wave that reflects
-// off fences, a shot that splashes every hit, and a time bomb that explodes where it is laid.
+// off fences from where it heads, a shot that splashes every hit, and a time bomb that explodes where it is laid.
 public class ProjectileTests : EngineTest
 {
 	private static Shooter Gun(PropGun gun, string projectile)
@@ -43,6 +43,24 @@ public class ProjectileTests : EngineTest
 		Assert.Equal(26f, PlayFixture.HP(enemies[1]));
 		Assert.False(wave.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AWaveBouncesOffTwoFencesFromWhereItHeads()
+	{
+		Projectile<ProjectileReflection>("Wave", p => { p.speed = 10f; p.detectFenceCollision = true; });
+		Prop<PropGun>(20, 100f, g => g.shooters = new[] { Gun(g, "Wave") });
+		Round(new[] { "20@0,5" });
+		Get<PropGun>().shooters[0].transform.localRotation = Quaternion.Euler(0f, 225f, 0f);
+		Hit(Get<PropGun>(), 10f);
+		ProjectileReflection wave = null;
+		void Bounce(string fence, Vector3 normal) => wave.SendMessage("OnCollisionEnter", new Collision(GameObject.Find(fence).GetComponent<Collider>(), new ContactPoint(wave.transform.position, normal)));
+		Assert.True(EngineHost.RunUntil(() => (wave = All<ProjectileReflection>().FirstOrDefault()) != null && wave.transform.position.x >= 6.5f, 300));
+		Bounce("FenceRight", Vector3.left);
+		Assert.True(EngineHost.RunUntil(() => wave.transform.position.z >= 14.5f, 300));
+		Bounce("FenceTop", Vector3.back);
+		Assert.Equal(-0.71f, wave.transform.forward.x, 2);
+		Assert.Equal(-0.71f, wave.transform.forward.z, 2);
 	}
 
 	[Fact]
