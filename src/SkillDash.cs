@@ -89,8 +89,8 @@ public class SkillDash : Skill
         _ownerType = ownerType;
         // The start and end points are taken here, at start time, not when Play is called; if the
         // owner moves in between, the dash begins away from _originZ.
-        _originZ = _transform.position.z;
-        _destZ = _transform.position.z + _tbLevel.distance;
+        _originZ = _trOwner.position.z;
+        _destZ = _trOwner.position.z + _tbLevel.distance;
 
         SetState( SkillDash.STATE.STOP, false );
     }

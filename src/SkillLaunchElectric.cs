@@ -131,6 +131,8 @@ public class SkillLaunchElectric : Skill
 	#region STATE PLAY
 	IEnumerator PLAY_EnterState()
 	{
+		_transform.position = _trOwner.position;
+
 		_shooter.Launch(true);
 
 		yield break;

@@ -128,6 +128,8 @@ public class SkillRockSmashing : Skill
 
     IEnumerator PLAY_EnterState()
 	{
+		_transform.position = _trOwner.position;
+
 		_shooter.Launch(true);
 
 		yield break;

@@ -133,6 +133,8 @@ public class SkillTankLaunch : Skill
 
     IEnumerator PLAY_EnterState()
 	{
+		_transform.position = _trOwner.position;
+
 		_shooter.Launch(true);
 
 		yield break;

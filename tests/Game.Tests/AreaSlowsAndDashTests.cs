@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 // Ice (a strip ahead) and the car's own slow moving (a circle round it, started by the round) slow the enemies in
-// their area; the dash, a car's own skill sitting on the car, carries it out and back, hurting what it meets.
+// their area; the dash, a car's own skill sitting on the car or one from a slot, carries it out and back, hurting what
+// it meets.
 public class AreaSlowsAndDashTests : EngineTest
 {
 	private static Enemy[] Round(int carSkill, System.Action rows)
@@ -61,5 +62,21 @@ public class AreaSlowsAndDashTests : EngineTest
 		Assert.Equal(z, car.position.z, 3);
 		Assert.Equal(8f, SkillsFixture.Field<float>(enemies[0], "_hp"));
 		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ADashFromASlotCarriesTheCarOutAndBack()
+	{
+		Round(0, () => SkillsFixture.Skill<SkillDash>(93, Skill.TYPE.Normal, new TableSkillDash.Data { level = 1, distance = 6f }, s =>
+		{
+			s.gameObject.AddComponent<BoxCollider>();
+			s.speed = 30f;
+		}));
+		Transform car = PlayFixture.Car.transform;
+		float z = car.position.z;
+		Assert.True(PlayFixture.UI.RegisterSkill(93, 1));
+		SkillsFixture.Click(0);
+		Assert.True(EngineHost.RunUntil(() => car.position.z >= z + 6f, 60));
+		Assert.True(EngineHost.RunUntil(() => car.position.z <= z, 60));
 	}
 }

@@ -21,11 +21,14 @@ public class ShootersTests : EngineTest
 		EngineHost.Step();
 		ProjectileNormal[] shots = Object.FindObjectsOfType<ProjectileNormal>();
 		Assert.Equal(5, shots.Length);
-		Enemy enemy = PlayFixture.Blocks.OfType<Enemy>().First();
-		foreach (ProjectileNormal shot in shots)
-			shot.SendMessage("OnTriggerEnter", enemy.GetComponent<Collider>());
-		EngineHost.Step();
-		Assert.Empty(Object.FindObjectsOfType<ProjectileNormal>());
+		Enemy enemy = PlayFixture.Blocks.OfType<Enemy>().First(e => e.transform.position.x == 0f);
+		Collider body = enemy.GetComponent<Collider>();
+		Assert.True(EngineHost.RunUntil(() =>
+		{
+			foreach (ProjectileNormal shot in shots.Where(s => s.gameObject.activeSelf && body.bounds.SqrDistance(s.transform.position) < 0.25f))
+				shot.SendMessage("OnTriggerEnter", body);
+			return shots.All(s => !s.gameObject.activeSelf);
+		}, 300));
 		Assert.Equal(5f, SkillsFixture.Field<float>(enemy, "_hp"), 3);
 		Assert.Empty(EngineHost.Exceptions);
 	}
