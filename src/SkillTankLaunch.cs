@@ -76,6 +76,11 @@ public class SkillTankLaunch : Skill
 			_shooter.SetProjectileDelivery(ownerType, launchProjDelivery);
 		}
 
+		// The car's own tank launch counts its cooldown through play; one from a slot plays when pressed.
+		if(_tbSkill.type == TYPE.CarUnique)
+		{
+			_maxCoolTime = _tbLevel.coolTime;
+		}
 		// A full cooldown at start lets the first shot go out on the next STOP update.
 		if(_availableStart)
 		{
