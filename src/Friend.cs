@@ -152,7 +152,19 @@ public class Friend : StateMachines
 
 	public IEnumerator LoadSkill()
 	{
-		yield break;
+		// An empty skill name means no skill; _skill stays null and StartOperation skips it.
+		if (_tbFriend.skillName == string.Empty)
+		{
+			yield break;
+		}
+		_skill = SingletonGameObject<SkillManager>.Instance.InstantiateSkill(TableSkill.Instance.listData.Find(data => data.name == _tbFriend.skillName).id, false);
+		if (_skill == null)
+		{
+			yield break;
+		}
+		_skill.transform.SetParent(_transform, false);
+		_skill.transform.position = _transform.position;
+		yield return StartCoroutine(_skill.LoadStuffs());
 	}
 
 	public IEnumerator LoadEffects()
@@ -250,6 +262,10 @@ public class Friend : StateMachines
 	{
 		_stopAction = false;
 		_isDie = false;
+		if ((bool)_skill)
+		{
+			_skill.StartOperation(GlobalDefines.OBJECT_TYPE.Frined, _transform, _tbLevel.level);
+		}
 		// The HP bar is taken out of the UI pool only once and stays parented here across
 		// restarts.
 		if (hpGuage == null)

@@ -3,18 +3,19 @@ using UnityEngine;
 using Xunit;
 using static BlocksFixture;
 
-// In a story round DefenderManager and FriendManager stand their units at the paddle line, where they take damage.
+// In a story round DefenderManager and FriendManager stand their units at the paddle line, where they take damage; a
+// tapped friend plays its skill.
 public class DefenderFriendTests : EngineTest
 {
 	[Fact]
-	public void DefendersAndFriendsStandAtThePaddleLineAndTakeDamage()
+	public void DefendersAndFriendsStandAtThePaddleLineTakeDamageAndATappedFriendPlaysItsSkill()
 	{
 		PlayerPrefs.SetString(FriendDataManager.PLAYERPREFS_FRIEND, "[{\"id\":1,\"level\":1}]");
 		GlobalData.LoadAllData();
 		GlobalData.playMode = GlobalDefines.PLAY_MODE.Story;
 		UserDataManager.SetFriend(0, 1);
 		Row(new TableDefender.DataDefender { level = 1, hp = 20f, name = "Defender1" });
-		Row(new TableFriend.Data { id = 1, playName = "Friend1" });
+		Row(new TableFriend.Data { id = 1, playName = "Friend1", skillName = "SkillShield" });
 		Row(new TableFriendLevel.Data { id = 1, level = 1, hp = 20f });
 		EngineHost.Prefab("Defenders/Defender1", () => Clips<Defender>(PlayFixture.Body<Defender>("Defender1", "DEFENDER", 1f, d => d.gameObject.AddComponent<FlashEffect>())));
 		EngineHost.Prefab("Friends/Friend1", () => Clips<Friend>(PlayFixture.Body<Friend>("Friend1", "DEFENDER", 1f, f => f.gameObject.AddComponent<FlashEffect>())));
@@ -38,6 +39,9 @@ public class DefenderFriendTests : EngineTest
 		Assert.Equal(15f, PlayFixture.HP(friend));
 		EngineHost.Run(1f);
 		Assert.False(hit.gameObject.activeSelf);
+
+		PlayFixture.Touch(TouchPhase.Began, -5.25f, -14.5f);
+		Assert.Equal(30f, SkillsFixture.Field<float>(PlayFixture.Car, "_shieldPower"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
