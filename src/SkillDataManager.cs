@@ -13,10 +13,11 @@ public static class SkillDataManager
 	public const string PLAYERPREFS_SKILL = "Skill";
 
 	//
-	// 저장 데이타: 스킬은 난이도를 올리며 얻는다
+	// 저장 데이타: 스킬은 난이도를 올리며 얻는다. 처음에는 시작 난이도까지 열린 플레이어 고유 스킬을
+	// 보유하며, 테이블을 읽어야 하므로 처음 찾을 때 채운다(null: 아직 채우지 않음)
 	//
 	private static bool _isLoaded = false;
-	private static List<Data> _listData = new List<Data>();
+	private static List<Data> _listData = null;
 
 	public static void LoadData()
 	{
@@ -53,6 +54,8 @@ public static class SkillDataManager
 	//
 	public static Data GetData(int skillID)
 	{
+		if (_listData == null)
+			_listData = TableSkill.Instance.listData.FindAll(tbSkill => tbSkill.type == Skill.TYPE.PlayerUnique && tbSkill.unlockDifficulty <= UserDataManager.GetData().highInfiniteDiffiulty).ConvertAll(tbSkill => new Data { id = tbSkill.id });
 		return _listData.Find(data => data.id == skillID);
 	}
 

@@ -18,4 +18,20 @@ public class LoadRoundTests : EngineTest
 		Assert.Equal(ScoreController.STATE.READY_CONTINUOUS_KILL, (ScoreController.STATE)PlayFixture.Score.CurrentState);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void ANewPlayersPlayButtonInTheLobbyReachesPlay()
+	{
+		PlayFixture.Scenes();
+		var rows = new LobbyRows();
+		rows.stages[0] = PlayFixture.Stage(GlobalDefines.START_INFINITY_STAGE_ID);
+		rows.skills[0].name = "SkillShield";
+		rows.more.Add(list => list.AddRange(((GameObject)Resources.Load("Tables/TableManager")).GetComponent<TableManager>().listTable.Where(t => !list.Exists(l => l.assetBundleName == t.assetBundleName))));
+		LobbyFixture.Load(rows);
+		EngineHost.Prefab("Cars/Car1", () => PlayFixture.Body<Car>("Car1", "PADDLE", 3f, c => c.fxOnBuff.shield.name = "FxShield"));
+
+		LobbyFixture.Lobby.OnClickPlayInfinityMode();
+
+		Assert.True(EngineHost.RunUntil(() => PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600));
+	}
 }

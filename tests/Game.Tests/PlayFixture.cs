@@ -49,13 +49,21 @@ public static class PlayFixture
 	// Builds every table, the prefabs and the Play scene, then loads the round of stageID and runs it to PLAY.
 	public static void Round(int stageID, bool toPlay = true, params TableStage.DataStage[] stages)
 	{
+		Scenes(stages);
+		GlobalData.LoadAllData();
+		GlobalData.stageID = stageID;
+		EngineHost.LoadScene("Play");
+		if (toPlay)
+			EngineHost.RunUntil(() => Manager != null && Manager.CurrentState != null && State == PlayManager.STATE.PLAY, 600);
+	}
+
+	// Every table, the prefabs, the map and the Play scene, for the game to load.
+	public static void Scenes(params TableStage.DataStage[] stages)
+	{
 		foreach (TableStage.DataStage s in stages)
 			Table<TableStage>().listData.Add(s);
 		BaseRows();
 		BuildPrefabs();
-		GlobalData.LoadAllData();
-		SkillDataManager.AddSkill(SkillID, true);
-		GlobalData.stageID = stageID;
 		EngineHost.SetScene(Map, () =>
 		{
 			new GameObject("AStar").AddComponent<AstarPath>();
@@ -95,9 +103,6 @@ public static class PlayFixture
 		States.Clear();
 		PlayManager.OnChangePlayState += States.Add;
 		EngineHost.SetScreen(1000, 2000);
-		EngineHost.LoadScene("Play");
-		if (toPlay)
-			EngineHost.RunUntil(() => Manager != null && Manager.CurrentState != null && State == PlayManager.STATE.PLAY, 600);
 	}
 
 	// Finger 0 at a floor point (the camera looks down on a 15 x 30 field), for one frame.
