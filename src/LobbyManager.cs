@@ -347,6 +347,7 @@ public class LobbyManager : StateMachines
         }
 
         UILobby.Instance.stageNskillBtn(true);
+        TimeCheck();
     }
 
      public void PlayBGM()

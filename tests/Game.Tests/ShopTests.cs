@@ -38,7 +38,6 @@ public class ShopTests : EngineTest
 		coins.ClickBuyBtn();
 		Assert.Equal((2000, 0), (UserDataManager.GetData().gold, ShopDataManager.GetData(1).purchaseCount));
 
-		LobbyFixture.Manager.TimeCheck();
 		EngineHost.Run((float)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds + 60f, 60f);
 
 		Assert.Equal(2, ShopDataManager.GetData(1).purchaseCount);
