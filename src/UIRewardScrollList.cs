@@ -57,6 +57,7 @@ public class UIRewardScrollList : MonoBehaviour
 
     IEnumerator LoadData()
     {
+        rewardData.Clear();
         foreach (var item in TableDailyReward.Instance.dicData)
         {
             rewardData.Add(item.Value);

@@ -21,7 +21,7 @@ public class UIRewardUnit : MonoBehaviour
 
     public void Initialize()
     {
-        if (gameObject.name.Contains("Day7"))
+        if (gameObject.name.Contains("Day7") && !GetComponent<LayoutElement>().ignoreLayout)
         {
             var layout = GetComponent<LayoutElement>();
             layout.ignoreLayout = true;

@@ -66,11 +66,13 @@ public class DailyRewardTests : EngineTest
 		EngineHost.Run(2f);
 		Assert.Equal((0, UserDataManager.Reward_Day_Type.None), (UserDataManager.GetData().gold, UserDataManager.GetData().dayType));
 		Assert.StartsWith("NEXT GIFT IN 23:59:", UIRewardTime.Instance.timeText.text);
+		UIRewardScrollList list = UIRewardScrollList.Instance;
+		Vector3 day7 = list.rewardList[6].transform.localPosition;
 
 		UIDailyReward.Instance.CloseDailyReward();
 		LobbyFixture.Lobby.ShowRewardWnd();
 		EngineHost.Step();
-		Assert.Equal(7, UIRewardScrollList.Instance.rewardList.Count);
+		Assert.Equal((7, 7, day7), (list.rewardList.Count, list.rewardData.Count, list.rewardList[6].transform.localPosition));
 		Assert.Equal(0, UserDataManager.GetData().gold);
 	}
 }
