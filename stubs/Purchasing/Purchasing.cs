@@ -175,6 +175,11 @@ namespace UnityEngine.Purchasing
 		public event Action<Product> onPurchaseComplete;
 		public event Action<Product, PurchaseFailureReason> onPurchaseFailed;
 
+		private void Start()
+		{
+			GetComponent<UI.Button>().onClick.AddListener(PurchaseProduct);
+		}
+
 		private void OnEnable()
 		{
 			CodelessIAPStoreListener.Instance.AddButton(this);

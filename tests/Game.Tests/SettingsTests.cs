@@ -62,11 +62,12 @@ public class NoAdsPurchaseTests : EngineTest
 		Load(0);
 		LobbyFixture.Lobby.OnClickOpenSettingWnd();
 		UISetting setting = UISetting.Instance;
-		var buy = NoAdsButton(setting);
+		NoAdsButton(setting);
 
 		setting.btnNoADs.onClick.Invoke();
 		Assert.True(UILocalizedPopUp.Instance.warningPopUp.gameObject.activeSelf);
-		buy.PurchaseProduct();
+		EngineHost.Step();
+		StageFixture.Click(UILocalizedPopUp.Instance.warningPopUp.button);
 		Assert.False(GlobalData.IsNoADs);
 		Assert.Equal("#96 {0}", UILocalizedPopUp.Instance.paymentPopUp.descriptionText.text);
 
