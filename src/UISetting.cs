@@ -53,12 +53,9 @@ public class UISetting: Singleton<UISetting> , IUIConvertible
 
     public bool IsUIPositionChanged { get; set; }
 
-    /// <summary>
-    /// Always true, so ChangeUIPosition applies its shift whether or not ads were bought.
-    /// </summary>
     public bool IsNoADs
     {
-        get { return true; }
+        get { return GlobalData.IsNoADs; }
     }
 
     void Update()

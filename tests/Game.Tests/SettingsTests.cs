@@ -63,18 +63,20 @@ public class NoAdsPurchaseTests : EngineTest
 		LobbyFixture.Lobby.OnClickOpenSettingWnd();
 		UISetting setting = UISetting.Instance;
 		NoAdsButton(setting);
+		RectTransform panel = setting.SettingUI.GetComponent<RectTransform>();
+		float top = panel.offsetMax.y;
 
 		setting.btnNoADs.onClick.Invoke();
 		Assert.True(UILocalizedPopUp.Instance.warningPopUp.gameObject.activeSelf);
 		EngineHost.Step();
 		StageFixture.Click(UILocalizedPopUp.Instance.warningPopUp.button);
 		Assert.False(GlobalData.IsNoADs);
-		Assert.Equal("#96 {0}", UILocalizedPopUp.Instance.paymentPopUp.descriptionText.text);
+		Assert.Equal(("#96 {0}", 0f), (UILocalizedPopUp.Instance.paymentPopUp.descriptionText.text, panel.offsetMax.y - top));
 
 		UnityEngine.Purchasing.CodelessIAPStoreListener.MarkBought(UISetting.NOADS_PRODUCT_ID);
 
 		Assert.True(GlobalData.IsNoADs && ADsManager.IsNoadsBoughtBefore());
-		Assert.Equal("#95 {0}", UILocalizedPopUp.Instance.paymentPopUp.descriptionText.text);
+		Assert.Equal(("#95 {0}", 100f), (UILocalizedPopUp.Instance.paymentPopUp.descriptionText.text, panel.offsetMax.y - top));
 		Assert.Single(TapjoyUnity.Tapjoy.TrackedPurchases);
 	}
 }
