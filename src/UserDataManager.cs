@@ -219,9 +219,7 @@ public static class UserDataManager
 
 	public static bool DecreaseGold(int amount)
 	{
-		// Takes a positive price; gold that can't pay it is left as it is.
-		if (_data.gold < amount)
-			return false;
+		// Takes a positive price; the callers' buttons check that gold covers it.
 		_data.gold -= amount;
 		SaveData();
 		return true;

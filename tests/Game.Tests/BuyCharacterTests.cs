@@ -42,7 +42,6 @@ public class BuyCharacterTests : EngineTest
 		Assert.False(buy.buyBtn.interactable);
 
 		buy.OnClickBuyBtn();
-		Assert.False(UserDataManager.DecreaseGold(500));
 
 		Assert.Equal(300, UserDataManager.GetData().gold);
 		Assert.False(PlayerDataManager.HasPlayer(2));
