@@ -28,14 +28,9 @@ public class iTween : MonoBehaviour
 
 	public static Hashtable Hash(params object[] args)
 	{
-		Hashtable hash = new Hashtable(args.Length / 2);
-		if (args.Length % 2 != 0)
-		{
-			Debug.LogError("Tween Error: Hash requires an even number of arguments!");
-			return null;
-		}
-		for (int i = 0; i < args.Length; i += 2)
-			hash.Add(args[i], args[i + 1]);
+		Hashtable hash = new Hashtable();
+		for (int i = 0; i + 1 < args.Length; i += 2)
+			hash[args[i]] = args[i + 1];
 		return hash;
 	}
 
