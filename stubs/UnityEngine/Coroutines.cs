@@ -25,47 +25,9 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { Seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private float _until = -1f;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (_until < 0f)
-					_until = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < _until)
-					return true;
-				_until = -1f;
-				return false;
-			}
-		}
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get; internal set; }
-		public int priority { get; set; }
-		public bool allowSceneActivation { get; set; } = true;
-		internal void Complete()
-		{
-			progress = 1f;
-			isDone = true;
-		}
 	}
 
 	public static class Time
@@ -73,12 +35,8 @@ namespace UnityEngine
 		private static float _timeScale = 1f;
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
-		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
-		public static float realtimeSinceStartup { get; internal set; }
-		public static float timeSinceLevelLoad { get; internal set; }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static int frameCount { get; internal set; }
+		internal static float unscaledTime { get; set; }
+		internal static int frameCount { get; set; }
 		public static float timeScale
 		{
 			get { return _timeScale; }
@@ -87,19 +45,16 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0f;
+			time = deltaTime = unscaledTime = 0f;
 			frameCount = 0;
 			_timeScale = 1f;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 
-	// Runs the coroutines: each starts at once up to its first yield, then resumes in the phase of the frame its
-	// yield asks for.
+	// Runs the coroutines: each starts at once up to its first yield, then resumes after the frame's Updates once
+	// its yield is over.
 	internal static class Coroutines
 	{
-		internal enum Phase { Fixed, Update, EndOfFrame }
-
 		private static readonly List<Coroutine> _running = new List<Coroutine>();
 
 		internal static void Reset() { _running.Clear(); }
@@ -170,7 +125,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Resume(Phase phase)
+		internal static void Resume()
 		{
 			foreach (Coroutine co in _running.ToArray())
 			{
@@ -181,20 +136,14 @@ namespace UnityEngine
 					Finish(co);
 					continue;
 				}
-				if (Ready(co, phase))
+				if (Ready(co))
 					Advance(co);
 			}
 		}
 
-		private static bool Ready(Coroutine co, Phase phase)
+		private static bool Ready(Coroutine co)
 		{
 			object wait = co.Wait;
-			if (wait is WaitForEndOfFrame)
-				return phase == Phase.EndOfFrame;
-			if (wait is WaitForFixedUpdate)
-				return phase == Phase.Fixed;
-			if (phase != Phase.Update)
-				return false;
 			if (wait is Coroutine other)
 				return other.Done;
 			if (wait is AsyncOperation op)

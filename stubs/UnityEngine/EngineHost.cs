@@ -38,12 +38,9 @@ namespace UnityEngine
 		public static void Step(float deltaTime = 1f / 60f)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
 			Time.unscaledTime += deltaTime;
-			Time.realtimeSinceStartup += deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.timeSinceLevelLoad += Time.deltaTime;
 
 			SceneManager.ProcessPending();
 			foreach (MonoBehaviour mb in Active())
@@ -53,13 +50,10 @@ namespace UnityEngine
 					Messages.Send(mb, "Start", null, false);
 				}
 			if (Time.deltaTime > 0f)
-			{
 				Call("FixedUpdate");
-				Coroutines.Resume(Coroutines.Phase.Fixed);
-			}
 			Call("Update");
 			RunInvokes();
-			Coroutines.Resume(Coroutines.Phase.Update);
+			Coroutines.Resume();
 			Call("LateUpdate");
 			foreach (var d in _destroy.ToArray())
 				if (d.at <= Time.time)
@@ -67,7 +61,6 @@ namespace UnityEngine
 					_destroy.Remove(d);
 					Object.DestroyNow(d.obj);
 				}
-			Coroutines.Resume(Coroutines.Phase.EndOfFrame);
 			Input.Down.Clear();
 		}
 

@@ -11,17 +11,13 @@ namespace UnityEngine.SceneManagement
 		private readonly string _name;
 		internal Scene(string name) { _name = name; }
 
-		public string name { get { return _name; } }
+		internal string name { get { return _name; } }
 		public bool isLoaded { get { return _name != null && SceneManager.Loaded.Contains(_name); } }
-		public GameObject[] GetRootGameObjects()
+		internal GameObject[] GetRootGameObjects()
 		{
 			string n = _name;
 			return GameObject.Live().FindAll(go => go.transform.parent == null && go._sceneName == n).ToArray();
 		}
-		public override bool Equals(object other) { return other is Scene s && s._name == _name; }
-		public override int GetHashCode() { return _name == null ? 0 : _name.GetHashCode(); }
-		public static bool operator ==(Scene a, Scene b) { return a._name == b._name; }
-		public static bool operator !=(Scene a, Scene b) { return a._name != b._name; }
 	}
 
 	public static class SceneManager
@@ -31,7 +27,7 @@ namespace UnityEngine.SceneManagement
 		private static string _active;
 		internal static string BuildingScene;
 
-		public static Scene GetActiveScene() { return new Scene(_active); }
+		internal static Scene GetActiveScene() { return new Scene(_active); }
 		public static Scene GetSceneByName(string name) { return new Scene(Loaded.Contains(name) ? name : null); }
 		public static bool SetActiveScene(Scene scene)
 		{
@@ -41,9 +37,7 @@ namespace UnityEngine.SceneManagement
 			return true;
 		}
 
-		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { _pending.Add((sceneName, mode, new AsyncOperation())); }
-		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
 			var op = new AsyncOperation();
@@ -55,10 +49,9 @@ namespace UnityEngine.SceneManagement
 		{
 			var op = new AsyncOperation();
 			Unload(sceneName);
-			op.Complete();
+			op.isDone = true;
 			return op;
 		}
-		public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
 
 		private static void Unload(string sceneName)
 		{
@@ -75,14 +68,9 @@ namespace UnityEngine.SceneManagement
 		{
 			foreach (var load in _pending.ToArray())
 			{
-				if (!load.op.allowSceneActivation)
-				{
-					load.op.progress = 0.9f;
-					continue;
-				}
 				_pending.Remove(load);
 				Load(load.name, load.mode);
-				load.op.Complete();
+				load.op.isDone = true;
 			}
 		}
 
@@ -94,7 +82,6 @@ namespace UnityEngine.SceneManagement
 					if (go.transform.parent == null && !go._keepOnLoad)
 						Object.DestroyNow(go);
 				Loaded.Clear();
-				Time.timeSinceLevelLoad = 0f;
 			}
 			Loaded.Remove(name);
 			Loaded.Add(name);
