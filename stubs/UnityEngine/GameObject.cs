@@ -25,11 +25,9 @@ namespace UnityEngine
 		internal string _sceneName;
 
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject() : this("New Game Object") { }
-		public GameObject(string name) : this(name, new Type[0]) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			_isAsset = _creatingAsset;
@@ -38,8 +36,6 @@ namespace UnityEngine
 			_components.Add(_transform);
 			if (!_isAsset)
 				Register();
-			foreach (Type t in components)
-				AddComponent(t);
 		}
 
 		internal static List<GameObject> Live() { return new List<GameObject>(_live); }
@@ -59,8 +55,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public Scene scene { get { return new Scene(_sceneName); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
 		{
@@ -195,38 +189,20 @@ namespace UnityEngine
 		}
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in _components)
 				if (type.IsInstanceOfType(c))
 					return c;
 			return null;
 		}
-		public Component GetComponent(string type)
+		public T GetComponentInChildren<T>()
 		{
-			foreach (Component c in _components)
-				if (c.GetType().Name == type)
-					return c;
-			return null;
-		}
-		public T[] GetComponents<T>() { return Collect<T>(false, true, false).ToArray(); }
-		public Component[] GetComponents(Type type) { return Collect(type, false, true, false).ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			List<T> l = Collect<T>(true, includeInactive, false);
+			List<T> l = Collect<T>(true, false, false);
 			return l.Count > 0 ? l[0] : default(T);
 		}
-		public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			List<Component> l = Collect(type, true, includeInactive, false);
-			return l.Count > 0 ? l[0] : null;
-		}
-		public T[] GetComponentsInChildren<T>() { return Collect<T>(true, false, false).ToArray(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return Collect<T>(true, includeInactive, false).ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Collect(type, true, includeInactive, false).ToArray(); }
-		public T GetComponentInParent<T>()
+		internal T GetComponentInParent<T>()
 		{
 			List<T> l = Collect<T>(false, false, true);
 			return l.Count > 0 ? l[0] : default(T);
@@ -265,7 +241,6 @@ namespace UnityEngine
 		//
 		// Messages
 		//
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -277,10 +252,7 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		internal void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			bool received = false;
 			foreach (GameObject go in new List<GameObject>(Tree()))
@@ -327,7 +299,6 @@ namespace UnityEngine
 			var copy = new GameObject(name);
 			_creatingAsset = asset;
 			copy.tag = tag;
-			copy.layer = layer;
 			copy._activeSelf = _activeSelf;
 			map[this] = copy;
 			map[_transform] = copy._transform;

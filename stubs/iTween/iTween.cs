@@ -51,9 +51,9 @@ public class iTween : MonoBehaviour
 
 	private static void Launch(GameObject target, Kind kind, Hashtable args)
 	{
-		foreach (iTween old in target.GetComponents<iTween>())
+		foreach (iTween old in target.GetComponentsInChildren<iTween>(true))
 		{
-			if (old._kind == kind)
+			if (old.gameObject == target && old._kind == kind)
 				old.Stop();
 		}
 		iTween tween = target.AddComponent<iTween>();

@@ -6,13 +6,10 @@ namespace UnityEngine
 {
 	public static class Physics
 	{
-		private const int AllLayers = ~0;
-		private const int DefaultRaycastLayers = ~(1 << 2);
-
 		public static Collider[] OverlapSphere(Vector3 position, float radius)
 		{
 			List<Collider> found = new List<Collider>();
-			foreach (Collider collider in Colliders(AllLayers))
+			foreach (Collider collider in Colliders())
 			{
 				if (collider.bounds.SqrDistance(position) <= radius * radius)
 				{
@@ -42,11 +39,11 @@ namespace UnityEngine
 			return Sweep(center, AxisExtents(halfExtents, orientation), direction, maxDistance, true);
 		}
 
-		private static IEnumerable<Collider> Colliders(int layerMask)
+		private static IEnumerable<Collider> Colliders()
 		{
 			foreach (Collider collider in Object.FindObjectsOfType<Collider>())
 			{
-				if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0)
+				if (collider.enabled)
 				{
 					yield return collider;
 				}
@@ -69,7 +66,7 @@ namespace UnityEngine
 		{
 			Vector3 dir = direction.normalized;
 			List<RaycastHit> hits = new List<RaycastHit>();
-			foreach (Collider collider in Colliders(DefaultRaycastLayers))
+			foreach (Collider collider in Colliders())
 			{
 				Bounds target = collider.bounds;
 				Bounds grown = target;

@@ -72,7 +72,7 @@ namespace UnityEngine.EventSystems
 		{
 			foreach (UI.Graphic graphic in FindObjectsOfType<UI.Graphic>())
 			{
-				Canvas canvas = graphic.GetComponentInParent<Canvas>();
+				Canvas canvas = graphic.gameObject.GetComponentInParent<Canvas>();
 				if (graphic.enabled && canvas != null && canvas.enabled
 					&& RectTransformUtility.RectangleContainsScreenPoint(graphic.rectTransform, screenPoint, canvas.worldCamera))
 				{
