@@ -4,17 +4,14 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum LogType { Error = 0, Warning = 2, Log = 3, Exception = 4 }
 
 	public static class Debug
 	{
 		public static void Log(object message) { EngineHost.Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { EngineHost.Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { EngineHost.Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 	}
 
 	public static class PlayerPrefs
@@ -23,29 +20,20 @@ namespace UnityEngine
 
 		internal static void Clear() { _values.Clear(); }
 		public static bool HasKey(string key) { return _values.ContainsKey(key); }
-		public static void DeleteKey(string key) { _values.Remove(key); }
-		public static void DeleteAll() { _values.Clear(); }
-		public static void Save() { }
 		public static void SetString(string key, string value) { _values[key] = value; }
-		public static void SetInt(string key, int value) { _values[key] = value; }
-		public static void SetFloat(string key, float value) { _values[key] = value; }
-		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
-		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Get(key, defaultValue); }
-		private static T Get<T>(string key, T defaultValue)
+		public static string GetString(string key, string defaultValue = "")
 		{
 			object v;
-			return _values.TryGetValue(key, out v) && v is T t ? t : defaultValue;
+			return _values.TryGetValue(key, out v) && v is string s ? s : defaultValue;
 		}
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) { return EngineHost.Asset(path); }
-		public static Object Load(string path, Type systemTypeInstance) { return Cast(EngineHost.Asset(path), systemTypeInstance); }
 		public static T Load<T>(string path) where T : Object { return (T)Cast(EngineHost.Asset(path), typeof(T)); }
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		private static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			var list = new List<Object>();
 			foreach (Object o in EngineHost.AssetsIn(path))
@@ -68,7 +56,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
 
 	public static class Application
 	{
@@ -80,28 +68,21 @@ namespace UnityEngine
 		public static void Quit() { QuitRequested = true; }
 	}
 
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
-	}
+	public enum ScreenOrientation { }
 
 	public struct Resolution
 	{
 		public int width;
 		public int height;
-		public int refreshRate;
 	}
 
 	public static class Screen
 	{
 		public static int width { get; internal set; } = 1080;
 		public static int height { get; internal set; } = 1920;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+		public static ScreenOrientation orientation { get; set; }
+		public static int sleepTimeout { get; set; }
+		public static Resolution currentResolution { get { return new Resolution { width = width, height = height }; } }
 		public static Rect safeArea { get { return _safeArea ?? new Rect(0f, 0f, width, height); } internal set { _safeArea = value; } }
 		private static Rect? _safeArea;
 		internal static void Reset()
@@ -109,12 +90,10 @@ namespace UnityEngine
 			width = 1080;
 			height = 1920;
 			_safeArea = null;
-			orientation = ScreenOrientation.Portrait;
-			sleepTimeout = SleepTimeout.SystemSetting;
 		}
 	}
 
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+	public enum TouchPhase { Began = 0, Moved = 1, Ended = 3 }
 
 	public struct Touch
 	{
@@ -123,7 +102,7 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27 }
+	public enum KeyCode { Escape = 27 }
 
 	public static class Input
 	{
@@ -149,24 +128,19 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : PropertyAttribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class SpaceAttribute : PropertyAttribute
 	{
-		public readonly float height;
-		public SpaceAttribute() { height = 8f; }
-		public SpaceAttribute(float height) { this.height = height; }
+		public SpaceAttribute(float height) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class RangeAttribute : PropertyAttribute
 	{
-		public readonly float min;
-		public readonly float max;
-		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+		public RangeAttribute(float min, float max) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
