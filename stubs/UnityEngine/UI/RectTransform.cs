@@ -1,13 +1,12 @@
-// Stand-in for the engine (UnityEngine): RectTransform with the engine's anchor, pivot and offset arithmetic, and RectTransformUtility.
+// Stand-in for the engine (UnityEngine): RectTransform, anchored at the middle of its parent, with the engine's pivot and offset
+// arithmetic, and RectTransformUtility.
 namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
 		private Vector2 _sizeDelta = new Vector2(100f, 100f);
 
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot { get; } = new Vector2(0.5f, 0.5f);
 
 		public Vector2 sizeDelta
 		{
@@ -31,16 +30,7 @@ namespace UnityEngine
 			}
 		}
 
-		public Rect rect
-		{
-			get
-			{
-				Vector2 parentSize = ParentRect().size;
-				float w = _sizeDelta.x + parentSize.x * (anchorMax.x - anchorMin.x);
-				float h = _sizeDelta.y + parentSize.y * (anchorMax.y - anchorMin.y);
-				return new Rect(-pivot.x * w, -pivot.y * h, w, h);
-			}
-		}
+		public Rect rect { get { return new Rect(-pivot.x * _sizeDelta.x, -pivot.y * _sizeDelta.y, _sizeDelta.x, _sizeDelta.y); } }
 
 		public Vector2 offsetMin
 		{
@@ -76,18 +66,10 @@ namespace UnityEngine
 			}
 		}
 
-		private Rect ParentRect()
-		{
-			RectTransform parentRect = parent as RectTransform;
-			return parentRect != null ? parentRect.rect : new Rect(0f, 0f, 0f, 0f);
-		}
-
 		private Vector2 AnchorReference()
 		{
-			Rect p = ParentRect();
-			float fx = anchorMin.x + (anchorMax.x - anchorMin.x) * pivot.x;
-			float fy = anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y;
-			return new Vector2(p.x + p.width * fx, p.y + p.height * fy);
+			RectTransform parentRect = parent as RectTransform;
+			return parentRect != null ? parentRect.rect.center : Vector2.zero;
 		}
 	}
 
@@ -116,7 +98,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+		internal static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
 		{
 			Vector2 local;
 			return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
