@@ -40,7 +40,7 @@ namespace UnityEngine
 		public static float timeScale
 		{
 			get { return _timeScale; }
-			set { _timeScale = Mathf.Max(0f, value); }
+			set { _timeScale = Math.Max(0f, value); }
 		}
 
 		internal static void Reset()

@@ -125,7 +125,7 @@ namespace UnityEngine
 				if (i.At > Time.time || !_invokes.Contains(i))
 					continue;
 				if (i.Repeat >= 0f)
-					i.At += Mathf.Max(i.Repeat, 0.0001f);
+					i.At += Math.Max(i.Repeat, 0.0001f);
 				else
 					_invokes.Remove(i);
 				if (!i.Target._destroyed && i.Target.isActiveAndEnabled)

@@ -1,16 +1,14 @@
 // Stand-in for the engine (UnityEngine): Color32, an RGBA colour of bytes.
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color32
 	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
+		internal byte r;
+		internal byte g;
+		internal byte b;
+		internal byte a;
 
-		public Color32(byte r, byte g, byte b, byte a)
+		internal Color32(byte r, byte g, byte b, byte a)
 		{
 			this.r = r;
 			this.g = g;
@@ -22,7 +20,5 @@ namespace UnityEngine
 		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
 		private static byte ToByte(float f) => (byte)Mathf.Round(Mathf.Clamp01(f) * 255f);
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
 	}
 }

@@ -13,7 +13,7 @@ namespace UnityEngine
 		}
 
 		// Inclusive of both 0 and 1, as the engine's is.
-		public static float value => _random.Next(0, 0x1000001) / (float)0x1000000;
+		private static float value => _random.Next(0, 0x1000001) / (float)0x1000000;
 
 		public static float Range(float minInclusive, float maxInclusive) => minInclusive + (maxInclusive - minInclusive) * value;
 

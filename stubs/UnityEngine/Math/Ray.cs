@@ -3,27 +3,13 @@ namespace UnityEngine
 {
 	public struct Ray
 	{
-		private Vector3 _origin;
-		private Vector3 _direction;
+		internal readonly Vector3 origin;
+		internal readonly Vector3 direction;
 
-		public Ray(Vector3 origin, Vector3 direction)
+		internal Ray(Vector3 origin, Vector3 direction)
 		{
-			_origin = origin;
-			_direction = direction.normalized;
+			this.origin = origin;
+			this.direction = direction.normalized;
 		}
-
-		public Vector3 origin
-		{
-			get => _origin;
-			set => _origin = value;
-		}
-
-		public Vector3 direction
-		{
-			get => _direction;
-			set => _direction = value.normalized;
-		}
-
-		public override string ToString() => "Origin: " + _origin + ", Dir: " + _direction;
 	}
 }

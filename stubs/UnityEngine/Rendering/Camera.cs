@@ -28,8 +28,8 @@ namespace UnityEngine
 		// The ray starts on the near clip plane; the camera looks along its local +z over the whole screen.
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			float width = Mathf.Max(1, Screen.width);
-			float height = Mathf.Max(1, Screen.height);
+			float width = System.Math.Max(1, Screen.width);
+			float height = System.Math.Max(1, Screen.height);
 			float x = position.x / width * 2f - 1f;
 			float y = position.y / height * 2f - 1f;
 			float aspect = width / height;
@@ -39,7 +39,7 @@ namespace UnityEngine
 				Vector3 offset = new Vector3(x * orthographicSize * aspect, y * orthographicSize, NearClipPlane);
 				return new Ray(transform.position + rotation * offset, rotation * Vector3.forward);
 			}
-			float tanHalf = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float tanHalf = (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			Vector3 nearPoint = new Vector3(x * tanHalf * aspect * NearClipPlane, y * tanHalf * NearClipPlane, NearClipPlane);
 			return new Ray(transform.position + rotation * nearPoint, rotation * nearPoint.normalized);
 		}

@@ -114,12 +114,12 @@ namespace UnityEngine
 		public int positionCount
 		{
 			get { return _positions.Length; }
-			set { System.Array.Resize(ref _positions, Mathf.Max(0, value)); }
+			set { System.Array.Resize(ref _positions, System.Math.Max(0, value)); }
 		}
 
 		public void SetPositions(Vector3[] positions)
 		{
-			System.Array.Copy(positions, _positions, Mathf.Min(positions.Length, _positions.Length));
+			System.Array.Copy(positions, _positions, System.Math.Min(positions.Length, _positions.Length));
 		}
 
 		public Vector3 GetPosition(int index)

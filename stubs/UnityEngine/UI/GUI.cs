@@ -18,7 +18,7 @@ namespace UnityEngine
 
 	public class GUIStyleState
 	{
-		public Color textColor { get; set; } = Color.black;
+		public Color textColor { get; set; } = new Color(0f, 0f, 0f, 1f);
 	}
 
 	public class GUIStyle
