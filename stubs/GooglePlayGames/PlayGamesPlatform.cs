@@ -17,29 +17,27 @@ namespace GooglePlayGames
 			get
 			{
 				if (_instance == null)
-					_instance = new PlayGamesPlatform(PlayGamesClientConfiguration.DefaultConfiguration);
+					_instance = new PlayGamesPlatform();
 				return _instance;
 			}
 		}
 
 		private static PlayGamesPlatform _instance;
 
-		public PlayGamesClientConfiguration Configuration { get; }
 		public readonly Dictionary<string, PlayGamesAchievement> Achievements = new Dictionary<string, PlayGamesAchievement>();
 		public readonly Dictionary<string, long> BestScores = new Dictionary<string, long>();
 		public readonly List<string> ShownUIs = new List<string>();
 
 		private readonly PlayGamesLocalUser _localUser;
 
-		private PlayGamesPlatform(PlayGamesClientConfiguration configuration)
+		private PlayGamesPlatform()
 		{
-			Configuration = configuration;
 			_localUser = new PlayGamesLocalUser(this);
 		}
 
 		public static void InitializeInstance(PlayGamesClientConfiguration configuration)
 		{
-			_instance = new PlayGamesPlatform(configuration);
+			_instance = new PlayGamesPlatform();
 		}
 
 		public static PlayGamesPlatform Activate()
@@ -59,12 +57,12 @@ namespace GooglePlayGames
 			get { return _localUser; }
 		}
 
-		public bool IsAuthenticated()
+		private bool IsAuthenticated()
 		{
 			return _localUser.authenticated;
 		}
 
-		public void Authenticate(ILocalUser user, Action<bool> callback)
+		internal void Authenticate(Action<bool> callback)
 		{
 			_localUser.authenticated = true;
 			Log("signed in");
@@ -136,7 +134,7 @@ namespace GooglePlayGames
 		}
 	}
 
-	public class PlayGamesLocalUser : ILocalUser
+	internal class PlayGamesLocalUser : ILocalUser
 	{
 		private readonly PlayGamesPlatform _platform;
 
@@ -149,7 +147,7 @@ namespace GooglePlayGames
 
 		public void Authenticate(Action<bool> callback)
 		{
-			_platform.Authenticate(this, callback);
+			_platform.Authenticate(callback);
 		}
 	}
 
@@ -166,23 +164,16 @@ namespace GooglePlayGames.BasicApi
 {
 	public struct PlayGamesClientConfiguration
 	{
-		public static readonly PlayGamesClientConfiguration DefaultConfiguration = new Builder().Build();
-
-		public bool EnableSavedGames { get; private set; }
-
 		public class Builder
 		{
-			private bool _enableSavedGames;
-
 			public Builder EnableSavedGames()
 			{
-				_enableSavedGames = true;
 				return this;
 			}
 
 			public PlayGamesClientConfiguration Build()
 			{
-				return new PlayGamesClientConfiguration { EnableSavedGames = _enableSavedGames };
+				return new PlayGamesClientConfiguration();
 			}
 		}
 	}
