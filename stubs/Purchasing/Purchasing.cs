@@ -1,57 +1,32 @@
 // Stand-in for the engine's in-app purchasing package (UnityEngine.Purchasing): the store answers unpaid; only a test marks a product bought.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType
-	{
-		Consumable,
-		NonConsumable,
-		Subscription
-	}
-
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
 		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
 		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown
+		DuplicateTransaction
 	}
 
 	public class ProductDefinition
 	{
 		public string id { get; }
-		public string storeSpecificId { get; }
-		public ProductType type { get; }
 
-		public ProductDefinition(string id, ProductType type)
+		internal ProductDefinition(string id)
 		{
 			this.id = id;
-			storeSpecificId = id;
-			this.type = type;
 		}
 	}
 
 	public class ProductMetadata
 	{
-		public string localizedPriceString { get; }
-		public string localizedTitle { get; }
-		public string localizedDescription { get; }
-		public string isoCurrencyCode { get; }
 		public decimal localizedPrice { get; }
 
-		public ProductMetadata(string priceString, string title, string description, string currencyCode, decimal localizedPrice)
+		internal ProductMetadata(decimal localizedPrice)
 		{
-			localizedPriceString = priceString;
-			localizedTitle = title;
-			localizedDescription = description;
-			isoCurrencyCode = currencyCode;
 			this.localizedPrice = localizedPrice;
 		}
 	}
@@ -60,24 +35,20 @@ namespace UnityEngine.Purchasing
 	{
 		public ProductDefinition definition { get; }
 		public ProductMetadata metadata { get; }
-		public string transactionID { get; internal set; }
-		public string receipt { get; internal set; }
-		public bool hasReceipt { get { return !string.IsNullOrEmpty(receipt); } }
+		public bool hasReceipt { get; internal set; }
 
-		public Product(ProductDefinition definition, ProductMetadata metadata)
+		internal Product(ProductDefinition definition, ProductMetadata metadata)
 		{
 			this.definition = definition;
 			this.metadata = metadata;
 		}
 	}
 
-	public class ProductCollection
+	internal class ProductCollection
 	{
 		private readonly Dictionary<string, Product> _products = new Dictionary<string, Product>();
 
-		public Product[] all { get { return _products.Values.ToArray(); } }
-
-		public Product WithID(string id)
+		internal Product WithID(string id)
 		{
 			_products.TryGetValue(id, out Product product);
 			return product;
@@ -89,13 +60,7 @@ namespace UnityEngine.Purchasing
 		}
 	}
 
-	public interface IStoreController
-	{
-		ProductCollection products { get; }
-		void InitiatePurchase(string productId);
-	}
-
-	public class CodelessIAPStoreListener : IStoreController
+	public class CodelessIAPStoreListener
 	{
 		private static CodelessIAPStoreListener _instance;
 
@@ -109,26 +74,23 @@ namespace UnityEngine.Purchasing
 			}
 		}
 
-		public IStoreController StoreController { get { return this; } }
-		public ProductCollection products { get; } = new ProductCollection();
+		private readonly ProductCollection _products = new ProductCollection();
 
 		private readonly List<IAPButton> _buttons = new List<IAPButton>();
-		private int _transactions;
 
 		public static void Reset()
 		{
 			_instance = null;
 		}
 
-		public void AddProduct(string productId, ProductType type, decimal price, string currencyCode = "USD")
+		public void AddProduct(string productId, decimal price)
 		{
-			string priceString = price.ToString(System.Globalization.CultureInfo.InvariantCulture);
-			products.Add(new Product(new ProductDefinition(productId, type), new ProductMetadata(priceString, productId, string.Empty, currencyCode, price)));
+			_products.Add(new Product(new ProductDefinition(productId), new ProductMetadata(price)));
 		}
 
 		public Product GetProduct(string productId)
 		{
-			return products.WithID(productId);
+			return _products.WithID(productId);
 		}
 
 		public void InitiatePurchase(string productId)
@@ -148,8 +110,7 @@ namespace UnityEngine.Purchasing
 			Product product = Instance.GetProduct(productId);
 			if (product == null)
 				throw new ArgumentException("No product " + productId + " in the catalog");
-			product.transactionID = "test-" + (++Instance._transactions);
-			product.receipt = "{\"Store\":\"test\",\"TransactionID\":\"" + product.transactionID + "\"}";
+			product.hasReceipt = true;
 			foreach (IAPButton button in Instance._buttons.ToArray())
 			{
 				if (button.productId == productId)

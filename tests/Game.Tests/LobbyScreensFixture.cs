@@ -84,7 +84,7 @@ public static class LobbyScreensFixture
 	// The no-ads product in the store, and the warning pop-up's OK button buying it, wired to the settings' store callbacks.
 	public static IAPButton NoAdsButton(UISetting setting)
 	{
-		CodelessIAPStoreListener.Instance.AddProduct(UISetting.NOADS_PRODUCT_ID, ProductType.NonConsumable, 1.99m);
+		CodelessIAPStoreListener.Instance.AddProduct(UISetting.NOADS_PRODUCT_ID, 1.99m);
 		var iap = UILocalizedPopUp.Instance.warningPopUp.button.gameObject.AddComponent<IAPButton>();
 		iap.productId = UISetting.NOADS_PRODUCT_ID;
 		iap.onPurchaseComplete += setting.OnNoAdsBuySuccess;
