@@ -1,4 +1,4 @@
-// Stand-in for the ADX consent (GDPR) library of the MoPub ads SDK: the consent answer comes back on the next frame.
+// Stand-in for the ADX consent (GDPR) library of the MoPub ads SDK: the consent, accepted, comes back on the next frame.
 using System;
 using UnityEngine;
 
@@ -20,15 +20,11 @@ public static class ADXGDPR
 
 public class ADXGDPRManager : MonoBehaviour
 {
-	public static GDPRState ConsentAnswer = GDPRState.Accept;
-	public static string AdUnitId { get; private set; }
-
 	private static GDPRState _state = GDPRState.Unknown;
 	private static ADXGDPRManager _instance;
 
 	public static void InitializeWithShowADXConsent(string adUnitId, int mode)
 	{
-		AdUnitId = adUnitId;
 		if (_instance)
 			return;
 		GameObject go = new GameObject("ADXGDPRManager");
@@ -43,14 +39,12 @@ public class ADXGDPRManager : MonoBehaviour
 
 	private void Start()
 	{
-		_state = ConsentAnswer;
+		_state = GDPRState.Accept;
 		ADXGDPR.RaiseConsentCompleted(_state.ToString());
 	}
 
 	internal static void Reset()
 	{
-		ConsentAnswer = GDPRState.Accept;
-		AdUnitId = null;
 		_state = GDPRState.Unknown;
 		_instance = null;
 		ADXGDPR.Reset();

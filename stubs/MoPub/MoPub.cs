@@ -1,4 +1,4 @@
-// Stand-in for the MoPub ads SDK: banners and interstitials load and show at once; a test may make loads fail.
+// Stand-in for the MoPub ads SDK: banners and interstitials of the ad units whose plugins were loaded load and show at once.
 using System;
 using System.Collections.Generic;
 
@@ -6,57 +6,44 @@ public class MoPubBase
 {
 	public enum AdPosition
 	{
-		TopLeft,
-		TopCenter,
-		TopRight,
-		Centered,
-		BottomLeft,
-		BottomCenter,
-		BottomRight
+		TopCenter
 	}
 }
 
 public class MoPub : MoPubBase
 {
-	public static bool FailLoads;
-	public static readonly HashSet<string> LoadedPlugins = new HashSet<string>();
-	public static readonly Dictionary<string, AdPosition> Banners = new Dictionary<string, AdPosition>();
-	public static readonly Dictionary<string, bool> BannerShown = new Dictionary<string, bool>();
 	public static readonly List<string> ShownInterstitials = new List<string>();
 
+	private static readonly HashSet<string> _loadedPlugins = new HashSet<string>();
 	private static readonly HashSet<string> _readyInterstitials = new HashSet<string>();
 
 	public static void LoadBannerPluginsForAdUnits(string[] adUnitIds)
 	{
-		LoadedPlugins.UnionWith(adUnitIds);
+		_loadedPlugins.UnionWith(adUnitIds);
 	}
 
 	public static void LoadInterstitialPluginsForAdUnits(string[] adUnitIds)
 	{
-		LoadedPlugins.UnionWith(adUnitIds);
+		_loadedPlugins.UnionWith(adUnitIds);
 	}
 
 	public static void CreateBanner(string adUnitId, AdPosition position)
 	{
-		if (FailLoads || !LoadedPlugins.Contains(adUnitId))
+		if (!_loadedPlugins.Contains(adUnitId))
 		{
 			MoPubManager.RaiseAdFailed(adUnitId, "No fill");
 			return;
 		}
-		Banners[adUnitId] = position;
-		BannerShown[adUnitId] = true;
 		MoPubManager.RaiseAdLoaded(adUnitId, 50f);
 	}
 
 	public static void ShowBanner(string adUnitId, bool shouldShow)
 	{
-		if (Banners.ContainsKey(adUnitId))
-			BannerShown[adUnitId] = shouldShow;
 	}
 
 	public static void RequestInterstitialAd(string adUnitId, string keywords = "", string userDataKeywords = "")
 	{
-		if (FailLoads || !LoadedPlugins.Contains(adUnitId))
+		if (!_loadedPlugins.Contains(adUnitId))
 		{
 			MoPubManager.RaiseInterstitialFailed(adUnitId, "No fill");
 			return;
@@ -75,11 +62,8 @@ public class MoPub : MoPubBase
 
 	public static void Reset()
 	{
-		FailLoads = false;
-		LoadedPlugins.Clear();
-		Banners.Clear();
-		BannerShown.Clear();
 		ShownInterstitials.Clear();
+		_loadedPlugins.Clear();
 		_readyInterstitials.Clear();
 		MoPubManager.Reset();
 		ADXGDPRManager.Reset();

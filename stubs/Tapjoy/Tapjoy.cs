@@ -10,9 +10,8 @@ namespace TapjoyUnity
 		public static event Action OnConnectFailure;
 
 		public static bool IsConnected { get; private set; }
-		public static int UserLevel { get; private set; } = -1;
 		public static readonly List<TrackedEvent> TrackedEvents = new List<TrackedEvent>();
-		public static readonly List<TrackedPurchase> TrackedPurchases = new List<TrackedPurchase>();
+		public static readonly List<string> TrackedPurchases = new List<string>();
 
 		public static void Connect()
 		{
@@ -27,17 +26,16 @@ namespace TapjoyUnity
 
 		public static void SetUserLevel(int level)
 		{
-			UserLevel = level;
 		}
 
 		public static void TrackPurchase(string productId, string currencyCode, double productPrice, string campaignId = null)
 		{
-			TrackedPurchases.Add(new TrackedPurchase(productId, currencyCode, productPrice, campaignId));
+			TrackedPurchases.Add(productId);
 		}
 
 		public static void TrackEvent(string category, string name, string parameter1 = null, string parameter2 = null, string value1Name = null, long value1 = 0, string value2Name = null, long value2 = 0)
 		{
-			TrackedEvents.Add(new TrackedEvent(category, name, parameter1, parameter2, value1Name, value1, value2Name, value2));
+			TrackedEvents.Add(new TrackedEvent(category, name, parameter1, parameter2, value1Name, value1, value2));
 		}
 
 		public static void Reset()
@@ -45,16 +43,13 @@ namespace TapjoyUnity
 			OnConnectSuccess = null;
 			OnConnectFailure = null;
 			IsConnected = false;
-			UserLevel = -1;
 			TrackedEvents.Clear();
 			TrackedPurchases.Clear();
 			TJPlacement.Reset();
 		}
 	}
 
-	public record TrackedEvent(string Category, string Name, string Parameter1, string Parameter2, string Value1Name, long Value1, string Value2Name, long Value2);
-
-	public record TrackedPurchase(string ProductId, string CurrencyCode, double Price, string CampaignId);
+	public record TrackedEvent(string Category, string Name, string Parameter1, string Parameter2, string Value1Name, long Value1, long Value2);
 
 	public class TJPlacement
 	{
@@ -63,8 +58,6 @@ namespace TapjoyUnity
 		public static event Action<TJPlacement> OnContentReady;
 		public static event Action<TJPlacement> OnContentShow;
 		public static event Action<TJPlacement> OnContentDismiss;
-
-		public static readonly List<string> ShownContent = new List<string>();
 
 		private readonly string _name;
 		private bool _contentReady;
@@ -111,7 +104,6 @@ namespace TapjoyUnity
 			if (!_contentReady)
 				return;
 			_contentReady = false;
-			ShownContent.Add(_name);
 			OnContentShow?.Invoke(this);
 			OnContentDismiss?.Invoke(this);
 		}
@@ -123,7 +115,6 @@ namespace TapjoyUnity
 			OnContentReady = null;
 			OnContentShow = null;
 			OnContentDismiss = null;
-			ShownContent.Clear();
 		}
 	}
 }
