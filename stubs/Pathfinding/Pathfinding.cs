@@ -7,11 +7,7 @@ namespace Pathfinding
 {
 	public enum PathLog
 	{
-		None,
-		Normal,
-		Heavy,
-		InGame,
-		OnlyErrors
+		None
 	}
 
 	public class Path
@@ -41,8 +37,7 @@ public class AstarPath : MonoBehaviour
 {
 	public static AstarPath active;
 
-	public Pathfinding.PathLog logPathResults = Pathfinding.PathLog.Normal;
-	public int scanCount;
+	public Pathfinding.PathLog logPathResults;
 	public readonly List<Bounds> graphUpdates = new List<Bounds>();
 
 	private void Awake()
@@ -58,7 +53,6 @@ public class AstarPath : MonoBehaviour
 
 	public void Scan()
 	{
-		scanCount++;
 		graphUpdates.Clear();
 	}
 
