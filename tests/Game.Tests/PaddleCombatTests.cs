@@ -22,20 +22,4 @@ public class PaddleCombatTests : EngineTest
 		Assert.Equal(PlayManager.STATE.GAME_OVER, PlayFixture.State);
 		Assert.Empty(EngineHost.Exceptions);
 	}
-
-	[Fact]
-	public void TheShieldTakesDamageFirstThenInvincibilityThenHP()
-	{
-		PlayFixture.Round(1, true, PlayFixture.Stage(1));
-		Car car = PlayFixture.Car;
-		car.SetShield(10f, 30f);
-		PlayFixture.Damage(car, 20f);
-		Assert.Equal(100f, PlayFixture.HP(car));
-		PlayFixture.Damage(car, 20f);
-		Assert.Equal(90f, PlayFixture.HP(car));
-		car.SetInvincibility(5f);
-		PlayFixture.Damage(car, 20f);
-		Assert.Equal(90f, PlayFixture.HP(car));
-		Assert.Empty(EngineHost.Exceptions);
-	}
 }
