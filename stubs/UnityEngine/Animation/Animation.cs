@@ -58,7 +58,6 @@ namespace UnityEngine
 			if (!state.enabled)
 			{
 				state.time = 0f;
-				state.weight = 1f;
 				state.enabled = true;
 			}
 			return true;

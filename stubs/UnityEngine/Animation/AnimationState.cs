@@ -1,25 +1,21 @@
-// Stand-in for the engine (UnityEngine): AnimationState. Its time is brought up to Time.time when read, so a Once
-// clip stops by itself when its length has passed.
+// Stand-in for the engine (UnityEngine): AnimationState. Its time is brought up to Time.time when read, so the clip
+// stops by itself when its length has passed.
 namespace UnityEngine
 {
 	public class AnimationState
 	{
 		private bool _enabled;
 		private float _time;
-		private float _speed = 1f;
 		private float _lastTime;
 
 		internal AnimationState(AnimationClip clip, string name)
 		{
 			this.clip = clip;
 			this.name = name;
-			wrapMode = clip != null ? clip.wrapMode : WrapMode.Default;
 		}
 
-		public AnimationClip clip { get; }
-		public string name { get; set; }
-		public float weight { get; set; }
-		public WrapMode wrapMode { get; set; }
+		internal AnimationClip clip { get; }
+		public string name { get; }
 		public float length => clip != null ? clip.length : 0f;
 
 		public bool enabled
@@ -50,16 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		public float speed
-		{
-			get => _speed;
-			set
-			{
-				Advance();
-				_speed = value;
-			}
-		}
-
 		internal void Stop()
 		{
 			_enabled = false;
@@ -71,12 +57,8 @@ namespace UnityEngine
 			float now = Time.time;
 			if (_enabled)
 			{
-				_time += (now - _lastTime) * _speed;
-				if (wrapMode == WrapMode.ClampForever && _time > length)
-				{
-					_time = length;
-				}
-				else if ((wrapMode == WrapMode.Once || wrapMode == WrapMode.Default) && (_time >= length || _time < 0f))
+				_time += now - _lastTime;
+				if (_time >= length || _time < 0f)
 				{
 					Stop();
 				}
