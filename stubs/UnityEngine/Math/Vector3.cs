@@ -27,16 +27,7 @@ namespace UnityEngine
 			z = 0f;
 		}
 
-		internal float this[int index]
-		{
-			get => index == 0 ? x : index == 1 ? y : z;
-			set
-			{
-				if (index == 0) x = value;
-				else if (index == 1) y = value;
-				else z = value;
-			}
-		}
+		internal float this[int index] => index == 0 ? x : index == 1 ? y : z;
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);

@@ -1,13 +1,12 @@
 // Stand-in for the engine (UnityEngine): the Java bridge of the Android player. Nothing reaches Java: each call is
 // recorded in AndroidJavaObject.Calls; an object asked for is a new AndroidJavaObject, any other answer its default.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public delegate void AndroidJavaRunnable();
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		// Host side: every construction ("<init>") and call, in order, with the class it was made on.
 		public static readonly List<(string className, string member, object[] args)> Calls = new List<(string, string, object[])>();
@@ -37,12 +36,6 @@ namespace UnityEngine
 		public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
 
 		public T GetStatic<T>(string fieldName) => Answer<T>(fieldName, new object[0]);
-
-		public void Dispose()
-		{
-		}
-
-		public override string ToString() => _className;
 
 		private void Record(string member, object[] args)
 		{

@@ -32,8 +32,7 @@ namespace UnityEngine
 			return hits.Length > 0;
 		}
 
-		// As in the engine, a collider the box overlaps at the start is reported at distance 0, point zero,
-		// normal against the direction.
+		// As in the engine, a collider the box overlaps at the start is reported at distance 0, point zero.
 		public static RaycastHit[] BoxCastAll(Vector3 center, Vector3 halfExtents, Vector3 direction, Quaternion orientation, float maxDistance)
 		{
 			return Sweep(center, AxisExtents(halfExtents, orientation), direction, maxDistance, true);
@@ -75,30 +74,28 @@ namespace UnityEngine
 				{
 					if (reportStartOverlaps)
 					{
-						hits.Add(new RaycastHit { collider = collider, point = Vector3.zero, normal = -dir, distance = 0f });
+						hits.Add(new RaycastHit { collider = collider, point = Vector3.zero, distance = 0f });
 					}
 					continue;
 				}
-				if (Enter(grown, origin, dir, out float distance, out Vector3 normal) && distance <= maxDistance)
+				if (Enter(grown, origin, dir, out float distance) && distance <= maxDistance)
 				{
 					Vector3 point = target.ClosestPoint(origin + dir * distance);
-					hits.Add(new RaycastHit { collider = collider, point = point, normal = normal, distance = distance });
+					hits.Add(new RaycastHit { collider = collider, point = point, distance = distance });
 				}
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();
 		}
 
-		// Where a ray from outside the box enters it, and the normal of the face it enters by.
-		private static bool Enter(Bounds box, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
+		// Where a ray from outside the box enters it.
+		private static bool Enter(Bounds box, Vector3 origin, Vector3 dir, out float distance)
 		{
 			float tMin = float.NegativeInfinity;
 			float tMax = float.PositiveInfinity;
-			int axis = 0;
 			Vector3 lo = box.min;
 			Vector3 hi = box.max;
 			distance = 0f;
-			normal = Vector3.zero;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Math.Abs(dir[i]) < 1e-8f)
@@ -111,12 +108,7 @@ namespace UnityEngine
 				}
 				float t1 = (lo[i] - origin[i]) / dir[i];
 				float t2 = (hi[i] - origin[i]) / dir[i];
-				float near = Math.Min(t1, t2);
-				if (near > tMin)
-				{
-					tMin = near;
-					axis = i;
-				}
+				tMin = Math.Max(tMin, Math.Min(t1, t2));
 				tMax = Math.Min(tMax, Math.Max(t1, t2));
 			}
 			if (tMin < 0f || tMin > tMax)
@@ -124,7 +116,6 @@ namespace UnityEngine
 				return false;
 			}
 			distance = tMin;
-			normal[axis] = dir[axis] > 0f ? -1f : 1f;
 			return true;
 		}
 	}
