@@ -123,12 +123,12 @@ namespace UnityEngine
 
 		public struct MinMaxCurve
 		{
-			public MinMaxCurve(float constant)
+			internal MinMaxCurve(float constant)
 			{
 				this.constant = constant;
 			}
 
-			public float constant { get; set; }
+			internal float constant { get; }
 
 			public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
 		}

@@ -1,32 +1,24 @@
-// Stand-in for the engine (UnityEngine): shaders, materials and renderers that hold their values; nothing is drawn.
+// Stand-in for the engine (UnityEngine): materials and renderers that hold their values; nothing is drawn.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Shader : Object
-	{
-	}
-
 	public class Material : Object
 	{
 		private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 		private readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
 
-		public Material(Shader shader)
+		internal Material()
 		{
-			this.shader = shader;
 			_colors["_Color"] = Color.white;
 		}
 
-		public Material(Material source)
+		internal Material(Material source)
 		{
-			shader = source.shader;
 			name = source.name;
 			_floats = new Dictionary<string, float>(source._floats);
 			_colors = new Dictionary<string, Color>(source._colors);
 		}
-
-		public Shader shader { get; set; }
 
 		public Color color
 		{
@@ -50,13 +42,13 @@ namespace UnityEngine
 			_floats[name] = value;
 		}
 
-		public Color GetColor(string name)
+		private Color GetColor(string name)
 		{
 			Color value;
 			return _colors.TryGetValue(name, out value) ? value : new Color(0f, 0f, 0f, 0f);
 		}
 
-		public void SetColor(string name, Color value)
+		private void SetColor(string name, Color value)
 		{
 			_colors[name] = value;
 		}
@@ -77,15 +69,10 @@ namespace UnityEngine
 			{
 				if (_material == null || _materialOwner != this)
 				{
-					_material = _material == null ? new Material((Shader)null) : new Material(_material);
+					_material = _material == null ? new Material() : new Material(_material);
 					_materialOwner = this;
 				}
 				return _material;
-			}
-			set
-			{
-				_material = value;
-				_materialOwner = this;
 			}
 		}
 	}
@@ -120,11 +107,6 @@ namespace UnityEngine
 		public void SetPositions(Vector3[] positions)
 		{
 			System.Array.Copy(positions, _positions, System.Math.Min(positions.Length, _positions.Length));
-		}
-
-		public Vector3 GetPosition(int index)
-		{
-			return _positions[index];
 		}
 	}
 }

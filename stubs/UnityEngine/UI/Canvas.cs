@@ -1,6 +1,4 @@
 // Stand-in for the engine (UnityEngine, UnityEngine.UI): canvas, scaler, scroll view and layout element; nothing is laid out.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine
 {
 	public class Canvas : Behaviour
@@ -15,17 +13,17 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-	public class CanvasScaler : UIBehaviour
+	public class CanvasScaler : MonoBehaviour
 	{
-		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
+		public Vector2 referenceResolution { get; } = new Vector2(800f, 600f);
 	}
 
-	public class ScrollRect : UIBehaviour
+	public class ScrollRect : MonoBehaviour
 	{
 	}
 
-	public class LayoutElement : UIBehaviour
+	public class LayoutElement : MonoBehaviour
 	{
-		public virtual bool ignoreLayout { get; set; }
+		public bool ignoreLayout { get; set; }
 	}
 }

@@ -22,11 +22,7 @@ namespace UnityEngine.EventSystems
 		void OnDrag(PointerEventData eventData);
 	}
 
-	public abstract class UIBehaviour : MonoBehaviour
-	{
-	}
-
-	public class EventSystem : UIBehaviour
+	public class EventSystem : MonoBehaviour
 	{
 		private static readonly List<EventSystem> _systems = new List<EventSystem>();
 
@@ -83,20 +79,9 @@ namespace UnityEngine.EventSystems
 		}
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem)
-		{
-		}
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
-		{
-		}
-
-		public Vector2 position { get; set; }
-		public Camera pressEventCamera { get; set; }
+		public Vector2 position { get; }
+		public Camera pressEventCamera { get; }
 	}
 }

@@ -5,15 +5,7 @@ namespace UnityEngine
 {
 	public enum TextAnchor
 	{
-		UpperLeft,
-		UpperCenter,
-		UpperRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		LowerLeft,
-		LowerCenter,
-		LowerRight
+		UpperLeft
 	}
 
 	public class GUIStyleState
@@ -36,29 +28,17 @@ namespace UnityEngine
 
 		public int fontSize { get; set; }
 		public TextAnchor alignment { get; set; }
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState normal { get; } = new GUIStyleState();
 	}
 
 	public class GUISkin : Object
 	{
-		public GUIStyle box { get; set; } = new GUIStyle();
-		public GUIStyle button { get; set; } = new GUIStyle();
+		public GUIStyle box { get; } = new GUIStyle();
+		public GUIStyle button { get; } = new GUIStyle();
 	}
 
 	public class RectOffset
 	{
-		public RectOffset()
-		{
-		}
-
-		public RectOffset(int left, int right, int top, int bottom)
-		{
-			this.left = left;
-			this.right = right;
-			this.top = top;
-			this.bottom = bottom;
-		}
-
 		public int left { get; set; }
 		public int right { get; set; }
 		public int top { get; set; }
@@ -87,7 +67,7 @@ namespace UnityEngine
 		public static Color color { get; set; } = Color.white;
 		public static Color backgroundColor { get; set; } = Color.white;
 		public static int depth { get; set; }
-		public static GUISkin skin { get; set; } = new GUISkin();
+		public static GUISkin skin { get; private set; } = new GUISkin();
 
 		public static void Reset()
 		{

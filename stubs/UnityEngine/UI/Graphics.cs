@@ -1,27 +1,17 @@
 // Stand-in for the engine (UnityEngine.UI): graphics that hold their colour, sprite, texture and text; nothing is drawn.
-using UnityEngine.EventSystems;
-
 namespace UnityEngine
 {
 	public class CanvasRenderer : Component
 	{
-		private float _alpha = 1f;
-
 		public void SetAlpha(float alpha)
 		{
-			_alpha = alpha;
-		}
-
-		public float GetAlpha()
-		{
-			return _alpha;
 		}
 	}
 }
 
 namespace UnityEngine.UI
 {
-	public abstract class Graphic : UIBehaviour
+	public abstract class Graphic : MonoBehaviour
 	{
 		private Color _color = Color.white;
 
@@ -50,11 +40,7 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public abstract class MaskableGraphic : Graphic
-	{
-	}
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
 		private float _fillAmount = 1f;
 
@@ -67,12 +53,12 @@ namespace UnityEngine.UI
 		}
 	}
 
-	public class RawImage : MaskableGraphic
+	public class RawImage : Graphic
 	{
 		public Texture texture { get; set; }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		private string _text = string.Empty;
 

@@ -1,6 +1,5 @@
 // Stand-in for the engine (UnityEngine.UI): selectables and buttons; a click is the host invoking onClick.
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
@@ -12,7 +11,7 @@ namespace UnityEngine.UI
 		public Color disabledColor;
 	}
 
-	public class Selectable : UIBehaviour
+	public class Selectable : MonoBehaviour
 	{
 		private Image _image;
 
@@ -30,7 +29,6 @@ namespace UnityEngine.UI
 				}
 				return _image;
 			}
-			set { _image = value; }
 		}
 	}
 
@@ -46,7 +44,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return _onClick ?? (_onClick = new ButtonClickedEvent()); }
-			set { _onClick = value; }
 		}
 	}
 }
