@@ -6,9 +6,7 @@ public class iTween : MonoBehaviour
 {
 	public enum LoopType
 	{
-		none,
-		loop,
-		pingPong
+		none
 	}
 
 	private enum Kind
@@ -22,7 +20,6 @@ public class iTween : MonoBehaviour
 	private Vector3 _amount;
 	private float _time;
 	private float _delay;
-	private LoopType _loopType;
 	private Vector3 _origin;
 	private bool _running;
 
@@ -61,7 +58,6 @@ public class iTween : MonoBehaviour
 		tween._amount = (Vector3)(args[kind == Kind.ScaleTo ? "scale" : "amount"] ?? Vector3.zero);
 		tween._time = args["time"] == null ? 1f : System.Convert.ToSingle(args["time"]);
 		tween._delay = args["delay"] == null ? 0f : System.Convert.ToSingle(args["delay"]);
-		tween._loopType = args["looptype"] is LoopType loopType ? loopType : LoopType.none;
 		tween.StartCoroutine(tween.Run());
 	}
 
@@ -71,17 +67,12 @@ public class iTween : MonoBehaviour
 			yield return new WaitForSeconds(_delay);
 		_running = true;
 		_origin = Current();
-		do
+		for (float elapsed = 0f; elapsed < _time; elapsed += Time.deltaTime)
 		{
-			Vector3 from = Current();
-			for (float elapsed = 0f; elapsed < _time; elapsed += Time.deltaTime)
-			{
-				Apply(from, elapsed / _time);
-				yield return null;
-			}
-			Apply(from, 1f);
+			Apply(_origin, elapsed / _time);
+			yield return null;
 		}
-		while (_loopType != LoopType.none && _time > 0f);
+		Apply(_origin, 1f);
 		Stop();
 	}
 
