@@ -3,43 +3,18 @@ using System.Linq;
 using GoogleMobileAds.Api;
 using GooglePlayGames;
 using Pritavel.ADxEvent;
-using Pritavel.SocialUtility;
-using Pritavel.TapjoyEvent;
 using TapjoyUnity;
 using UnityEngine;
 using Xunit;
 
 public class EndRoundTests : EngineTest
 {
-	private static void LoseEveryBall()
-	{
-		PlayFixture.Touch(TouchPhase.Began, 0f, -10f);
-		PlayFixture.Touch(TouchPhase.Ended, 0f, -10f);
-		foreach (Ball ball in PlayFixture.Balls)
-			ball.transform.position = new Vector3(0f, 0f, -20f);
-		EngineHost.Step();
-	}
-
-	// The ad, analytics and sign-in services the first scene holds; they keep themselves across scenes.
-	private static void AdService()
-	{
-		EngineHost.Build(() =>
-		{
-			new GameObject("TapjoyEvent").AddComponent<TapjoyEvent>();
-			new GameObject("MultiPlatformSocial").AddComponent<MultiPlatformSocial>();
-			var ads = new GameObject("ADxEvent").AddComponent<ADxEvent>();
-			ads.UseRewaredVideo = true;
-			ads.UseInterstitial = true;
-		});
-		EngineHost.Step();
-	}
-
 	private static UIPlayContinueMenu ToContinueMenu()
 	{
-		AdService();
+		PlayFixture.AdService();
 		PlayFixture.Round(1, true, Stages());
 		PlayFixture.Score.SetScore(300);
-		LoseEveryBall();
+		PlayFixture.LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.CONTINUE_MENU, 600);
 		return PlayFixture.UI.continueMenu;
 	}
@@ -47,12 +22,12 @@ public class EndRoundTests : EngineTest
 	// A round with no revive left, on gold already earned, lost to the finish menu (the lobby starts play in Infinity mode).
 	private static UIPlayFinishMenu ToFinishMenu(int stageID, int gold = 0, int score = 0, System.Action playing = null)
 	{
-		AdService();
+		PlayFixture.AdService();
 		GlobalData.playMode = GlobalDefines.PLAY_MODE.Infinity;
 		GlobalData.continueData.Continue(new ContinueData.Play(gold, score, 1), new List<ContinueData.SkillSlot>());
 		PlayFixture.Round(stageID, true, Stages());
 		playing?.Invoke();
-		LoseEveryBall();
+		PlayFixture.LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.FINISH_MENU, 600);
 		return PlayFixture.UI.finishMenu;
 	}
@@ -71,7 +46,7 @@ public class EndRoundTests : EngineTest
 	{
 		PlayFixture.Round(1, true, Stages());
 		PlayFixture.Score.SetScore(300);
-		LoseEveryBall();
+		PlayFixture.LoseEveryBall();
 		Assert.Equal(PlayManager.STATE.GAME_OVER, PlayFixture.State);
 		var states = new List<PlayManager.STATE>();
 		PlayManager.OnChangePlayState += states.Add;
@@ -90,7 +65,7 @@ public class EndRoundTests : EngineTest
 	{
 		GlobalData.continueData.Continue(new ContinueData.Play(0, 0, 1), new List<ContinueData.SkillSlot>());
 		PlayFixture.Round(1, true, Stages());
-		LoseEveryBall();
+		PlayFixture.LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State != PlayManager.STATE.GAME_OVER, 600);
 		Assert.Equal(PlayManager.STATE.FINISH_MENU, PlayFixture.State);
 		Assert.Empty(EngineHost.Exceptions);
@@ -151,7 +126,7 @@ public class EndRoundTests : EngineTest
 		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
 		Assert.Equal(2, PlayFixture.Manager.StageID);
 
-		LoseEveryBall();
+		PlayFixture.LoseEveryBall();
 		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.FINISH_MENU, 3000);
 		UIPlayFinishMenu menu = PlayFixture.UI.finishMenu;
 		Assert.False(menu.txtnextStage.gameObject.activeSelf);

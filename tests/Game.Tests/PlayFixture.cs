@@ -126,6 +126,47 @@ public static class PlayFixture
 		target.SendMessage("TakeDamage", new GlobalDefines.DamageDelivery { sender = GlobalDefines.OBJECT_TYPE.Enemy, damage = damage, hitPos = target.transform.position + Vector3.forward });
 	}
 
+	// The player launches the ball, then every ball falls out below the field.
+	public static void LoseEveryBall()
+	{
+		Touch(TouchPhase.Began, 0f, -10f);
+		Touch(TouchPhase.Ended, 0f, -10f);
+		foreach (Ball ball in Balls)
+			ball.transform.position = new Vector3(0f, 0f, -20f);
+		EngineHost.Step();
+	}
+
+	// The ad, analytics and sign-in services the first scene holds; they keep themselves across scenes.
+	public static void AdService()
+	{
+		EngineHost.Build(() =>
+		{
+			new GameObject("TapjoyEvent").AddComponent<Pritavel.TapjoyEvent.TapjoyEvent>();
+			new GameObject("MultiPlatformSocial").AddComponent<Pritavel.SocialUtility.MultiPlatformSocial>();
+			var ads = new GameObject("ADxEvent").AddComponent<Pritavel.ADxEvent.ADxEvent>();
+			ads.UseRewaredVideo = true;
+			ads.UseInterstitial = true;
+		});
+		EngineHost.Step();
+	}
+
+	// The UIPlay prefab: what setup adds, wired; its texts read "0" and the menus' score objects hold their clips.
+	public static GameObject UIPlayPrefab(Action<UIPlay> setup = null)
+	{
+		var go = new GameObject("UIPlay");
+		var ui = go.AddComponent<UIPlay>();
+		ui.playMessageInfos = Enumerable.Range(0, 6).Select(i => new UIPlay.PlayMessageInfo { displayTime = 1f, sfxName = "" }).ToArray();
+		ui.goFinishButtons = new GameObject[3];
+		setup?.Invoke(ui);
+		Wire(ui);
+		foreach (UnityEngine.UI.Text text in go.GetComponentsInChildren<UnityEngine.UI.Text>(true))
+			text.text = "0";
+		foreach (GameObject score in new[] { ui.finishMenu.scoreObj, ui.continueMenu.scoreObj })
+			foreach (string clip in new[] { "MenuScoreAnim", "MenuScoreNewBestAnim" })
+				(score.GetComponent<Animation>() ?? score.AddComponent<Animation>()).AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
+		return go;
+	}
+
 	// The engine's collision message: the ball meets the physics collider of other.
 	public static void Hit(Ball ball, Component other)
 	{
@@ -177,20 +218,7 @@ public static class PlayFixture
 			EngineHost.SetAsset("UI/OptionSprites/Icon_" + icon, new Texture2D(8, 8) { name = icon });
 		EngineHost.Prefab("Skills/SkillShield", () => { var go = new GameObject("SkillShield"); Wire(go.AddComponent<SkillShield>()); return go; });
 		EngineHost.Prefab("UICommon/UILoading", () => { var go = new GameObject("UILoading"); Wire(go.AddComponent<UILoading>()); return go; });
-		EngineHost.Prefab("UIPlay/UIPlay", () =>
-		{
-			var go = new GameObject("UIPlay");
-			var ui = go.AddComponent<UIPlay>();
-			ui.playMessageInfos = Enumerable.Range(0, 6).Select(i => new UIPlay.PlayMessageInfo { displayTime = 1f, sfxName = "" }).ToArray();
-			ui.goFinishButtons = new GameObject[3];
-			Wire(ui);
-			foreach (UnityEngine.UI.Text text in go.GetComponentsInChildren<UnityEngine.UI.Text>(true))
-				text.text = "0";
-			foreach (GameObject score in new[] { ui.finishMenu.scoreObj, ui.continueMenu.scoreObj })
-				foreach (string clip in new[] { "MenuScoreAnim", "MenuScoreNewBestAnim" })
-					(score.GetComponent<Animation>() ?? score.AddComponent<Animation>()).AddClip(new AnimationClip { name = clip, length = 0.5f }, clip);
-			return go;
-		});
+		EngineHost.Prefab("UIPlay/UIPlay", () => UIPlayPrefab());
 		foreach (string bar in new[] { "HPBar", "ShieldBar", "InvincibilityBar" })
 			EngineHost.Prefab("UIPlay/" + bar, () => { var go = new GameObject(bar); Wire(go.AddComponent<UIHPGuage>()); return go; });
 		EngineHost.Prefab("UIPlay/Combo", () => { var go = new GameObject("Combo"); go.AddComponent<Canvas>(); Wire(go.AddComponent<UIComboScore>()); return go; });

@@ -11,14 +11,14 @@ public class SkillSlotsTests : EngineTest
 	}
 
 	[Fact]
-	public void ASkillTakenIntoASlotPlaysFromItsButtonAndComesBackAfterARevive()
+	public void ASkillTakenIntoASlotPlaysFromItsButtonAndAnUnusedOneComesBackAfterARevive()
 	{
+		PlayFixture.AdService();
 		SkillsFixture.Round(TwoSkills);
 		Assert.True(PlayFixture.UI.RegisterSkill(10, 1));
 		Assert.Equal(10, SkillsFixture.Slots[0].SkillID);
 		Assert.True(SkillsFixture.Slots[0].goReady.activeSelf);
 
-		GlobalData.continueData.Continue(new ContinueData.Play(0, 0, 1), PlayFixture.UI.GetContinueSkillSlotData());
 		Ball ball = PlayFixture.Balls[0];
 		Vector3 scale = ball.transform.localScale;
 		SkillsFixture.Click(0);
@@ -26,9 +26,13 @@ public class SkillSlotsTests : EngineTest
 		Assert.Equal(scale.x * 2f, ball.transform.localScale.x, 3);
 		Assert.Equal(0, SkillsFixture.Slots[0].SkillID);
 
-		EngineHost.LoadScene("Play");
-		EngineHost.RunUntil(() => PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
-		Assert.Equal(10, SkillsFixture.Slots[0].SkillID);
+		Assert.True(PlayFixture.UI.RegisterSkill(11, 1));
+		PlayFixture.LoseEveryBall();
+		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.CONTINUE_MENU, 600);
+		PlayFixture.UI.continueMenu.ClickReviveBtn();
+		Pritavel.ADxEvent.ADxEvent.Instance.SendMessage("OnApplicationPause", false);
+		EngineHost.RunUntil(() => EngineHost.LoadedScenes.Count(s => s == "Play") == 2 && PlayFixture.Manager != null && PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
+		Assert.Equal(11, SkillsFixture.Slots[0].SkillID);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -23,14 +23,10 @@ public static class SkillsFixture
 			c.fxOnBuff.shield.name = "FxShield";
 			c.bulletShooters = new[] { Shooter(c.transform) };
 		}));
-		EngineHost.Prefab("UIPlay/UIPlay", () =>
+		EngineHost.Prefab("UIPlay/UIPlay", () => PlayFixture.UIPlayPrefab(ui =>
 		{
-			var go = new GameObject("UIPlay");
-			var ui = go.AddComponent<UIPlay>();
-			ui.playMessageInfos = Enumerable.Range(0, 6).Select(i => new UIPlay.PlayMessageInfo { displayTime = 1f, sfxName = "" }).ToArray();
-			ui.goFinishButtons = new GameObject[3];
 			var menu = new GameObject("SkillMenu");
-			menu.transform.SetParent(go.transform, false);
+			menu.transform.SetParent(ui.transform, false);
 			ui.skillMenu = menu.AddComponent<UIPlaySkillMenu>();
 			ui.skillMenu.uiSkillSlots = Enumerable.Range(0, slots).Select(i =>
 			{
@@ -38,9 +34,7 @@ public static class SkillsFixture
 				slot.transform.SetParent(menu.transform, false);
 				return PlayFixture.Wire(slot.AddComponent<UIPlaySkillSlot>());
 			}).ToArray();
-			PlayFixture.Wire(ui);
-			return go;
-		});
+		}));
 		EngineHost.RunUntil(() => PlayFixture.Manager.CurrentState != null && PlayFixture.State == PlayManager.STATE.PLAY, 600);
 	}
 
