@@ -10,9 +10,7 @@ public class BuyCharacterTests : EngineTest
 	[Fact]
 	public void BuyingACharacterTakesItsPriceAndRecordsItAsOwned()
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetGold(800);
-		LobbyFixture.Load();
+		LobbyFixture.Load(new LobbyRows { user = { gold = 800 } });
 		LobbyFixture.Lobby.ClickNextButton();
 		UIBuyCharacterBtn buy = LobbyFixture.BuyBtn;
 		Assert.True(Widget("BuyBTNB").activeSelf);
@@ -34,9 +32,7 @@ public class BuyCharacterTests : EngineTest
 	[Fact]
 	public void GoldThatCannotPayBuysNothing()
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetGold(300);
-		LobbyFixture.Load();
+		LobbyFixture.Load(new LobbyRows { user = { gold = 300 } });
 		LobbyFixture.Lobby.ClickNextButton();
 		UIBuyCharacterBtn buy = LobbyFixture.BuyBtn;
 		Assert.False(buy.buyBtn.interactable);

@@ -19,9 +19,7 @@ public class FreeGoldForAdTests : EngineTest
 	[Fact]
 	public void AWatchedAdGives3000GoldAndStartsTheCooldown()
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetGold(100);
-		LobbyFixture.Load();
+		LobbyFixture.Load(new LobbyRows { user = { gold = 100 } });
 		Assert.True(AdBtn.interactable);
 
 		LobbyFixture.Lobby.OnClickShowRewardVideo();
@@ -52,9 +50,7 @@ public class FreeGoldForAdTests : EngineTest
 	[Fact]
 	public void TheButtonStaysOffUntilTheCooldownIsOver()
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetLastADsTime(Ago(5));
-		LobbyFixture.Load();
+		LobbyFixture.Load(new LobbyRows { user = { lastADsTime = Ago(5) } });
 		EngineHost.Run(1f);
 		Assert.False(AdBtn.interactable);
 

@@ -17,6 +17,8 @@ public class LobbyRows
 	public List<TableShop.DataShop> shop = new List<TableShop.DataShop>();
 	// False: the last daily reward was taken just now, so the reward window stays shut on entry.
 	public bool rewardDue;
+	// The saved user record the lobby's own load reads.
+	public UserDataManager.Data user = new UserDataManager.Data();
 	// Whether the service objects the first scene leaves behind (ads, analytics) are there.
 	public bool services = true;
 	internal readonly List<Action<List<TableManager.TableData>>> more = new List<Action<List<TableManager.TableData>>>();
@@ -78,10 +80,10 @@ public static class LobbyFixture
 		Rows = rows = rows ?? new LobbyRows();
 		if (!rows.rewardDue)
 		{
-			UserDataManager.LoadData();
 			DateTime now = DateTime.Now;
-			UserDataManager.SetRewardedTime(new UserDataManager.Time { year = now.Year, month = now.Month, day = now.Day, hour = now.Hour, minute = now.Minute, second = now.Second });
+			rows.user.lastRewardedTime = new UserDataManager.Time { year = now.Year, month = now.Month, day = now.Day, hour = now.Hour, minute = now.Minute, second = now.Second };
 		}
+		PlayerPrefs.SetString(UserDataManager.PLAYERPREFS_USER, JsonFx.Json.JsonWriter.Serialize(rows.user));
 		Tables(rows);
 		Assets(rows);
 		Panels();

@@ -6,11 +6,7 @@ public class LobbyLoadTests : EngineTest
 	[Fact]
 	public void TheLobbyLoadsEverythingShowsTheSavedPlayerAndOpensTheDueReward()
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetGold(700);
-		UserDataManager.SetPlayerAndCarID(2, 2);
-
-		LobbyFixture.Load(new LobbyRows { rewardDue = true });
+		LobbyFixture.Load(new LobbyRows { rewardDue = true, user = { gold = 700, selectedPlayerID = 2, selectedCarID = 2 } });
 
 		Assert.Empty(EngineHost.Exceptions);
 		Assert.Equal(new[] { "Lobby", "LobbyMap" }, EngineHost.LoadedScenes);

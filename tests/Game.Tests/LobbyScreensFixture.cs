@@ -41,9 +41,9 @@ public static class LobbyScreensFixture
 	// Builds the lobby with these rows and gold, and runs until it has started.
 	public static void Load(int gold, LobbyRows rows = null)
 	{
-		Build(rows ?? Rows());
-		UserDataManager.LoadData();
-		UserDataManager.IncreaseGold(gold - UserDataManager.GetData().gold);
+		rows = rows ?? Rows();
+		rows.user.gold = gold;
+		Build(rows);
 		foreach (string name in new[] { "SkillBallLevel", "SkillCarLevel", "SkillPlayerLevel" })
 			Texture("UI/SkillIcon/" + name);
 		Texture("UI/Icon/Icon_Coin");
