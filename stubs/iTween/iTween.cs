@@ -6,9 +6,7 @@ public class iTween : MonoBehaviour
 {
 	public enum LoopType
 	{
-		none,
-		loop,
-		pingPong
+		none
 	}
 
 	private enum Kind
@@ -22,20 +20,14 @@ public class iTween : MonoBehaviour
 	private Vector3 _amount;
 	private float _time;
 	private float _delay;
-	private LoopType _loopType;
 	private Vector3 _origin;
 	private bool _running;
 
 	public static Hashtable Hash(params object[] args)
 	{
-		Hashtable hash = new Hashtable(args.Length / 2);
-		if (args.Length % 2 != 0)
-		{
-			Debug.LogError("Tween Error: Hash requires an even number of arguments!");
-			return null;
-		}
-		for (int i = 0; i < args.Length; i += 2)
-			hash.Add(args[i], args[i + 1]);
+		Hashtable hash = new Hashtable();
+		for (int i = 0; i + 1 < args.Length; i += 2)
+			hash[args[i]] = args[i + 1];
 		return hash;
 	}
 
@@ -56,9 +48,9 @@ public class iTween : MonoBehaviour
 
 	private static void Launch(GameObject target, Kind kind, Hashtable args)
 	{
-		foreach (iTween old in target.GetComponents<iTween>())
+		foreach (iTween old in target.GetComponentsInChildren<iTween>(true))
 		{
-			if (old._kind == kind)
+			if (old.gameObject == target && old._kind == kind)
 				old.Stop();
 		}
 		iTween tween = target.AddComponent<iTween>();
@@ -66,7 +58,6 @@ public class iTween : MonoBehaviour
 		tween._amount = (Vector3)(args[kind == Kind.ScaleTo ? "scale" : "amount"] ?? Vector3.zero);
 		tween._time = args["time"] == null ? 1f : System.Convert.ToSingle(args["time"]);
 		tween._delay = args["delay"] == null ? 0f : System.Convert.ToSingle(args["delay"]);
-		tween._loopType = args["looptype"] is LoopType loopType ? loopType : LoopType.none;
 		tween.StartCoroutine(tween.Run());
 	}
 
@@ -76,17 +67,12 @@ public class iTween : MonoBehaviour
 			yield return new WaitForSeconds(_delay);
 		_running = true;
 		_origin = Current();
-		do
+		for (float elapsed = 0f; elapsed < _time; elapsed += Time.deltaTime)
 		{
-			Vector3 from = Current();
-			for (float elapsed = 0f; elapsed < _time; elapsed += Time.deltaTime)
-			{
-				Apply(from, elapsed / _time);
-				yield return null;
-			}
-			Apply(from, 1f);
+			Apply(_origin, elapsed / _time);
+			yield return null;
 		}
-		while (_loopType != LoopType.none && _time > 0f);
+		Apply(_origin, 1f);
 		Stop();
 	}
 

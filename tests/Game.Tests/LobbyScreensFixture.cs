@@ -41,9 +41,9 @@ public static class LobbyScreensFixture
 	// Builds the lobby with these rows and gold, and runs until it has started.
 	public static void Load(int gold, LobbyRows rows = null)
 	{
-		Build(rows ?? Rows());
-		UserDataManager.LoadData();
-		UserDataManager.IncreaseGold(gold - UserDataManager.GetData().gold);
+		rows = rows ?? Rows();
+		rows.user.gold = gold;
+		Build(rows);
 		foreach (string name in new[] { "SkillBallLevel", "SkillCarLevel", "SkillPlayerLevel" })
 			Texture("UI/SkillIcon/" + name);
 		Texture("UI/Icon/Icon_Coin");
@@ -84,7 +84,7 @@ public static class LobbyScreensFixture
 	// The no-ads product in the store, and the warning pop-up's OK button buying it, wired to the settings' store callbacks.
 	public static IAPButton NoAdsButton(UISetting setting)
 	{
-		CodelessIAPStoreListener.Instance.AddProduct(UISetting.NOADS_PRODUCT_ID, ProductType.NonConsumable, 1.99m);
+		CodelessIAPStoreListener.Instance.AddProduct(UISetting.NOADS_PRODUCT_ID, 1.99m);
 		var iap = UILocalizedPopUp.Instance.warningPopUp.button.gameObject.AddComponent<IAPButton>();
 		iap.productId = UISetting.NOADS_PRODUCT_ID;
 		iap.onPurchaseComplete += setting.OnNoAdsBuySuccess;
