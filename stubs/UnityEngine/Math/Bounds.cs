@@ -41,6 +41,6 @@ namespace UnityEngine
 
 		public Vector3 ClosestPoint(Vector3 point) => Vector3.Min(Vector3.Max(point, min), max);
 
-		internal float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
+		public float SqrDistance(Vector3 point) => (ClosestPoint(point) - point).sqrMagnitude;
 	}
 }
