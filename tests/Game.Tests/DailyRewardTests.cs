@@ -5,20 +5,20 @@ using static LobbyScreensFixture;
 
 public class DailyRewardTests : EngineTest
 {
-	static void SaveRewarded(DateTime t, UserDataManager.Reward_Day_Type day)
+	// The saved record of the last reward, which the lobby's own load reads.
+	static LobbyRows Rewarded(DateTime t, UserDataManager.Reward_Day_Type day)
 	{
-		UserDataManager.LoadData();
-		UserDataManager.SetRewardDay(day);
-		UserDataManager.SetRewardedTime(new UserDataManager.Time { year = t.Year, month = t.Month, day = t.Day, hour = t.Hour, minute = t.Minute, second = t.Second });
+		var rows = Rows();
+		rows.rewardDue = true;
+		rows.user.dayType = day;
+		rows.user.lastRewardedTime = new UserDataManager.Time { year = t.Year, month = t.Month, day = t.Day, hour = t.Hour, minute = t.Minute, second = t.Second };
+		return rows;
 	}
 
 	[Fact]
 	public void A_due_reward_is_granted_on_entry_and_an_ad_triples_it()
 	{
-		SaveRewarded(DateTime.Now.AddHours(-25), UserDataManager.Reward_Day_Type.Day2);
-		var rows = Rows();
-		rows.rewardDue = true;
-		Load(0, rows);
+		Load(0, Rewarded(DateTime.Now.AddHours(-25), UserDataManager.Reward_Day_Type.Day2));
 		EngineHost.Run(0.5f);
 
 		Assert.Equal(LobbyManager.STATE.REWARD, LobbyFixture.State);
@@ -39,15 +39,14 @@ public class DailyRewardTests : EngineTest
 	[Fact]
 	public void The_countdown_grants_the_reward_when_it_runs_out()
 	{
-		Load(0);
-		SaveRewarded(DateTime.Now.AddHours(-24).AddSeconds(3), UserDataManager.Reward_Day_Type.None);
+		Load(0, Rewarded(DateTime.Now.AddHours(-24).AddSeconds(4), UserDataManager.Reward_Day_Type.None));
 		LobbyFixture.Lobby.ShowRewardWnd();
 		EngineHost.Run(0.1f);
 		Assert.StartsWith("NEXT GIFT IN 00:00:0", UIRewardTime.Instance.timeText.text);
 
 		// The countdown reads the device's clock, so real time passes between the frames.
 		var clock = System.Diagnostics.Stopwatch.StartNew();
-		while (UserDataManager.GetData().dayType == UserDataManager.Reward_Day_Type.None && clock.Elapsed.TotalSeconds < 6)
+		while (UserDataManager.GetData().dayType == UserDataManager.Reward_Day_Type.None && clock.Elapsed.TotalSeconds < 7)
 		{
 			EngineHost.Step();
 			System.Threading.Thread.Sleep(20);

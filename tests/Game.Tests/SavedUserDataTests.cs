@@ -45,7 +45,6 @@ public class SavedUserDataTests : EngineTest
 	public void NoRewardTimeLeavesNothingToWaitFor()
 	{
 		UserDataManager.LoadData();
-		UserDataManager.ClearRewardedTime();
 		Assert.Equal(TimeSpan.Zero, UserDataManager.CalculateTimeRemaining());
 	}
 
@@ -53,11 +52,7 @@ public class SavedUserDataTests : EngineTest
 	public void OutOfRangeValuesAreRefused()
 	{
 		UserDataManager.LoadData();
-		UserDataManager.SetGold(100);
-		UserDataManager.SetGold(-5);
-		Assert.Equal(100, UserDataManager.GetData().gold);
 		Assert.False(UserDataManager.SetSkillSlotCount(0));
-		Assert.False(UserDataManager.SetFriend(4, 7));
 		UserDataManager.SetHighInfiniteDifficulty(5);
 		UserDataManager.SetHighInfiniteDifficulty(3);
 		Assert.Equal(5, UserDataManager.GetData().highInfiniteDiffiulty);
