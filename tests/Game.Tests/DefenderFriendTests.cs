@@ -11,9 +11,9 @@ public class DefenderFriendTests : EngineTest
 	public void DefendersAndFriendsStandAtThePaddleLineTakeDamageAndATappedFriendPlaysItsSkill()
 	{
 		PlayerPrefs.SetString(FriendDataManager.PLAYERPREFS_FRIEND, "[{\"id\":1,\"level\":1}]");
+		PlayerPrefs.SetString(UserDataManager.PLAYERPREFS_USER, JsonFx.Json.JsonWriter.Serialize(new UserDataManager.Data { selectedFriendIDs = new[] { 1, 0, 0, 0 } }));
 		GlobalData.LoadAllData();
 		GlobalData.playMode = GlobalDefines.PLAY_MODE.Story;
-		UserDataManager.SetFriend(0, 1);
 		Row(new TableDefender.DataDefender { level = 1, hp = 20f, name = "Defender1" });
 		Row(new TableFriend.Data { id = 1, playName = "Friend1", skillName = "SkillShield" });
 		Row(new TableFriendLevel.Data { id = 1, level = 1, hp = 20f });
