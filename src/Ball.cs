@@ -788,6 +788,7 @@ public class Ball : StateMachines
 	{
 		if (_mode == mode)
 		{
+			_powerMultiple = powerMultiple;
 			return false;
 		}
 
