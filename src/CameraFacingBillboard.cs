@@ -11,7 +11,7 @@ public class CameraFacingBillboard : MonoBehaviour
     {
         _transform = transform;
         
-        // Without autoInit, the camera transform stays unset until amActive is turned on.
+        // Without autoInit, the camera transform is taken on the first active Update.
         if (autoInit)
         {
             _trCamara = Camera.main.transform;
@@ -22,6 +22,8 @@ public class CameraFacingBillboard : MonoBehaviour
     {
         if (amActive)
         {
+            if (_trCamara == null)
+                _trCamara = Camera.main.transform;
             // Copies the camera's facing by looking one unit along the camera's forward, with the
             // camera's up.
             _transform.LookAt(_transform.position + _trCamara.rotation * Vector3.forward, _trCamara.rotation * Vector3.up);
