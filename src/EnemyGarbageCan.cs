@@ -398,6 +398,7 @@ public class EnemyGarbageCan : Enemy
     protected virtual IEnumerator ATTACK_EnterState()
     {
         // The attack animation starts only after meleeAttackDelay seconds.
+        _updateStateTime = float.MinValue;
         yield return new WaitForSeconds(meleeAttackDelay);
         
         _animation.Play(aniClips.attack.name);
