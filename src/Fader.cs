@@ -61,7 +61,7 @@ public class Fader : MonoBehaviour
         {
             if (nextScene == GlobalDefines.SCENE.Lobby.ToString())
             {
-                if (ADxEvent.Instance == null)
+                while (ADxEvent.Instance == null)
                 {
                     yield return null;
                 }
