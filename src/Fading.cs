@@ -21,7 +21,7 @@ public class Fading : MonoBehaviour
 
     private void OnGUI()
     {
-        if (!_onFading)
+        if (!_onFading && _fadeDir != (int)TYPE.OUT)
         {
             return;
         }
