@@ -82,9 +82,9 @@ public class FriendManager : SingletonGameObject<FriendManager>
 		float num = 0f;
 		for (int i = 0; i < _listFriend.Count; i++)
 		{
-			// Skips friends in an active state, so only NONE or DIE friends are candidates;
+			// Skips friends not in an active state, so NONE or DIE friends are never candidates;
 			// returns null when there are none.
-			if (_listFriend[i].IsActiveState())
+			if (!_listFriend[i].IsActiveState())
 			{
 				continue;
 			}
