@@ -52,6 +52,7 @@ public class GimmickSwitchFence : Gimmick
 	protected Vector3 _onPosition;
 	protected Vector3 _offPosition;
 	protected Vector3 _destPosition;	// 목적지.
+	private Bounds _graphBounds;	// Bounds last applied to the pathfinding graph.
 
 
 	protected override void OnAwake()
@@ -139,7 +140,8 @@ public class GimmickSwitchFence : Gimmick
 
 		// Graph updates use only the first collider's bounds, so any further colliders are not
 		// reflected in pathfinding.
-		AstarPath.active.UpdateGraphs(_colliders[0].bounds);
+		_graphBounds = _colliders[0].bounds;
+		AstarPath.active.UpdateGraphs(_graphBounds);
 		CurrentState = STATE.IDLE;
 	}
 
@@ -153,7 +155,9 @@ public class GimmickSwitchFence : Gimmick
 		if(UtilFunctions.Vector3Equal(_destPosition, _transform.position))
 		{
 			// 목적지 도달. IDLE 상태로 전환.
-			AstarPath.active.UpdateGraphs(_colliders[0].bounds);
+			AstarPath.active.UpdateGraphs(_graphBounds);
+			_graphBounds = _colliders[0].bounds;
+			AstarPath.active.UpdateGraphs(_graphBounds);
 			SetState(STATE.IDLE);
 		}
 	}
