@@ -93,7 +93,7 @@ public class InputController : Singleton<InputController>
 	// touch position to game coordinate converters
 	private RayCastInfo GetRayCastInfo(Vector2 screenPoint)
 	{
-		// Returns null without a main camera, and Update then throws on info.point.
+		// Returns null without a main camera, and Update then skips the touch.
 		if(Camera.main == null)
 			return null;
 
@@ -129,14 +129,16 @@ public class InputController : Singleton<InputController>
 			int touchID = touch.fingerId;
 
 			// ignore touch on UI Elements
-			if(!_ignoreTouchOnUI && EventSystem.current.IsPointerOverGameObject(i))
+			if(!_ignoreTouchOnUI && EventSystem.current.IsPointerOverGameObject(touchID))
 			{
-				// break, not continue: a touch over UI also drops every later touch this frame.
-				break;
+				// Only this touch is skipped; later touches this frame are still handled.
+				continue;
 			}
 
 			// convert touching position to game coordinates.
 			var info = GetRayCastInfo(touch.position);
+			if(info == null)
+				continue;
 			var point = info.point;
 
 
@@ -164,8 +166,7 @@ public class InputController : Singleton<InputController>
 				dy = point.y - delta[touchID].y;
 			}
 
-			// Stationary and Canceled phases send no events, so a cancelled touch never raises
-			// end.
+			// Stationary phases send no events; a cancelled touch raises end like an ended one.
 			if(touch.phase == TouchPhase.Began)
 			{
 				switch(touchID)
@@ -215,7 +216,7 @@ public class InputController : Singleton<InputController>
 				// Delta is only stored on Moved, so the end delta is measured from the last move.
 				delta[touchID] = point;
 			}
-			else if(touch.phase == TouchPhase.Ended)
+			else if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 			{
 				switch(touchID)
 				{
@@ -237,7 +238,7 @@ public class InputController : Singleton<InputController>
 				}
 
 				// 현재 시간을 받아서 짧게 터치한 시간보다 적으면.
-				if(touchID == 0)
+				if(touchID == 0 && touch.phase == TouchPhase.Ended)
 				{
 					// Example: with limitTouchTime 0.5, a press of 0.3 seconds raises shortTab
 					// after end0; a press of 0.6 seconds does not.

@@ -24,4 +24,15 @@ public class SteeringTests : EngineTest
 			Assert.Equal(Ball.STATE.MOVE, (Ball.STATE)ball.CurrentState);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void ATouchTheSystemCancelsEndsLikeALift()
+	{
+		PlayFixture.Round(1, true, PlayFixture.Stage(1));
+		PlayFixture.Touch(TouchPhase.Began, 0f, -10f);
+		PlayFixture.Touch(TouchPhase.Canceled, 0f, -10f);
+		foreach (Ball ball in PlayFixture.Balls)
+			Assert.Equal(Ball.STATE.MOVE, (Ball.STATE)ball.CurrentState);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }
