@@ -175,7 +175,7 @@ public class LobbyManager : StateMachines
 
         // Re-saves the selected player with its table car ID so ReturnCurrCarID matches the player
         // before SetCurrentPlayer picks the car.
-        UserDataManager.SetPlayerAndCarID(UserDataManager.GetData().selectedPlayerID, TablePlayer.Instance.GetDataByID(UserDataManager.GetData().selectedPlayerID).carID);
+        UserDataManager.SetPlayerAndCarID(gamePlayerIDs[currPlayerIndex], TablePlayer.Instance.GetDataByID(gamePlayerIDs[currPlayerIndex]).carID);
 
         SetCurrentPlayer(gamePlayerIDs[currPlayerIndex]);
 

@@ -30,4 +30,14 @@ public class LobbyLoadTests : EngineTest
 		Assert.Equal(800, UserDataManager.GetData().gold);
 		Assert.Equal(UserDataManager.Reward_Day_Type.Day1, UserDataManager.GetData().dayType);
 	}
+
+	[Fact]
+	public void ASavedPlayerMissingFromTheTableFallsBackToTheFirstPlayer()
+	{
+		LobbyFixture.Load(new LobbyRows { user = { selectedPlayerID = 9, selectedCarID = 9 } });
+
+		Assert.Empty(EngineHost.Exceptions);
+		Assert.Equal("LobbyPlayer1(Clone)", LobbyFixture.ShownPlayer.name);
+		Assert.Equal(1, UserDataManager.GetData().selectedPlayerID);
+	}
 }
