@@ -218,12 +218,18 @@ public class LobbyPlayer : StateMachines
     }
 
     /// <summary>
-    /// There is no arrival check, so the state stays active after reaching the destination; at zero
-    /// distance LookRotation gets a zero vector.
+    /// The state returns to IDLE once the destination is reached; pausing freezes the movement.
     /// </summary>
     void MOVE_TO_POSITION_Update()
     {
+        if (_pause) return;
+
         Vector3 dest = _destPosition - _transform.position;
+        if (dest == Vector3.zero)
+        {
+            CurrentState = STATE.IDLE;
+            return;
+        }
 
         Quaternion rotation = Quaternion.LookRotation(dest);
         _transform.rotation = Quaternion.Slerp(_transform.rotation, rotation, Time.deltaTime * rotationSpeed);
