@@ -733,8 +733,8 @@ public abstract class Paddle : StateMachines
     public virtual void SetShield(float duration, float power)
     {
         // _fxShield is assigned only in StartOperation when a shield effect name is set, so
-        // calling this before then, or with no name set, meets a null reference.
-        if (!_fxShield.isPlaying)
+        // it may be null here; PlayFx then skips the effect.
+        if (_fxShield == null || !_fxShield.isPlaying)
         {
             PlayFx(_fxShield);
             PlaySfx(sfxOnBuff.shield);
