@@ -567,6 +567,12 @@ public class PlayManager : StateMachines
 
 	private IEnumerator GAME_OVER_EnterState()
 	{
+		if( null != _checkTimeLimitInst )
+		{
+			StopCoroutine( _checkTimeLimitInst );
+			_checkTimeLimitInst = null;
+		}
+
 		IsSlowMode = false;
 		ScoreController.Instance.FinishOperation();
 		SoundManager.Instance.StopBGM();

@@ -48,4 +48,14 @@ public class ClearConditionTests : EngineTest
 		Assert.Equal(PlayManager.STATE.PLAY, PlayFixture.State);
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	[Fact]
+	public void ATimedStageLostBeforeItsLimitStaysLost()
+	{
+		PlayFixture.Round(1, true, PlayFixture.Stage(1, Stage.CLEAR_TYPE.TimeOut, "3"));
+		PlayFixture.LoseEveryBall();
+		EngineHost.Run(4f);
+		Assert.DoesNotContain(PlayManager.STATE.CLEAR_STAGE, PlayFixture.States);
+		Assert.Empty(EngineHost.Exceptions);
+	}
 }
