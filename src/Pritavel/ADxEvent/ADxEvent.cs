@@ -128,12 +128,13 @@ namespace Pritavel.ADxEvent
         {
             Debug.Log($"ADxEvent::Init() - useBanner:{useBanner}, useInterstitial:{useInterstitial}, useRewaredVideo:{useRewaredVideo}");
 
-            appID = Android_appId;
 #if UNITY_EDITOR || UNITY_ANDROID
+            appID = Android_appId;
             bannerID = Android_bannerAdUnitID;
             interstitialID = Android_InterstitialAdUnitID;
             rewardID = (UseReleaseKey) ? Android_admobRvAdUnitID : Android_Test_admobRvAdUnitID;
 #elif UNITY_IOS
+            appID = IOS_appId;
             bannerID = IOS_bannerAdUnitID;
             interstitialID = IOS_interstitialAdUnitID;
             rewardID = (UseReleaseKey) ? IOS_admobRvAdUnitID : IOS_Test_admobRvAdUnitID;
