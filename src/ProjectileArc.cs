@@ -307,14 +307,19 @@ public class ProjectileArc : Projectile
             return;
         }
 
-        // Calling with display false before any display true throws, because _targetFillAmount is
-        // still unset.
+        // Calling with display false before any display true does nothing, because
+        // _targetFillAmount is still unset.
         if (display)
         {
             GameObject goUI = Singleton<PlayUIManager>.Instance.GetInactiveUI(targetPosUIName);
             _targetFillAmount = goUI.GetComponent<UIFillAmountTime>();
             _targetFillAmount.GetTransform().position = _finishPosition;
             _targetFillAmount.SetLimitTime(duration);
+        }
+
+        if (_targetFillAmount == null)
+        {
+            return;
         }
 
         _targetFillAmount.gameObject.SetActive(display);
