@@ -168,8 +168,8 @@ public class ProjectileHockeyStick : Projectile
             SplashDamage();
         }
 
-        // Not forced, so DIE is skipped if the projectile cannot update at that moment.
-        SetState(STATE.DIE);
+        // Forced, so DIE is entered even if the projectile cannot update at that moment.
+        SetState(STATE.DIE, true);
         yield break;
     }
 
