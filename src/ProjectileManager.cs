@@ -18,8 +18,8 @@ public class ProjectileManager : SingletonGameObject<ProjectileManager>
     #endregion
 
     /// <summary>
-    /// Destroys only BallPool children; ProjectilePool objects stay parented here while the lookup
-    /// table is emptied.
+    /// Destroys BallPool children and every loaded ProjectilePool object, then empties the lookup
+    /// table.
     /// </summary>
     public void Clear()
     {
@@ -27,6 +27,10 @@ public class ProjectileManager : SingletonGameObject<ProjectileManager>
         foreach (BallPool pool in ballPools)
         {
             Destroy(pool.gameObject);
+        }
+        foreach (ProjectilePool projectilePool in _dicPool.Values)
+        {
+            Destroy(projectilePool.gameObject);
         }
         _dicPool.Clear();
     }
