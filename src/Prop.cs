@@ -168,7 +168,7 @@ public abstract class Prop : Block
 
     private void ActiveHPStateMesh()
     {
-        float rate = 1.0f;
+        float rate = 100.0f;
         if (!_unbreakable)
         {
             // Health as a percentage of the level's full value, e.g. 30 of 120 gives 25.
