@@ -332,6 +332,7 @@ public class PropGun : Prop
         Die();
         PlaySfx(sfxOnState.selfDestruct);
         PlayFx(fxOnState.selfDestruct);
+        SetShooting(false);
         if (_aniStates.selfDestruct != null)
 			yield return PlayAnimation(_aniStates.selfDestruct);
 		else
