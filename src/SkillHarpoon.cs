@@ -131,8 +131,10 @@ public class SkillHarpoon : Skill
 
         // Clearing the trail before enabling it stops a line from being drawn from where the skill
         // was last used.
+        float trailTime = _trail.time;
         _trail.time = 0f;
         _trail.Clear();
+        _trail.time = trailTime;
 
         _trail.enabled = true;
 
