@@ -88,9 +88,11 @@ public class SkillHomeRunBall : Skill
     {
         base.OnChangeStopAction( stopAction );
 
-        // _shooter is never assigned in this class, so this call relies on the inspector having
-        // filled it.
-        _shooter.StopAction( stopAction );
+        // _shooter is never assigned in this class, so it may be null here.
+        if ( _shooter != null )
+        {
+            _shooter.StopAction( stopAction );
+        }
     }
 
     public override void StartOperation( GlobalDefines.OBJECT_TYPE ownerType, Transform trOwner, int level )
