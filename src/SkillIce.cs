@@ -15,6 +15,7 @@ public class SkillIce : Skill
 	private GlobalDefines.OBJECT_TYPE _ownerType;
 
 	private TrailRenderer _trail;
+	private float _trailTime;
 	private float _updateBuffTime;
 
 	public float zPosition;
@@ -69,6 +70,7 @@ public class SkillIce : Skill
 		base.OnAwake();
 
 		_trail = GetComponentInChildren<TrailRenderer>();
+		_trailTime = _trail.time;
 		_trail.enabled = false;
 
 		// The child particle systems are cached once so SetLevel can set their start lifetime to
@@ -147,6 +149,7 @@ public class SkillIce : Skill
 		// stood.
 		_trail.time = 0f;
 		_trail.Clear();
+		_trail.time = _trailTime;
 		_trail.enabled = true;
 
 		_ownerType = ownerType;
