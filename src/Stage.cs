@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using JsonFx.Json;
@@ -181,8 +182,8 @@ public class Stage : SingletonGameObject<Stage>
 			}
 
 			string[] axis = strPosition.Split(',');
-			// Needs at least three comma parts; float.Parse follows the current culture.
-			Vector3 pos = new Vector3(float.Parse(axis[0]), float.Parse(axis[1]), float.Parse(axis[2]));
+			// Needs at least three comma parts; float.Parse uses the invariant culture.
+			Vector3 pos = new Vector3(float.Parse(axis[0], CultureInfo.InvariantCulture), float.Parse(axis[1], CultureInfo.InvariantCulture), float.Parse(axis[2], CultureInfo.InvariantCulture));
 
 			return pos;
 		}
