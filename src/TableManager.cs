@@ -34,8 +34,8 @@ public class TableManager : Singleton<TableManager> {
 	}
 
 	/// <summary>
-	/// Loads tables one after another in list order; IsLoaded is cleared here and never set true in
-	/// this method.
+	/// Loads tables one after another in list order; IsLoaded is cleared here and set true once all
+	/// tables have been processed.
 	/// </summary>
 	public IEnumerator LoadTables()
 	{
@@ -44,6 +44,8 @@ public class TableManager : Singleton<TableManager> {
 		foreach (var td in listTable) {
 			yield return StartCoroutine(LoadTable(td));
 		}
+
+		IsLoaded = true;
 	}
 
 	public IEnumerator LoadTable(TableData td)
