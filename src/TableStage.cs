@@ -204,12 +204,14 @@ public class TableStage : TableObject
 			ballPositions = ballPositions.Replace(",", "^");
 		}
 		/// <summary>
-		/// Turns carets back into commas, but only for clearCondition and blockPositions.
+		/// Turns carets back into commas for the fields converted by ConvertToCSVFormat.
 		/// </summary>
 		public void ConvertToJSONFormat()
 		{
 			clearCondition = clearCondition.Replace("^", ",");
 			blockPositions = blockPositions.Replace("^", ",");
+			blockRelations = blockRelations.Replace("^", ",");
+			ballPositions = ballPositions.Replace("^", ",");
 		}
 	}
 }
