@@ -25,11 +25,12 @@ public class UIAdsPopUp : MonoBehaviour
         GlobalDefines.LANGUAGE language = (GlobalDefines.LANGUAGE)PreferencesDataManager.GetData().language;
         descText.text = TableLanguage.Instance.GetLocalizedString(language, DESC_NO_LOAD_LANGUAGE_ID);
         okButtonText.text = TableLanguage.Instance.GetLocalizedString(language, OK_LANGUAGE_ID);
+        okButton.onClick.RemoveAllListeners();
 
         if (popUpDelegate != null)
         {
-            // Listeners are added on every Show and never removed, so repeated calls stack
-            // handlers and the delegate fires once per earlier Show.
+            // Listeners from earlier Show calls are cleared above, so the delegate fires
+            // once per press.
             okButton.onClick.AddListener(delegate { popUpDelegate(false); });
         }
 
@@ -45,6 +46,7 @@ public class UIAdsPopUp : MonoBehaviour
         GlobalDefines.LANGUAGE language = (GlobalDefines.LANGUAGE)PreferencesDataManager.GetData().language;
         descText.text = TableLanguage.Instance.GetLocalizedString(language, DESC_ADS_GONE_LANGUAGE_ID);
         okButtonText.text = TableLanguage.Instance.GetLocalizedString(language, OK_LANGUAGE_ID);
+        okButton.onClick.RemoveAllListeners();
 
         if (popUpDelegate != null)
         {
