@@ -79,7 +79,7 @@ public class UIPlayContinueMenu : Singleton<UIPlayContinueMenu> {
             PreferencesDataManager.GetLanguage(), textRevive );
 
         // A stage with no saved record gets one here only when the score reaches advancementScore;
-        // GetData below assumes a record exists afterwards.
+        // GetData below may still return null when the score falls short.
         if( StageDataManager.GetData( currstage.id ) == null && score >= currstage.advancementScore ) //開放下一個關卡
         {
             StageDataManager.UnlockStage( currstage.id, currstage.episodeID );
@@ -87,7 +87,7 @@ public class UIPlayContinueMenu : Singleton<UIPlayContinueMenu> {
 
         // A new best leaves the stored high score untouched here, so the stored best is only
         // updated on the other branch.
-        if( score > StageDataManager.GetData( currstage.id ).highScore )
+        if( StageDataManager.GetData( currstage.id ) == null || score > StageDataManager.GetData( currstage.id ).highScore )
         {
             Animation scoreanim = scoreObj.GetComponent<Animation>();
 
@@ -129,7 +129,7 @@ public class UIPlayContinueMenu : Singleton<UIPlayContinueMenu> {
 
         // Once the stored best already reaches the advancement score, the unlock reward and
         // next-stage label are hidden.
-        if(StageDataManager.GetData(_tbcurrstage.id).highScore >= _tbcurrstage.advancementScore)
+        if(StageDataManager.GetData(_tbcurrstage.id) != null && StageDataManager.GetData(_tbcurrstage.id).highScore >= _tbcurrstage.advancementScore)
         {
 			reward.gameObject.SetActive(false);
 			txtnextStage.gameObject.SetActive(false);

@@ -61,6 +61,18 @@ public class EndRoundTests : EngineTest
 	}
 
 	[Fact]
+	public void AStageWithNoRecordLostBelowItsAdvancementScoreOpensTheContinueMenu()
+	{
+		PlayFixture.Round(2, true, Stages());
+		PlayFixture.Score.SetScore(300);
+		PlayFixture.LoseEveryBall();
+		EngineHost.RunUntil(() => PlayFixture.State == PlayManager.STATE.CONTINUE_MENU, 600);
+		Assert.Equal("300", PlayFixture.UI.continueMenu.txtcurrScore.text);
+		Assert.Equal("1000", PlayFixture.UI.continueMenu.txtAdvancementScore.text);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void WithNoReviveLeftTheGameOverGoesStraightToTheFinishMenu()
 	{
 		GlobalData.continueData.Continue(new ContinueData.Play(0, 0, 1), new List<ContinueData.SkillSlot>());
