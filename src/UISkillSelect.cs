@@ -118,20 +118,22 @@ public class UISkillSelect : Singleton<UISkillSelect>, IUIConvertible
     }
 
     /// <summary>
-    /// Repeats passes over every entry until a pass where some Click returns 0; one entry returning
-    /// 0 ends the loop after that pass.
+    /// Repeats passes over every entry until a pass where some Click returns 0 or no entry is
+    /// clicked; one entry returning 0 ends the loop after that pass.
     /// </summary>
     public void OnClickAutoUpgrade()
     {
         bool repeat = false;
         while (!repeat)
         {
+            bool clicked = false;
             foreach (UISkillsUnit item in skillScroll.unis)
             {
                 switch (item.TableType)
                 {
                     case UISkillsUnit.TABLETYPE.TABLEBALL:
                         var tmp = item.Click(UserDataManager.GetData().ballLevel);
+                        clicked = true;
                         if (tmp == 0)
                         {
                             repeat = true;
@@ -139,6 +141,7 @@ public class UISkillSelect : Singleton<UISkillSelect>, IUIConvertible
                         break;
                     case UISkillsUnit.TABLETYPE.TABLECAR:
                         var tmp2 = item.Click(UserDataManager.GetData().carLevel);
+                        clicked = true;
                         if (tmp2 == 0)
                         {
                             repeat = true;
@@ -146,6 +149,7 @@ public class UISkillSelect : Singleton<UISkillSelect>, IUIConvertible
                         break;
                     case UISkillsUnit.TABLETYPE.TABLEPLAYER:
                         var tmp3 = item.Click(UserDataManager.GetData().playerLevel);
+                        clicked = true;
                         if (tmp3 == 0)
                         {
                             repeat = true;
@@ -158,6 +162,7 @@ public class UISkillSelect : Singleton<UISkillSelect>, IUIConvertible
 
                         // Needs a saved record for the skill; GetData returning null throws here.
                         var tmp4 = item.Click(SkillDataManager.GetData(item.currInfo.id).level);
+                        clicked = true;
                         if (tmp4 == 0)
                         {
                             repeat = true;
@@ -166,6 +171,10 @@ public class UISkillSelect : Singleton<UISkillSelect>, IUIConvertible
                     default:
                         break;
                 }
+            }
+            if (!clicked)
+            {
+                repeat = true;
             }
         }
         SetButtonAutoUp();
