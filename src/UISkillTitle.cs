@@ -17,7 +17,7 @@ public class UISkillTitle : MonoBehaviour
     {
         get
         {
-            if (_instance == null)
+            if ((object)_instance == null)
             {
                 _instance = new UISkillTitle();
             }
