@@ -213,12 +213,12 @@ public class stgCSVFile
 	}
 
 	/// <summary>
-	/// A missing or unparsable value gives 0. Parsing uses the current culture.
+	/// A missing or unparsable value gives 0. Parsing uses the invariant culture.
 	/// </summary>
 	public float GetFloat(string szField, int iIndex)
 	{
 		float fRes = 0f;
-		float.TryParse(this.GetString(szField, iIndex), out fRes);
+		float.TryParse(this.GetString(szField, iIndex), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out fRes);
 		return fRes;
 	}
 
