@@ -128,8 +128,10 @@ public class SkillQuake : Skill
 		// stored in the deliveries.
 		SetLevel(ownerType, level);
 
+		float trailTime = _trail.time;
 		_trail.time = 0f;
 		_trail.Clear();
+		_trail.time = trailTime;
 		_trail.enabled = true;
 
 		SetState(STATE.STOP, false);
