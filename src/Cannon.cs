@@ -97,8 +97,8 @@ public abstract class Cannon : Block
 				_throwDelivery.startPos = _transform.position;
 				// The finish point is the reverse of the direction toward the hit, so the cannon
 				// flies away from where it was struck.
-				_throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * 20.0f;
-				_throwDelivery.moveTime = 1.5f;
+				_throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * GlobalDefines.DIE_THROW_DISTANCE;
+				_throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 				_throwDelivery.startTime = Time.time;
 			}
 		}

@@ -439,8 +439,8 @@ public class Car : Paddle
             _throwDelivery.startPos = _transform.position;
             // Thrown 20 units away from the hit point, e.g. hit on its right throws it left; a hit
             // exactly at the car's position gives a zero direction.
-            _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * 20f;
-            _throwDelivery.moveTime = 1.5f;
+            _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * GlobalDefines.DIE_THROW_DISTANCE;
+            _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 
             _throwDelivery.startTime = Time.time;
 

@@ -260,8 +260,8 @@ public abstract class Enemy : Block
             // The throw target is 20 units from the enemy, directly away from the hit point. If
             // hitPos equals the enemy position, Normalize returns zero and the body stays in
             // place.
-            _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * 20.0f;
-            _throwDelivery.moveTime = 1.5f;
+            _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * GlobalDefines.DIE_THROW_DISTANCE;
+            _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
             _throwDelivery.startTime = Time.time;
 
             // Items drop only for kills by the ball, paddle, friends or gimmicks. Other senders

@@ -540,8 +540,8 @@ public class EnemyBox : Enemy
             _throwDelivery.startPos = _transform.position;
             // With no self-destruct clip, the box is thrown 20 units toward negative z over 1.5
             // seconds instead.
-            _throwDelivery.finishPos = _transform.position - Vector3.forward * 20.0f;
-            _throwDelivery.moveTime = 1.5f;
+            _throwDelivery.finishPos = _transform.position - Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE;
+            _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
             _throwDelivery.startTime = Time.time;
             yield return StartCoroutine(ThrowBlock(_throwDelivery));
         }

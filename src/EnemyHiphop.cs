@@ -606,8 +606,8 @@ public class EnemyHiphop : Enemy
 			_throwDelivery.startPos			= _transform.position;
 			// With no self-destruct clip, the body is thrown 20 units toward negative z over 1.5
 			// seconds.
-			_throwDelivery.finishPos		= _transform.position - Vector3.forward * 20;
-			_throwDelivery.moveTime			= 1.5f;
+			_throwDelivery.finishPos		= _transform.position - Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE;
+			_throwDelivery.moveTime			= GlobalDefines.DIE_THROW_TIME;
 			_throwDelivery.startTime		= Time.time;
 			yield return StartCoroutine(ThrowBlock(_throwDelivery));
 		}

@@ -461,8 +461,8 @@ public class EnemyNormal : Enemy {
 		} else {
 			_throwDelivery.sender = GlobalDefines.OBJECT_TYPE.Self;
 			_throwDelivery.startPos = _transform.position;
-			_throwDelivery.finishPos = _transform.position - new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0.0f, UnityEngine.Random.Range(-1.0f, 1.0f)) * 20.0f;
-			_throwDelivery.moveTime = 1.5f;
+			_throwDelivery.finishPos = _transform.position - new Vector3(UnityEngine.Random.Range(-1.0f, 1.0f), 0.0f, UnityEngine.Random.Range(-1.0f, 1.0f)) * GlobalDefines.DIE_THROW_DISTANCE;
+			_throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 			_throwDelivery.startTime = Time.time;
 
 			yield return StartCoroutine(ThrowBlock(_throwDelivery));

@@ -540,8 +540,8 @@ public override void Init (TableBlock.Data tbBlock)
 			// 1.5 seconds.
 			_throwDelivery.sender = GlobalDefines.OBJECT_TYPE.Self;
 			_throwDelivery.startPos = _transform.position;
-			_throwDelivery.finishPos = _transform.position - Vector3.forward * 20f;
-			_throwDelivery.moveTime = 1.5f;
+			_throwDelivery.finishPos = _transform.position - Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE;
+			_throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 			_throwDelivery.startTime = Time.time;
 			yield return StartCoroutine (ThrowBlock (_throwDelivery));
 		}

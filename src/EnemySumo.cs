@@ -553,8 +553,8 @@ public class EnemySumo : Enemy
 			_throwDelivery.startPos = _transform.position;
 			// Without a self-destruct clip the enemy is thrown 20 units back along -z over 1.5
 			// seconds, starting now.
-			_throwDelivery.finishPos = _transform.position - (Vector3.forward * 20.0f);
-			_throwDelivery.moveTime = 1.5f;
+			_throwDelivery.finishPos = _transform.position - (Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE);
+			_throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 			_throwDelivery.startTime = Time.time;
 
             yield return StartCoroutine(ThrowBlock(_throwDelivery));

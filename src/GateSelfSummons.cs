@@ -273,8 +273,8 @@ public class GateSelfSummons : Gate
 			_throwDelivery.sender = GlobalDefines.OBJECT_TYPE.Self;
 			_throwDelivery.startPos = _transform.position;
 			// Example: a gate at z = 10 is thrown to z = -10 over 1.5 seconds.
-			_throwDelivery.finishPos = _transform.position - Vector3.forward * 20f;
-			_throwDelivery.moveTime = 1.5f;
+			_throwDelivery.finishPos = _transform.position - Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE;
+			_throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
 			_throwDelivery.startTime = Time.time;
 			yield return StartCoroutine(ThrowBlock(_throwDelivery));
 		}

@@ -141,8 +141,8 @@ public abstract class Prop : Block
                 _throwDelivery.startPos = _transform.position;
                 // Wreck is thrown 20 units away from the hit point, e.g. a hit from the left sends
                 // it to the right.
-                _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * 20.0f;
-                _throwDelivery.moveTime = 1.5f;
+                _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * GlobalDefines.DIE_THROW_DISTANCE;
+                _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
                 _throwDelivery.startTime = Time.time;
 
                 // drop item

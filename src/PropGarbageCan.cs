@@ -268,8 +268,8 @@ public class PropGarbageCan : Prop
             _throwDelivery.startPos = _transform.position;
             // Self-destruct has no hit point, so the wreck is thrown 20 units straight back along
             // -Z.
-            _throwDelivery.finishPos = _transform.position - Vector3.forward * 20.0f;
-            _throwDelivery.moveTime = 1.5f;
+            _throwDelivery.finishPos = _transform.position - Vector3.forward * GlobalDefines.DIE_THROW_DISTANCE;
+            _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
             _throwDelivery.startTime = Time.time;
             yield return StartCoroutine(ThrowBlock(_throwDelivery));
         }

@@ -115,8 +115,8 @@ public abstract class Summoner : Block
                 _throwDelivery.sender = damageDelivery.sender;
                 _throwDelivery.startPos = _transform.position;
                 // Thrown 20 units directly away from the hit point, over 1.5 seconds.
-                _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * 20.0f;
-                _throwDelivery.moveTime = 1.5f;
+                _throwDelivery.finishPos = _transform.position - Vector3.Normalize(damageDelivery.hitPos - _transform.position) * GlobalDefines.DIE_THROW_DISTANCE;
+                _throwDelivery.moveTime = GlobalDefines.DIE_THROW_TIME;
                 _throwDelivery.startTime = Time.time;
             }
         }
