@@ -832,7 +832,7 @@ public class PlayManager : StateMachines
                     // this check reads.
                     if (UserDataManager.GetData().clearLastStage==false)
                     {
-                        Singleton<UIPlay>.Instance.ShowMessageBox(FINAL_STAGE_CLEAR_MESSAGEBOX_LANGUAGEID, StageID, 87);
+                        Singleton<UIPlay>.Instance.ShowMessageBox(FINAL_STAGE_CLEAR_MESSAGEBOX_LANGUAGEID, StageID, GlobalDefines.TEXT_OK);
                         SaveIncreaseGold(tbStage.advancementRewardGold);
                         // rewardAmount is shown later by DisplayFinishMenu, which is why it must
                         // be set before that call.
@@ -842,7 +842,7 @@ public class PlayManager : StateMachines
                 }
                 else
                 {
-                    Singleton<UIPlay>.Instance.ShowMessageBox(ADVANCEMENT_MESSAGEBOX_LANGUAGEID, StageID, 87);
+                    Singleton<UIPlay>.Instance.ShowMessageBox(ADVANCEMENT_MESSAGEBOX_LANGUAGEID, StageID, GlobalDefines.TEXT_OK);
                     SaveIncreaseGold(tbStage.advancementRewardGold);
 					rewardAmount = tbStage.advancementRewardGold;
                 }
