@@ -70,7 +70,7 @@ public class Fader : MonoBehaviour
                 {
                     // The first return increments to 1, the next shows an advert and resets to 0
                     // on success; on failure the count stays and it tries again.
-                    if (GlobalData.StageClearCount >= 1)
+                    if (GlobalData.StageClearCount >= GlobalDefines.ADS_MAX_CLEAR_COUNT)
                     {
                         if (ADxEvent.Instance.ShowInterstitial((string message) =>
                         {
