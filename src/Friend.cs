@@ -242,12 +242,12 @@ public class Friend : StateMachines
 	{
 		// NONE and DIE both count as inactive, so a friend not yet started is treated the same as
 		// a dead one.
-		return (STATE)(object)CurrentState != STATE.NONE && (STATE)(object)CurrentState != STATE.DIE;
+		return (STATE)CurrentState != STATE.NONE && (STATE)CurrentState != STATE.DIE;
 	}
 
 	private bool IsPlaySkillState()
 	{
-		return (STATE)(object)CurrentState == STATE.SKILL;
+		return (STATE)CurrentState == STATE.SKILL;
 	}
 
 	private void SetActiveColliders(bool active)

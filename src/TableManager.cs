@@ -58,7 +58,7 @@ public class TableManager : Singleton<TableManager> {
 			Debug.LogError("Can't find asset: " + td.assetBundleName);
 			yield break;
 		}
-		var go = (GameObject)Instantiate(obj);
+		var go = Instantiate(obj);
 		// Parenting under the manager makes the tables survive scene loads along with it.
 		go.transform.SetParent(_transform);
 		td.table = go.GetComponent<TableObject>();
