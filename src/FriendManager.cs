@@ -79,7 +79,7 @@ public class FriendManager : SingletonGameObject<FriendManager>
 	public Friend GetClosestFriend(Vector3 pos)
 	{
 		Friend result = null;
-		float num = 0f;
+		float closestDistance = 0f;
 		for (int i = 0; i < _listFriend.Count; i++)
 		{
 			// Skips friends not in an active state, so NONE or DIE friends are never candidates;
@@ -88,16 +88,16 @@ public class FriendManager : SingletonGameObject<FriendManager>
 			{
 				continue;
 			}
-			float num2 = Vector3.Distance(pos, _listFriend[i].GetTransform().position);
+			float distance = Vector3.Distance(pos, _listFriend[i].GetTransform().position);
 			if (result == null)
 			{
 				result = _listFriend[i];
-				num = num2;
+				closestDistance = distance;
 			}
-			else if (num > num2)
+			else if (closestDistance > distance)
 			{
 				result = _listFriend[i];
-				num = num2;
+				closestDistance = distance;
 			}
 		}
 		return result;

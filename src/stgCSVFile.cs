@@ -110,21 +110,19 @@ public class stgCSVFile
 	public void LoadFromStrings(string[] szLines)
 	{
 		int iLine = 0;
-		string[] array = szLines;
-		foreach (string text in array)
+		foreach (string szRawLine in szLines)
 		{
 			// Removes the carriage return that CRLF files would otherwise leave on the last cell.
-			string szLine = text.Replace("\r", string.Empty);
+			string szLine = szRawLine.Replace("\r", string.Empty);
 			string[] splitString = szLine.Split(this.m_Divider[0]);
 			if (iLine == 0)
 			{
 				int iField = 0;
-				string[] array2 = splitString;
-				foreach (string text2 in array2)
+				foreach (string szField in splitString)
 				{
-					if (!this.m_FieldList.ContainsKey(text2))
+					if (!this.m_FieldList.ContainsKey(szField))
 					{
-						this.m_FieldList.Add(text2, iField);
+						this.m_FieldList.Add(szField, iField);
 					}
 
 					iField++;
