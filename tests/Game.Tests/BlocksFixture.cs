@@ -4,7 +4,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-// The blocks of issue 9 on the field of PlayFixture's round: each kind is a prefab at Blocks/Block<id> built from
+// The enemies, props, gates and gimmicks on the field of PlayFixture's round: each kind is a prefab at Blocks/Block<id> built from
 // the project's component, with its TableBlock row and the rows of its own tables (all at level 1, the stage's level).
 public static class BlocksFixture
 {
