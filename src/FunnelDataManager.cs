@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 using Pritavel.TapjoyEvent;
 
 //***********************************************************
@@ -29,20 +28,13 @@ public static class FunnelDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_FUNNEL))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_FUNNEL);
-			_data = JsonReader.Deserialize<Data>(text);
-		}
-		else
-			SaveData();
+		_data = SavedData.Load(PLAYERPREFS_FUNNEL, _data);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_data);
-		PlayerPrefs.SetString(PLAYERPREFS_FUNNEL, text);
+		SavedData.Save(PLAYERPREFS_FUNNEL, _data);
 	}
 
 	//

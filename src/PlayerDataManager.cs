@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // 보유중인 세력(플레이어) 데이타들을 관리하는 클래스
@@ -23,20 +22,13 @@ public static class PlayerDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_PLAYER))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_PLAYER);
-			_listData = JsonReader.Deserialize<List<Data>>(text);
-		}
-		else
-			SaveData();
+		_listData = SavedData.Load(PLAYERPREFS_PLAYER, _listData);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_listData);
-		PlayerPrefs.SetString(PLAYERPREFS_PLAYER, text);
+		SavedData.Save(PLAYERPREFS_PLAYER, _listData);
 	}
 
 	//

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // 환경 설정(사운드, 입력 감도, 언어) 데이타들을 관리하는 클래스
@@ -22,20 +21,13 @@ public static class PreferencesDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_PREFERENCES))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_PREFERENCES);
-			_data = JsonReader.Deserialize<Data>(text);
-		}
-		else
-			SaveData();
+		_data = SavedData.Load(PLAYERPREFS_PREFERENCES, _data);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_data);
-		PlayerPrefs.SetString(PLAYERPREFS_PREFERENCES, text);
+		SavedData.Save(PLAYERPREFS_PREFERENCES, _data);
 	}
 
 	//

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // 상점 상품별 남은 구매 횟수 데이타들을 관리하는 클래스
@@ -23,20 +22,13 @@ public static class ShopDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_SHOP))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_SHOP);
-			_listData = JsonReader.Deserialize<List<Data>>(text);
-		}
-		else
-			SaveData();
+		_listData = SavedData.Load(PLAYERPREFS_SHOP, _listData);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_listData);
-		PlayerPrefs.SetString(PLAYERPREFS_SHOP, text);
+		SavedData.Save(PLAYERPREFS_SHOP, _listData);
 	}
 
 	//

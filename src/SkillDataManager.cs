@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // 보유중인 스킬과 스킬 레벨 데이타들을 관리하는 클래스
@@ -24,20 +23,13 @@ public static class SkillDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_SKILL))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_SKILL);
-			_listData = JsonReader.Deserialize<List<Data>>(text);
-		}
-		else
-			SaveData();
+		_listData = SavedData.Load(PLAYERPREFS_SKILL, _listData);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_listData);
-		PlayerPrefs.SetString(PLAYERPREFS_SKILL, text);
+		SavedData.Save(PLAYERPREFS_SKILL, _listData);
 	}
 
 	//

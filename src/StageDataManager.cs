@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // 스테이지 기록(최고 점수, 잠금 해제) 데이타들을 관리하는 클래스
@@ -27,20 +26,13 @@ public static class StageDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_STAGE))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_STAGE);
-			_listData = JsonReader.Deserialize<List<Data>>(text);
-		}
-		else
-			SaveData();
+		_listData = SavedData.Load(PLAYERPREFS_STAGE, _listData);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_listData);
-		PlayerPrefs.SetString(PLAYERPREFS_STAGE, text);
+		SavedData.Save(PLAYERPREFS_STAGE, _listData);
 	}
 
 	//

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using JsonFx.Json;
 
 //***********************************************************
 // User 관련된 데이타들을 관리하는 클래스
@@ -29,20 +28,13 @@ public static class UserDataManager
 		if (_isLoaded)
 			return;
 
-		if (PlayerPrefs.HasKey(PLAYERPREFS_USER))
-		{
-			string text = PlayerPrefs.GetString(PLAYERPREFS_USER);
-			_data = JsonReader.Deserialize<Data>(text);
-		}
-		else
-			SaveData();
+		_data = SavedData.Load(PLAYERPREFS_USER, _data);
 		_isLoaded = true;
 	}
 
 	public static void SaveData()
 	{
-		string text = JsonWriter.Serialize(_data);
-		PlayerPrefs.SetString(PLAYERPREFS_USER, text);
+		SavedData.Save(PLAYERPREFS_USER, _data);
 	}
 		
 	//
