@@ -151,8 +151,14 @@ public class ProjectileHockeyStick : Projectile
             }
             else
             {
-                // A blocked hit does no direct damage here; only Destroy splash in HIT hurts
-                // targets.
+                if (HasSplashType(SPLASH_TYPE.None))
+                {
+                    SendDamage(other.gameObject, _projectileParam);
+                }
+                else if (HasSplashType(SPLASH_TYPE.EveryHit))
+                {
+                    SplashDamage();
+                }
                 SetState(STATE.HIT);
             }
         }

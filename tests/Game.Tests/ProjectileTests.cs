@@ -46,6 +46,22 @@ public class ProjectileTests : EngineTest
 	}
 
 	[Fact]
+	public void AStickThatCannotPierceHurtsTheEnemyThatStopsIt()
+	{
+		Projectile<ProjectileHockeyStick>("Stick", p => { p.speed = 10f; p.damageType = P.DAMAGE_TYPE.Damage; });
+		Prop<PropGun>(20, 100f, g => g.shooters = new[] { Gun(g, "Stick") });
+		Enemy<EnemyMohican>(10, 30f, e => e.moveSpeed = 0f);
+		Round(new[] { "20@0,5", "10@0,7" });
+
+		Hit(Get<PropGun>(), 10f);
+		Assert.True(EngineHost.RunUntil(() => All<ProjectileHockeyStick>().Length > 0, 120));
+		var stick = All<ProjectileHockeyStick>()[0];
+		stick.SendMessage("OnTriggerEnter", Get<EnemyMohican>().GetComponent<Collider>());
+		Assert.Equal(26f, PlayFixture.HP(Get<EnemyMohican>()));
+		Assert.True(EngineHost.RunUntil(() => !stick.gameObject.activeSelf, 60));
+	}
+
+	[Fact]
 	public void AWaveBouncesOffTwoFencesFromWhereItHeads()
 	{
 		Projectile<ProjectileReflection>("Wave", p => { p.speed = 10f; p.detectFenceCollision = true; });
