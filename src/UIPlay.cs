@@ -206,9 +206,6 @@ public class UIPlay : Singleton<UIPlay>, IUIConvertible
         int score = ScoreController.Instance.Score;
         int totalCoin = UserDataManager.GetData().gold;
 
-        // The continue menu is opened here and again below in Infinity mode, which recounts the
-        // score.
-        OpenContinueStage(score);
         if (goFinishButtons == null)
             return;
 
