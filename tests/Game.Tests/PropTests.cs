@@ -28,6 +28,7 @@ public class PropTests : EngineTest
 		Assert.Equal(PropGarbageCan.STATE.TAKE_DAMAGE_FIRST, (PropGarbageCan.STATE)can.CurrentState);
 		EngineHost.Run(1f);
 		Assert.Equal(PropGarbageCan.STATE.IDLE, (PropGarbageCan.STATE)can.CurrentState);
+		Assert.True(can.defaultAnimation[can.aniClips.idle.name].enabled);
 
 		Hit(box, 60f);
 		Assert.Equal(PropBox.STATE.DIE, (PropBox.STATE)box.CurrentState);
